@@ -1,0 +1,46 @@
+using System.Windows;
+using System.Xml;
+using LibCyretra.Aos.Base;
+using LibCyretra.Aos.Uil;
+using Cyretra.Comun.Brl.TablasGen;
+using Cyretra.Comun.Ccl.TablasGen;
+using Cyretra.Comun.Uil.TablasGen.ViewModel;
+using System.Collections.Generic;
+
+namespace Cyretra.Comun.Uil.TablasGen {
+    /// <summary>
+    /// Menu entry for departments. InstallDefaultData and RestartRecordConsecutive both reinstall
+    /// from file; any other action opens the search window.
+    /// </summary>
+    public class clsDepartamentoMenu : ILibMenu {
+
+        void ILibMenu.Ejecuta(eAccionSR valAction, int valUseInterop) {
+            if (valAction == eAccionSR.InstallDefaultData || valAction == eAccionSR.RestartRecordConsecutive) {
+                DepartamentoMngViewModel mngViewModel = new DepartamentoMngViewModel();
+                mngViewModel.InstallOrReInstallDataFromFile(valAction);
+            } else {
+                DepartamentoMngViewModel mngViewModel = new DepartamentoMngViewModel();
+                mngViewModel.ExecuteSearchAndInitLookAndFeel();
+                LibSearchView LibMngView = new LibSearchView(mngViewModel);
+                // 0 gives a modeless window owned by the main window; other values block in
+                // ShowDialog.
+                if (valUseInterop == 0) {
+                    LibMngView.Owner = System.Windows.Application.Current.MainWindow;
+                    LibMngView.Show();
+                } else {
+                    LibMngView.ShowDialog();
+                }
+            }
+        }
+
+        /// <summary>
+        /// Record picker for departments. Search criteria pre-fill the search, fixed criteria
+        /// restrict it, and the result goes back in refXmlDocument.
+        /// </summary>
+        public static bool ChooseFromInterop(ref XmlDocument refXmlDocument, List<LibSearchDefaultValues> valSearchCriteria, List<LibSearchDefaultValues> valFixedCriteria) {
+            return LibFKRetrievalHelper.ChooseRecord<FkDepartamentoViewModel>("Departamento", ref refXmlDocument, valSearchCriteria, valFixedCriteria, new clsDepartamentoNav());
+        }
+
+
+    }
+}

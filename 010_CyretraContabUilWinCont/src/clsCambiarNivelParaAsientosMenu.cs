@@ -1,0 +1,28 @@
+using System;
+using System.Xml;
+using LibCyretra.Aos.Base;
+using Cyretra.Comun.Ccl.TablasGen;
+using Cyretra.Contab.Ccl.WinCont;
+using Cyretra.Contab.Brl.WinCont;
+using Cyretra.Contab.Uil.WinCont.ViewModel;
+using LibCyretra.Aos.Uil;
+using LibCyretra.Aos.UI.Mvvm;
+using LibCyretra.Aos.UI.Mvvm.Messaging;
+
+
+namespace Cyretra.Contab.Uil.WinCont {
+    /// <summary>
+    /// Menu entry that opens the editor for changing the account level used for entries; exceptions
+    /// other than access violations also propagate.
+    /// </summary>
+    public class clsCambiarNivelParaAsientosMenu : ILibMenuMultiFile {
+
+        void ILibMenuMultiFile.Ejecuta(eAccionSR valAction, int valUseInterop, System.Collections.Generic.IDictionary<string, XmlDocument> refGlobalValues) {
+            try {
+                LibMessages.EditViewModel.ShowEditor(new CambiarNivelesParaAsientoViewModel(),true);
+            } catch (AccessViolationException) {
+                throw;
+            }
+        }
+    } //class clsCambiarNivelParaAsientosMenu : LibCyretra.Aos.Base.ILibMenuMultiFile {
+} //namespace Cyretra.Contab.Uil.WinCont
