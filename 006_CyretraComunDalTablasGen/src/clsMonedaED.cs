@@ -103,7 +103,9 @@ namespace Cyretra.Comun.Dal.TablasGen
 
 
             LibStoredProc lib = new LibStoredProc();
+            result = !lib.CreateStoredProcedure(DbSchema + ".Gp_MonedaINS", SqlSpInsParameters(), SqlSpIns(), true) ? false : result;
             result = !lib.CreateStoredProcedure(DbSchema + ".Gp_MonedaUPD", SqlSpUpdParameters(), SqlSpUpd(), true) ? false : result;
+            result = !lib.CreateStoredProcedure(DbSchema + ".Gp_MonedaDEL", SqlSpDelParameters(), SqlSpDel(), true) ? false : result;
             result = !lib.CreateStoredProcedure(DbSchema + ".Gp_MonedaGET", SqlSpGetParameters(), SqlSpGet(), true) ? false : result;
             result = !lib.CreateStoredProcedure(DbSchema + ".Gp_MonedaSCH", SqlSpSearchParameters(), SqlSpSearch(), true) ? false : result;
             result = !lib.CreateStoredProcedure(DbSchema + ".Gp_MonedaGetFk", SqlSpGetFKParameters(), SqlSpGetFK(), true) ? false : result;
@@ -121,7 +123,9 @@ namespace Cyretra.Comun.Dal.TablasGen
 
             LibStoredProc lib = new LibStoredProc();
             LibViews viewsLib = new LibViews();
+            result = !lib.Drop(DbSchema + ".Gp_MonedaINS") ? false : result;
             result = !lib.Drop(DbSchema + ".Gp_MonedaUPD") ? false : result;
+            result = !lib.Drop(DbSchema + ".Gp_MonedaDEL") ? false : result;
             result = lib.Drop(DbSchema + ".Gp_MonedaGET");
             result = !lib.Drop(DbSchema + ".Gp_MonedaGetFk") ? false : result;
             result = !lib.Drop(DbSchema + ".Gp_MonedaSCH") ? false : result;

@@ -418,6 +418,8 @@ namespace Cyretra.Comun.Dal.TablasGen {
             bool result = false;
             LibCyretra.Aos.Dal.LibStoredProc libStoredProc = new LibCyretra.Aos.Dal.LibStoredProc();
             result = libStoredProc.CreateStoredProcedure(this.DbSchema + ".Gp_MonedaLocalINS", SqlSpInsParameters(), SqlSpIns(), true);
+            result = libStoredProc.CreateStoredProcedure(this.DbSchema + ".Gp_MonedaLocalUPD", SqlSpUpdParameters(), SqlSpUpd(), true) && result;
+            result = libStoredProc.CreateStoredProcedure(this.DbSchema + ".Gp_MonedaLocalDEL", SqlSpDelParameters(), SqlSpDel(), true) && result;
             result = libStoredProc.CreateStoredProcedure(this.DbSchema + ".Gp_MonedaLocalGET", SqlSpGetParameters(), SqlSpGet(), true) && result;
             result = libStoredProc.CreateStoredProcedure(this.DbSchema + ".Gp_MonedaLocalSCH", SqlSpSearchParameters(), SqlSpSearch(), true) && result;
             result = libStoredProc.CreateStoredProcedure(this.DbSchema + ".Gp_MonedaLocalGetFk", SqlSpGetFKParameters(), SqlSpGetFK(), true) && result;
@@ -453,6 +455,8 @@ namespace Cyretra.Comun.Dal.TablasGen {
             LibCyretra.Aos.Dal.LibStoredProc libStoredProc = new LibCyretra.Aos.Dal.LibStoredProc();
             LibCyretra.Aos.Dal.LibViews libView = new LibCyretra.Aos.Dal.LibViews();
             result = libStoredProc.Drop(this.DbSchema + ".Gp_MonedaLocalINS");
+            result = libStoredProc.Drop(this.DbSchema + ".Gp_MonedaLocalUPD") && result;
+            result = libStoredProc.Drop(this.DbSchema + ".Gp_MonedaLocalDEL") && result;
             result = libStoredProc.Drop(this.DbSchema + ".Gp_MonedaLocalGET") && result;
             result = libStoredProc.Drop(this.DbSchema + ".Gp_MonedaLocalGetFk") && result;
             result = libStoredProc.Drop(this.DbSchema + ".Gp_MonedaLocalSCH") && result;

@@ -211,6 +211,10 @@ namespace Cyretra.Comun.Dal.TablasGen {
             return result;
         }
 
+        LibResponse ILibDataComponent<IList<SectorDeNegocio>,IList<SectorDeNegocio>>.SpecializedUpdate(IList<SectorDeNegocio> refRecord, string valSpecializedAction) {
+            throw new ProgrammerMissingCodeException();
+        }
+
         /// <summary>
         /// Validation info is cleared first so messages from a previous call do not leak into this
         /// result.

@@ -754,12 +754,12 @@ namespace VmaxComVe
         private static void WaitWhileBusy()
         {
             // This polls GetCommunicationState with no delay and no iteration limit, and returns
-            // as soon as the state is anything other than PORT_IDLE.
+            // as soon as the state is PORT_IDLE.
             uint state;
             do
             {
                 state = GetCommunicationState();
-            } while (state == PORT_IDLE);
+            } while (state != PORT_IDLE);
         }
 
         private static string ReadResponseText(byte[] buffer)
@@ -1229,9 +1229,10 @@ namespace VmaxComVe
             uint length = 0;
             uint result;
             byte[] buffer = new byte[17];
-            string substituted = "";
+            string substituted = Strings.Space(Strings.Len(sTexto));
             // Substitution runs before the try block. The substituted text is what gets sent, and
-            // sTexto is used only to test for empty.
+            // sTexto is used only to test for empty. The output gets one character of room for each
+            // character of sTexto.
             CharSubstitution(ref sTexto, ref substituted);
             try
             {
@@ -1556,12 +1557,12 @@ namespace VmaxComVe
                 result = GetLastCommError();
                 if (result == SUCCESS)
                 {
-                    // Fields 4 and 5 are stored into sSerialMa and sSerialMf, in that order.
+                    // Fields 4 and 5 are stored into sSerialMf and sSerialMa, in that order.
                     pRetornoObtenerDatosSerializacion.sSerialFiscal = Strings.Trim(LeerCampo(buffer, ref length, 1));
                     pRetornoObtenerDatosSerializacion.sSerialPrinter = Strings.Trim(LeerCampo(buffer, ref length, 2));
                     pRetornoObtenerDatosSerializacion.sSerialKit = Strings.Trim(LeerCampo(buffer, ref length, 3));
-                    pRetornoObtenerDatosSerializacion.sSerialMa = Strings.Trim(LeerCampo(buffer, ref length, 4));
-                    pRetornoObtenerDatosSerializacion.sSerialMf = Strings.Trim(LeerCampo(buffer, ref length, 5));
+                    pRetornoObtenerDatosSerializacion.sSerialMf = Strings.Trim(LeerCampo(buffer, ref length, 4));
+                    pRetornoObtenerDatosSerializacion.sSerialMa = Strings.Trim(LeerCampo(buffer, ref length, 5));
                 }
             }
             catch (Exception)
@@ -1749,7 +1750,8 @@ namespace VmaxComVe
                 AddMessageField(ref field, (uint)Strings.Len(bAnchoCarro.ToString()));
                 field = bTamPapel.ToString();
                 AddMessageField(ref field, (uint)Strings.Len(bTamPapel.ToString()));
-                SendSerialMessage(500);
+                result = SendSerialMessage(500);
+                if (result != SUCCESS) return result;
                 WaitWhileBusy();
                 result = GetLastCommError();
             }
@@ -2043,7 +2045,7 @@ namespace VmaxComVe
                     pRetornoSubtotalIT.llTotVenta_R = Convert.ToDouble(LeerCampo(buffer, ref length, 5));
                     pRetornoSubtotalIT.llTotAlicuotaR = Convert.ToDouble(LeerCampo(buffer, ref length, 6));
                     pRetornoSubtotalIT.llTotVenta_A = Convert.ToDouble(LeerCampo(buffer, ref length, 7));
-                    // Field 8 of the reply is skipped, and field 9 is stored as llTotVenta_P.
+                    pRetornoSubtotalIT.llTotAlicuotaA = Convert.ToDouble(LeerCampo(buffer, ref length, 8));
                     pRetornoSubtotalIT.llTotVenta_P = Convert.ToDouble(LeerCampo(buffer, ref length, 9));
                     pRetornoSubtotalIT.uiCantidadItems = Convert.ToUInt32(LeerCampo(buffer, ref length, 10));
                     pRetornoSubtotalIT.llTotIGTF = Convert.ToDouble(LeerCampo(buffer, ref length, 11));
@@ -2209,7 +2211,7 @@ namespace VmaxComVe
             attributes[0] = (byte)'V';
             attributes[1] = (byte)ESC;
             uint result;
-            string text = null;
+            string text = "V";
             // The style bits add together: 4 bold, 8 double height, 16 double width, 32 underline,
             // 64 reduced. For example, bold and underline give 36. A barcode replaces the value
             // with 128.
@@ -2232,8 +2234,7 @@ namespace VmaxComVe
             }
             NewMessage();
             // When any style is set, the prefix is 3 bytes ('V', ESC, attribute). With only a
-            // barcode, it is the 8 barcode bytes. With neither, the line is sent as it is, without
-            // a 'V'.
+            // barcode, it is the 8 barcode bytes. With neither, the line follows a plain 'V'.
             if (m_bNegrita | m_bDobleAlto | m_bDobleAncho | m_bSubrayado | m_bReducido)
             {
                 text = Strings.Chr(attributes[0]).ToString() + Strings.Chr(attributes[1]).ToString() + Strings.Chr(attributes[2]).ToString();
@@ -2829,13 +2830,11 @@ namespace VmaxComVe
                         if (TieneTexto(text))
                         {
                             string host = text;
-                            GetResponseField(buffer, ref length, 2);
-                            text = ReadResponseText(buffer);
+                            text = LeerCampo(buffer, ref length, 2);
                             if (TieneTexto(text))
                             {
                                 string path = text;
-                                GetResponseField(buffer, ref length, 3);
-                                text = ReadResponseText(buffer);
+                                text = LeerCampo(buffer, ref length, 3);
                                 if (TieneTexto(text))
                                     pRetornoObtenerUrl.sUrl = host + ":" + text + path;
                                 else
@@ -2904,15 +2903,15 @@ namespace VmaxComVe
                     {
                         host = "http://" + Strings.Left(sUrl, position);
                         sUrl = sUrl.Remove(0, position + 1);
-                        position = sUrl.IndexOf("\\");
+                        position = sUrl.IndexOf("/");
                         port = Strings.Left(sUrl, position);
                         sUrl = sUrl.Remove(0, position);
                     }
                     else
                     {
-                        // Without a ':' the port is sent empty. If there is no backslash, Left
-                        // receives -1 and throws, which returns UNKNOWN_ERROR.
-                        position = sUrl.IndexOf("\\");
+                        // Without a ':' the port is sent empty. If there is no '/', Left receives
+                        // -1 and throws, which returns UNKNOWN_ERROR.
+                        position = sUrl.IndexOf("/");
                         host = "http://" + Strings.Left(sUrl, position);
                         sUrl = sUrl.Remove(0, position);
                     }

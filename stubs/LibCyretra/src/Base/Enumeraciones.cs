@@ -1,0 +1,32 @@
+// Sustituto del marco de trabajo: enumeraciones de LibCyretra.Aos.Base que usan las partes.
+// Las distintas versiones del código escriben un mismo miembro con nombres distintos; aquí los
+// nombres de un mismo concepto comparten valor.
+namespace LibCyretra.Aos.Base {
+    public enum eAccionSR {
+        Insertar = 1, Insert = 1,
+        Modificar = 2, Update = 2, Actualizar = 2,
+        Consultar = 6, Select = 6,
+        Eliminar = 11, Delete = 11, Borrar = 11,
+        Buscar = 20, BuscarTipoCaracter, ConsultarForEdit, FijarValoresPorDefecto, ImportBussinesClass,
+        ImportarXML, Imprimir, InsertarAlImportar, ValidarTodo
+    }
+
+    public enum eProcessMessageType {
+        SpName, Query, QueryAd, Message, SpQuery, QueryOrFunct, QueryString, QueryEnum, QueryInfo, SqlQuery,
+        QueryStored, CustomMessage, SPInfo, QueryLibCyretra, QueryCollection
+    }
+
+    public enum eXmlResultType {
+        Error, Warning, Information, Level0, DetailFromSection
+    }
+
+    public enum eInsertSource {
+        User = 0,
+        Instalacion = 1, Installation = 1, fldInstalacion = 1, rgCreadoPorInstalacion = 1, Setup = 1, Config = 1, SystemInsert = 1,
+        bdOfflineInsert = 2
+    }
+
+    public enum eActionImpExp {
+        Insert, BulkInsert
+    }
+}

@@ -1,0 +1,58 @@
+// Sustituto del marco de trabajo: respuesta de una operación, resultado XML de una importación,
+// avance de un proceso largo e identidad del usuario que opera.
+using System;
+using System.Security.Principal;
+using System.Text;
+using System.Xml;
+using System.Xml.Linq;
+
+namespace LibCyretra.Aos.Base {
+    public class LibResponse {
+        public bool Success { get; set; }
+    }
+
+    public class LibXmlResult {
+        #region Variables
+        private readonly XElement _Resultado = new XElement("GpResult");
+        #endregion
+
+        public void AddTitle(string valTitle) {
+            _Resultado.SetAttributeValue("Titulo", valTitle);
+        }
+
+        public void AddDetailWithAttribute(string valDetail, string valAttribute) {
+            AddDetailWithAttribute(valDetail, valAttribute, eXmlResultType.Information);
+        }
+
+        public void AddDetailWithAttribute(string valDetail, string valAttribute, eXmlResultType valType) {
+            _Resultado.Add(new XElement("Detalle", new XAttribute("Tipo", valType.ToString()), new XAttribute("Atributo", valAttribute ?? ""), valDetail ?? ""));
+        }
+
+        public XmlDocument XmlDoc {
+            get {
+                XmlDocument vResult = new XmlDocument();
+                vResult.LoadXml(_Resultado.ToString());
+                return vResult;
+            }
+        }
+    }
+
+    public class LibProgressManager {
+        public bool CancellationPending { get; set; }
+
+        /// <summary>Sin ventana de avance en este sustituto: el avance no se muestra.</summary>
+        public void ReportProgress(int valPercent, string valTitle, string valMessage, bool valShowMessage) {
+        }
+    }
+
+    [Serializable]
+    public class CustomIdentity : IIdentity {
+        public CustomIdentity(string valLogin) {
+            Login = valLogin;
+        }
+        public string Login { get; private set; }
+        public string Name { get { return Login; } }
+        public string AuthenticationType { get { return "Cyretra"; } }
+        public bool IsAuthenticated { get { return true; } }
+    }
+}

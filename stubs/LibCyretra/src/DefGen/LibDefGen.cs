@@ -1,0 +1,80 @@
+// Sustituto del marco de trabajo: datos del programa en ejecución (país y producto, leídos del
+// archivo de configuración del programa) y la restricción de fechas del programa de demostración.
+// Este sustituto no tiene licencias: el programa es siempre de demostración.
+using System;
+using System.Configuration;
+using LibCyretra.Aos.Base;
+
+namespace LibCyretra.Aos.DefGen {
+    public class LibProgramInfo {
+        /// <summary>País del programa: clave "Pais" del archivo de configuración.</summary>
+        public string Country {
+            get { return ConfigurationManager.AppSettings["Pais"] ?? "Venezuela"; }
+        }
+
+        /// <summary>Iniciales del producto: clave "Programa" del archivo de configuración.</summary>
+        public string ProgramInitials {
+            get { return ConfigurationManager.AppSettings["Programa"] ?? LibProduct.GetInitialsSaw(); }
+        }
+
+        public string ProgramInitialsStr3 {
+            get { return ProgramInitials.Length > 3 ? ProgramInitials.Substring(0, 3) : ProgramInitials; }
+        }
+
+        public bool IsCountryEcuador() {
+            return LibString.S1IsEqualToS2(Country, "Ecuador");
+        }
+
+        public bool IsCountryVenezuela() {
+            return LibString.S1IsEqualToS2(Country, "Venezuela");
+        }
+    }
+
+    public static class LibDefGen {
+        private static readonly LibProgramInfo _ProgramInfo = new LibProgramInfo();
+
+        public static LibProgramInfo ProgramInfo {
+            get { return _ProgramInfo; }
+        }
+
+        public static bool IsProduct(string valInitials) {
+            return LibString.S1IsEqualToS2(ProgramInfo.ProgramInitials, valInitials);
+        }
+
+        /// <summary>Productos de nómina, derecho y ajuste por inflación, que llevan prefijo en sus tablas.</summary>
+        public static bool IsProductDNA() {
+            return IsProduct(LibProduct.GetInitialsDer()) || IsProduct(LibProduct.GetInitialsWinAxi()) || IsProduct(LibProduct.GetInitialsWinNomina());
+        }
+
+        /// <summary>
+        /// El programa de demostración sólo acepta fechas hasta el último día del mes en curso.
+        /// </summary>
+        public static bool DateIsGreaterThanDateLimitForEnterData(DateTime valDate, bool valIsForReport, eAccionSR valAction) {
+            return valDate.Date > FechaLimiteDemo();
+        }
+
+        public static string MessageDateRestrictionDemoProgram() {
+            return "Esta versión de demostración sólo admite fechas hasta el " + FechaLimiteDemo().ToString("dd/MM/yyyy") + ".";
+        }
+
+        private static DateTime FechaLimiteDemo() {
+            DateTime vHoy = LibDate.Today();
+            return new DateTime(vHoy.Year, vHoy.Month, 1).AddMonths(1).AddDays(-1);
+        }
+    }
+
+    public static class LibProduct {
+        public static string GetInitialsWinRet() { return "RET"; }
+        public static string GetInitialsWinCont() { return "CON"; }
+        public static string GetInitialsBugs() { return "BUG"; }
+        public static string GetInitialsDer() { return "DER"; }
+        public static string GetInitialsWinAxi() { return "AXI"; }
+        public static string GetInitialsWinNomina() { return "NOM"; }
+        public static string GetInitialsNomina() { return "NMN"; }
+        public static string GetInitialsAdmInterno() { return "ADI"; }
+        public static string GetInitialsSaw() { return "SAW"; }
+        public static string GetInitialsAdmEcuador() { return "ADE"; }
+        public static string GetInitialsWinIva() { return "IVA"; }
+        public static string GetInitialsWinIvaEcuador() { return "IVE"; }
+    }
+}

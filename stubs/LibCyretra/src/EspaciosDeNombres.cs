@@ -1,0 +1,12 @@
+// Sustituto del marco de trabajo: espacios de nombres que las partes importan con "using" sin usar
+// ningún tipo de ellos. Cada uno necesita un tipo para existir en el ensamblado.
+namespace LibCyretra.Aos.Base.Dal { internal static class clsEspacioDeNombres { } }
+namespace LibCyretra.Aos.Base.Dlg { internal static class clsEspacioDeNombres { } }
+namespace LibCyretra.Aos.BaseDeDatos { internal static class clsEspacioDeNombres { } }
+namespace LibCyretra.Aos.Cnf { internal static class clsEspacioDeNombres { } }
+namespace LibCyretra.Aos.Cross { internal static class clsEspacioDeNombres { } }
+namespace LibCyretra.Aos.Dal.Exceptions { internal static class clsEspacioDeNombres { } }
+namespace LibCyretra.Aos.Dal.Report { internal static class clsEspacioDeNombres { } }
+namespace LibCyretra.Aos.Dal.Rpt.Fmt { internal static class clsEspacioDeNombres { } }
+namespace LibCyretra.Aos.DefGen.Ccl { internal static class clsEspacioDeNombres { } }
+namespace LibCyretra.Aos.Dal.Brl { internal static class clsEspacioDeNombres { } }
