@@ -239,7 +239,7 @@ namespace Cyretra.Comun.Dal.TablasGen {
                 CurrentRecord = entity;
                 // Validation goes on through every record even after a failure, so all the errors
                 // are collected; the result is true only if every record passes.
-                result = result && Validate(valAction, out sErrors);
+                result = Validate(valAction, out sErrors) && result;
                 if (!sErrors.IsNullOrEmpty(true)) {
                     refErrorMessage.AppendLine(sErrors);
                 }

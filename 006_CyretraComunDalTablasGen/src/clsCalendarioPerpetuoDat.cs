@@ -254,10 +254,7 @@ namespace Cyretra.Comun.Dal.TablasGen {
             string vValidateMessage = "";
             foreach (CalendarioPerpetuo vItem in refRecords) {
                 CurrentRecord = vItem;
-                // With the && operator, once one record fails, Validate is no longer called for
-                // later records. Their messages are never collected, and the reused message from
-                // the failed record is appended again.
-                vResult = vResult && Validate(valAction, out vValidateMessage);
+                vResult = Validate(valAction, out vValidateMessage) && vResult;
                 if (!LibString.IsNullOrEmpty(vValidateMessage, true)) {
                     refErrorMessage.AppendLine(vValidateMessage);
                 }

@@ -231,9 +231,7 @@ namespace Cyretra.Comun.Dal.TablasGen{
             string validateMessage = "";
             foreach (Cambio insRecord in refRecords) {
                 this.CurrentRecord = insRecord;
-                // Because of &&, once one record fails, Validate is no longer called for the
-                // records after it.
-                isValid = isValid && Validate(valAction, out validateMessage);
+                isValid = Validate(valAction, out validateMessage) && isValid;
                 if (!LibString.IsNullOrEmpty(validateMessage, true)) {
                     refErrorMessage.AppendLine(validateMessage);    
                 }
@@ -360,13 +358,14 @@ namespace Cyretra.Comun.Dal.TablasGen{
                 progressMessage = string.Empty;
                 index = 0;
                 vImportResult = new LibXmlResult();
-                vImportResult.AddTitle("Importación Grupo de Activos");
+                vImportResult.AddTitle("Importación Cambio");
                 var Records = this.ParseToListEntity(refRecord);
                 LibCyretra.Aos.Dal.LibDatabase insDatabase = new LibCyretra.Aos.Dal.LibDatabase();
                 var count = Records.Count();
 
                 foreach (Cambio elemento in Records) {
                     progressMessage = string.Format("Insertando {0:n0} de {1:n0}", index, count);
+                    insDatabase.ExecSpNonQueryNonTransaction(insDatabase.ToSpName(DbSchema, "CambioINST"), ParametrosActualizacion(elemento, eAccionSR.Insertar));
                     // Cancellation is checked before the counter advances, so the progress shown
                     // stops at the last record reached.
                     if (valManager.CancellationPending) {
@@ -398,6 +397,18 @@ namespace Cyretra.Comun.Dal.TablasGen{
             foreach (var vRecord in records) {
                 vEntity = new Cambio();
                 vEntity.Clear();
+                if (vRecord.Element("CodigoMoneda") != null) {
+                    vEntity.CodigoMoneda = vRecord.Element("CodigoMoneda").Value;
+                }
+                if (vRecord.Element("FechaDeVigencia") != null) {
+                    vEntity.FechaDeVigencia = vRecord.Element("FechaDeVigencia").ToDate();
+                }
+                if (vRecord.Element("CambioAMonedaLocal") != null) {
+                    vEntity.CambioAMonedaLocal = LibConvert.ToDec(vRecord.Element("CambioAMonedaLocal").Value);
+                }
+                if (vRecord.Element("CambioAMonedaLocalVenta") != null) {
+                    vEntity.CambioAMonedaLocalVenta = LibConvert.ToDec(vRecord.Element("CambioAMonedaLocalVenta").Value);
+                }
                 vResult.Add(vEntity);
             }
             return vResult;

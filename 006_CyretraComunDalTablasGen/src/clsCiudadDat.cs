@@ -212,7 +212,7 @@ namespace Cyretra.Comun.Dal.TablasGen {
                 CurrentRecord = vRecord;
                 // The && keeps vResult false once any record fails, but Validate still runs for
                 // each later record because it is the right operand.
-                vResult = vResult  && Validate(valAction, out vErrorMessage);
+                vResult = Validate(valAction, out vErrorMessage) && vResult;
                 if(!LibString.IsNullOrEmpty(vErrorMessage, true)) {
                     refErrorMessage.AppendLine(vErrorMessage);
                 }

@@ -206,9 +206,7 @@ namespace Cyretra.Comun.Dal.TablasGen {
             // record after the loop.
             for (int rw = 0;rw < refRecords.Count;rw++) {
                 CurrentRecord = refRecords[rw];
-                // The && short-circuits. Once one record fails, Validate is no longer run for
-                // later records.
-                IsRecordValid = IsRecordValid && Validate(valAction, out strValidationMessage);
+                IsRecordValid = Validate(valAction, out strValidationMessage) && IsRecordValid;
                 if (! LibString.IsNullOrEmpty(strValidationMessage, true)){
                     refErrorMessage.AppendLine(strValidationMessage);
                 }

@@ -199,10 +199,7 @@ namespace Cyretra.Comun.Dal.TablasGen {
             string vMessageText = "";            
             foreach (Departamento item in refRecords) {
                 CurrentRecord = item;
-                // The && short-circuits after the first failure, so later records are not
-                // validated and add no messages. Their messages are appended only while all
-                // earlier records are still valid.
-                vResult = vResult && Validate(valAction, out vMessageText);
+                vResult = Validate(valAction, out vMessageText) && vResult;
                 // vMessageText is appended only while Validate still runs. After a failure it
                 // keeps the last value and is appended again.
                 if (!LibString.IsNullOrEmpty(vMessageText, true)) {
@@ -259,7 +256,7 @@ namespace Cyretra.Comun.Dal.TablasGen {
             if (LibString.IsNullOrEmpty(valNombre, true)) {
                 BuildValidationInfo(MsgRequiredField("Nombre"));
                 vResult = false;
-            } else if (valAction == eAccionSR.Insert && KeyExists(valNombre)) {
+            } else if (valAction == eAccionSR.Insert && KeyExistsNombre(valNombre)) {
                 BuildValidationInfo(MsgFieldValueAlreadyExist("Nombre", valNombre));
                 vResult = false;
             }
@@ -271,9 +268,15 @@ namespace Cyretra.Comun.Dal.TablasGen {
             Departamento vRecordBusqueda = new Departamento();
             vRecordBusqueda.Codigo = valCodigo;
             LibDatabase refMaster = new LibDatabase();
-			// Existence is always tested against the Codigo column of Comun.Departamento, whatever
-			// string is passed in.
 			vResult = refMaster.ExistsRecord(DbSchema + "." + "Departamento", "Codigo", ParametrosClave(vRecordBusqueda, false, false));
+            refMaster.Dispose();
+            return vResult;
+        }
+
+        private bool KeyExistsNombre(string valNombre) {
+            bool vResult = false;
+            LibDatabase refMaster = new LibDatabase();
+            vResult = refMaster.ExistsValue(DbSchema + "." + "Departamento", "Nombre", refMaster.InsSql.ToSqlValue(valNombre));
             refMaster.Dispose();
             return vResult;
         }

@@ -213,7 +213,7 @@ namespace Cyretra.Comun.Dal.TablasGen {
 				CurrentRecord = registro;
 				// Validate comes second so that the short-circuit on result does not skip
 				// validating the later records.
-				result = result && Validate(valAction, out errors);
+				result = Validate(valAction, out errors) && result;
 				if (!LibString.IsNullOrEmpty(errors, true)) {
 					refErrorMessage.AppendLine(errors);
 				}

@@ -211,10 +211,7 @@ namespace Cyretra.Comun.Dal.TablasGen {
             string vMessage = "";
             foreach (Moneda item in refRecords) {
                 CurrentRecord = item;
-                // Short-circuit evaluation means that once one record fails, Validate is no longer
-                // called for the rest, so later records add no messages; vMessage keeps the last
-                // value it received and may be appended again.
-                vResult = vResult && Validate(valAction, out vMessage);
+                vResult = Validate(valAction, out vMessage) && vResult;
                 if (!LibString.IsNullOrEmpty(vMessage, true))
                     refErrorMessage.AppendLine(vMessage);
             }

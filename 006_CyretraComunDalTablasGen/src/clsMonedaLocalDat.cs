@@ -200,7 +200,7 @@ namespace Cyretra.Comun.Dal.TablasGen {
                 CurrentRecord = item;
                 // Every record is still validated after one fails, so all messages are collected;
                 // result stays false once any record fails.
-                result = result && Validate(valAction, out errorMessage);
+                result = Validate(valAction, out errorMessage) && result;
                 // An empty message is skipped, so refErrorMessage gets only lines with content.
                 if (!LibString.IsNullOrEmpty(errorMessage, true)) {refErrorMessage.AppendLine(errorMessage);}
             }

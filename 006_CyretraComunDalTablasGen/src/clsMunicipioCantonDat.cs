@@ -98,9 +98,9 @@ namespace Cyretra.Comun.Dal.TablasGen {
                 if (vDb.ExistsValue("Comun.CalendarioPerpetuoDetalle", "CodigoMunicipioCanton", vDb.InsSql.ToSqlValue(vCurrentRecord.Codigo), true)) {
                     vTablas.AppendLine("Calendario Perpetuo Detalle");
                 }
-                // Success is only set when no referencing table was found; the default LibResponse
-                // value decides the outcome otherwise.
-                if (vTablas.Length == 0) {
+                // Success is only set when no referencing table was found and the origin is not
+                // the installation; the default LibResponse value decides the outcome otherwise.
+                if (vTablas.Length == 0 && vDescripcion == "") {
                     vResult.Success = true;
                 }
             } else {
@@ -109,10 +109,10 @@ namespace Cyretra.Comun.Dal.TablasGen {
             // The database object is released before the exception is thrown, so the throw below
             // does not leave it open.
             vDb.Dispose();
-            // When the refusal comes from the installation origin, the description is replaced by
-            // the foreign-key message, which then lists no tables if none were found.
             if (!vResult.Success) {
-                vDescripcion = LibResMsg.InfoForeignKeyCanNotBeDeleted(vTablas.ToString());
+                if (vDescripcion == "") {
+                    vDescripcion = LibResMsg.InfoForeignKeyCanNotBeDeleted(vTablas.ToString());
+                }
                 throw new CyretraAlertException(vDescripcion);
             }
             return vResult;
@@ -218,7 +218,7 @@ namespace Cyretra.Comun.Dal.TablasGen {
                 this.CurrentRecord = item;
                 // Validation continues on later records after a failure so every error message is
                 // collected, while the result stays false.
-                vResult = vResult && Validate(valAction, out vMessage);
+                vResult = Validate(valAction, out vMessage) && vResult;
                 if (!vMessage.IsNullOrEmpty(true)) {
                     refErrorMessage.AppendLine(vMessage);
                 }

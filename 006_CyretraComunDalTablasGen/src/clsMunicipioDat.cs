@@ -206,10 +206,7 @@ namespace Cyretra.Comun.Dal.TablasGen {
             string vMsg = "";
             foreach(var vItem in refRecords) {
                 CurrentRecord = vItem;
-                // Because of the short-circuit, once one record fails, Validate is no longer
-                // called for the later ones. Their messages are therefore not added to
-                // refErrorMessage.
-                vResult = vResult && Validate(valAction, out vMsg);
+                vResult = Validate(valAction, out vMsg) && vResult;
                 if (!LibString.IsNullOrEmpty(vMsg, true)) {
                     refErrorMessage.AppendLine(vMsg);
                 }

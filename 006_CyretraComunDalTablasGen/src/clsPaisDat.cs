@@ -216,7 +216,7 @@ namespace Cyretra.Comun.Dal.TablasGen {
             string sValError = "";
             foreach(Pais iPaisCurrent in refRecords) {
                 CurrentRecord = iPaisCurrent;
-                Result = Result && Validate(valAction, out sValError);
+                Result = Validate(valAction, out sValError) && Result;
                 if (!LibString.IsNullOrEmpty(sValError, true)) {
                     refErrorMessage.AppendLine(sValError);
                 }
@@ -270,23 +270,27 @@ namespace Cyretra.Comun.Dal.TablasGen {
             if (LibString.IsNullOrEmpty(valNombre, true)) {
                 BuildValidationInfo(MsgRequiredField("Nombre"));
                 Result = false;
-            } else if (valAction == eAccionSR.Insertar && KeyExists(valNombre)) {
+            } else if (valAction == eAccionSR.Insertar && KeyExistsNombre(valNombre)) {
                 BuildValidationInfo(MsgFieldValueAlreadyExist("Nombre", valNombre));
                 Result = false;
             }
             return Result;
         }
         #endregion
-        /// <summary>
-        /// The lookup always runs against the Codigo column of Comun.Pais, whatever string is
-        /// passed in.
-        /// </summary>
         private bool KeyExists(string valCodigo) {
             bool Result = false;
             Pais TempRecord = new Pais();
             TempRecord.Codigo=valCodigo;
             LibDatabase bd = new LibDatabase();
             Result = bd.ExistsRecord("Comun.Pais", "Codigo", ParametrosClave(TempRecord, false, false));
+            bd.Dispose();
+            return Result;
+        }
+
+        private bool KeyExistsNombre(string valNombre) {
+            bool Result = false;
+            LibDatabase bd = new LibDatabase();
+            Result = bd.ExistsValue("Comun.Pais", "Nombre", bd.InsSql.ToSqlValue(valNombre));
             bd.Dispose();
             return Result;
         }

@@ -203,7 +203,7 @@ namespace Cyretra.Comun.Dal.TablasGen {
             string errorMessage = "";
             foreach (PaisSunat item in refRecords) {
                 CurrentRecord = item;
-                result = result && Validate(valAction, out errorMessage);
+                result = Validate(valAction, out errorMessage) && result;
                 if(!errorMessage.IsNullOrEmpty(true)) {
                     refErrorMessage.AppendLine(errorMessage);
                 }

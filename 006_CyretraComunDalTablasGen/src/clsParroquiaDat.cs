@@ -193,10 +193,7 @@ namespace Cyretra.Comun.Dal.TablasGen {
             String vValidateMessage = "";
             foreach(Modelo.Parroquia vItem in refRecords) {
                 CurrentRecord = vItem;
-                // The && short-circuits, so once one record fails, Validate is no longer called
-                // for the rest and their messages are not appended; only errors up to the first
-                // failing record are reported.
-                Result = Result && Validate(valAction, out vValidateMessage);
+                Result = Validate(valAction, out vValidateMessage) && Result;
                 // vValidateMessage is reset by each Validate call, so it never carries a message
                 // from an earlier record into the error text.
                 if(!vValidateMessage.IsNullOrEmpty()) {

@@ -206,9 +206,7 @@ namespace Cyretra.Comun.Dal.TablasGen {
             string vErrorMessage = "";
             foreach (Provincia vRecord in refRecords) {
                 CurrentRecord = vRecord;
-                // The short-circuit stops calling Validate once one record has failed. Later
-                // records then add no messages to refErrorMessage.
-                vValidated = vValidated && Validate(valAction, out vErrorMessage);
+                vValidated = Validate(valAction, out vErrorMessage) && vValidated;
                 // The message is read even when Validate is skipped, so it still holds the text
                 // from the last record that was validated.
                 if (!LibString.IsNullOrEmpty(vErrorMessage, true)) {
@@ -267,7 +265,7 @@ namespace Cyretra.Comun.Dal.TablasGen {
             if (LibString.IsNullOrEmpty(valNombre, true)) {
                 BuildValidationInfo(MsgRequiredField("Nombre"));
                 vResult = false;
-            } else if (valAction == eAccionSR.Insertar && KeyExists(valNombre)) {
+            } else if (valAction == eAccionSR.Insertar && KeyExistsNombre(valNombre)) {
                 BuildValidationInfo(MsgFieldValueAlreadyExist("Nombre", valNombre));
                 vResult = false;
             }
@@ -281,6 +279,14 @@ namespace Cyretra.Comun.Dal.TablasGen {
                 // Only Codigo is sent and the timestamp is left out, since an existence check must
                 // match the key whatever the row's version is.
                 vResult = vBDD.ExistsRecord(DbSchema + ".Provincia", "Codigo", ParametrosClave(vRecordBusqueda, false, false));
+            }
+            return vResult;
+        }
+
+        private bool KeyExistsNombre(string valNombre) {
+            bool vResult = false;
+            using (LibDatabase vBDD = new LibDatabase()) {
+                vResult = vBDD.ExistsValue(DbSchema + ".Provincia", "Nombre", vBDD.InsSql.ToSqlValue(valNombre));
             }
             return vResult;
         }

@@ -200,10 +200,7 @@ namespace Cyretra.Comun.Dal.TablasGen {
 			// that field, not from a parameter.
 			foreach(SectorDeNegocio myCurrentRecors in refRecords) {
                 CurrentRecord = (SectorDeNegocio)myCurrentRecors;
-                // The && short-circuits: once one record fails, Validate is not called for the
-                // rest, so errors holds the last failure and is appended again for every remaining
-                // record.
-                result = result && Validate(valAction,out errors);
+                result = Validate(valAction,out errors) && result;
 				if (!LibString.IsNullOrEmpty(errors,true)) {
 					refErrorMessage.AppendLine(errors);
 				}

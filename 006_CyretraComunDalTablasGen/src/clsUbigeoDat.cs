@@ -220,10 +220,7 @@ public class clsUbigeoDat : LibData, ILibDataComponentWithSearch<IList<Ubigeo>, 
         string errorMessage = "";
         foreach (Ubigeo item in refRecords) {
             CurrentRecord = item;
-            // Because of short-circuit evaluation, records after the first invalid one are not
-            // validated; errorMessage keeps its last value, so that text can be appended again for
-            // each later record.
-            result = result && Validate(valAction, out errorMessage);
+            result = Validate(valAction, out errorMessage) && result;
             if (!LibString.IsNullOrEmpty(errorMessage, true)) {
                 refErrorMessage.AppendLine(errorMessage);
             }
@@ -276,7 +273,7 @@ public class clsUbigeoDat : LibData, ILibDataComponentWithSearch<IList<Ubigeo>, 
                 BuildValidationInfo(MsgRequiredField("Nombre"));
                 result = false;
             }
-        else if(valAction == eAccionSR.Insertar && KeyExists(valNombre)){
+        else if(valAction == eAccionSR.Insertar && KeyExistsNombre(valNombre)){
             BuildValidationInfo(MsgFieldValueAlreadyExist("Nombre", valNombre));
                  result = false;
         }
@@ -288,6 +285,13 @@ public class clsUbigeoDat : LibData, ILibDataComponentWithSearch<IList<Ubigeo>, 
         valRecordBusqueda.Codigo = valCodigo;
         LibDatabase enty = new LibDatabase();
         result = enty.ExistsRecord(DbSchema + ".Ubigeo", "Codigo", ParametrosClave(valRecordBusqueda, false, false));
+        enty.Dispose();
+        return result;
+    }
+    private bool KeyExistsNombre(string valNombre){
+        bool result = false;
+        LibDatabase enty = new LibDatabase();
+        result = enty.ExistsValue(DbSchema + ".Ubigeo", "Nombre", enty.InsSql.ToSqlValue(valNombre));
         enty.Dispose();
         return result;
     }

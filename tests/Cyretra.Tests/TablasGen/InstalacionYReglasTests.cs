@@ -38,6 +38,8 @@ namespace Cyretra.Tests.TablasGen {
             Assert.Contains("El campo", Assert.Throws<CyretraValidationException>(() => vDat.Insert(new List<Pais> { new Pais { Codigo = "", Nombre = "Sin codigo" } })).Message);
             vDat.Insert(new List<Pais> { new Pais { Codigo = "VE", Nombre = "Venezuela" } });
             Assert.Contains("Ya existe", Assert.Throws<CyretraValidationException>(() => vDat.Insert(new List<Pais> { new Pais { Codigo = "VE", Nombre = "Otro" } })).Message);
+            Assert.Contains("Nombre = Venezuela", Assert.Throws<CyretraValidationException>(() => vDat.Insert(new List<Pais> { new Pais { Codigo = "AR", Nombre = "Venezuela" } })).Message);
+            Assert.True(vDat.Insert(new List<Pais> { new Pais { Codigo = "CO", Nombre = "VE" } }).Success);
         }
 
         [Fact]
@@ -49,6 +51,8 @@ namespace Cyretra.Tests.TablasGen {
             Assert.True(vEstado.CanBeChoosen(new List<EstadoProvincia> { vLara }, eAccionSR.Eliminar).Success);
             vMunicipio.Insert(new List<MunicipioCanton> { new MunicipioCanton { CodigoEstadoProvincia = "01", Codigo = "01", Nombre = "Iribarren" } });
             Assert.Throws<CyretraAlertException>(() => vEstado.CanBeChoosen(new List<EstadoProvincia> { vLara }, eAccionSR.Eliminar));
+            MunicipioCanton vInstalado = new MunicipioCanton { CodigoEstadoProvincia = "02", Codigo = "01", Nombre = "Maracaibo", fldOrigenAsEnum = eInsertSource.Installation };
+            Assert.Contains("instalación", Assert.Throws<CyretraAlertException>(() => vMunicipio.CanBeChoosen(new List<MunicipioCanton> { vInstalado }, eAccionSR.Eliminar)).Message);
         }
 
         [Fact]

@@ -261,14 +261,17 @@ namespace LibCyretra.Aos.Dal {
             Filas.Remove(BuscarParaEscribir(valParametros));
         }
 
-        /// <summary>Borra el detalle del maestro y agrega una fila por cada registro del parámetro XML.</summary>
+        /// <summary>
+        /// Borra el detalle del maestro y agrega una fila por cada registro del parámetro XML; el maestro con
+        /// su lista GpData... de detalle vacía no es un registro.
+        /// </summary>
         internal void InsertarDetalle(Dictionary<string, object> valParametros) {
             Filas.RemoveAll(vFila => Coincide(vFila, valParametros));
             XElement vXml = valParametros.Values.OfType<XElement>().FirstOrDefault();
             if (vXml == null) {
                 return;
             }
-            foreach (XElement vRegistro in vXml.DescendantsAndSelf().Where(vE => vE.HasElements && vE.Elements().All(vHijo => !vHijo.HasElements))) {
+            foreach (XElement vRegistro in vXml.DescendantsAndSelf().Where(vE => vE.HasElements && vE.Elements().All(vHijo => !vHijo.HasElements && !vHijo.Name.LocalName.StartsWith("GpData")))) {
                 Dictionary<string, object> vFila = vRegistro.Elements().ToDictionary(vE => vE.Name.LocalName, vE => (object)vE.Value, StringComparer.OrdinalIgnoreCase);
                 foreach (KeyValuePair<string, object> vP in valParametros.Where(vP => !(vP.Value is XElement))) {
                     vFila[vP.Key] = vP.Value;

@@ -1,7 +1,7 @@
 // Sustituto del marco de trabajo: acceso a la base de datos (LibDatabase, LibTrn, LibDataScope)
 // sobre el catálogo en memoria. Las llamadas a procedimientos Gp_ actúan sobre sus tablas; las
 // consultas de existencia y de consecutivos responden desde las filas. El SQL libre no se
-// interpreta: no trae filas ni cambia nada.
+// interpreta (salvo el DROP TABLE y el INSERT ... SELECT de una migración): no trae filas ni cambia nada.
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -51,8 +51,31 @@ namespace LibCyretra.Aos.Dal {
             return ToXmlDocument(null);
         }
 
+        /// <summary>
+        /// Sólo hace "DROP TABLE tabla" e "INSERT INTO tabla (columnas) SELECT columnas FROM tabla" sin condición,
+        /// como los de una migración; cualquier otro SQL no cambia nada y da cero filas.
+        /// </summary>
         public int Execute(string valSql) {
-            return 0;
+            Match vM = Regex.Match(valSql ?? "", @"^\s*DROP\s+TABLE\s+([\w.]+)\s*$", RegexOptions.IgnoreCase);
+            if (vM.Success) {
+                LibCatalogo.Borrar(eDboType.Table, vM.Groups[1].Value);
+                return 0;
+            }
+            vM = Regex.Match(valSql ?? "", @"^\s*INSERT\s+INTO\s+([\w.]+)\s*\(([^)]*)\)\s*SELECT\s+(.+?)\s+FROM\s+([\w.]+)\s*$", RegexOptions.IgnoreCase | RegexOptions.Singleline);
+            if (!vM.Success) {
+                return 0;
+            }
+            clsTablaEnMemoria vDestino = LibCatalogo.Tabla(vM.Groups[1].Value);
+            clsTablaEnMemoria vOrigen = LibCatalogo.Tabla(vM.Groups[4].Value);
+            if (vDestino == null || vOrigen == null) {
+                throw LibCatalogo.CrearSqlException(208, "Invalid object name '" + (vDestino == null ? vM.Groups[1].Value : vM.Groups[4].Value) + "'.");
+            }
+            string[] vColumnas = vM.Groups[2].Value.Split(',').Select(vC => vC.Trim()).ToArray();
+            string[] vValores = vM.Groups[3].Value.Split(',').Select(vC => vC.Trim().Split('.').Last()).ToArray();
+            foreach (Dictionary<string, object> vFila in vOrigen.Filas.ToList()) {
+                vDestino.Insertar(Enumerable.Range(0, vColumnas.Length).ToDictionary(vI => vColumnas[vI], vI => clsTablaEnMemoria.Valor(vFila, vValores[vI]), StringComparer.OrdinalIgnoreCase));
+            }
+            return vOrigen.Filas.Count;
         }
 
         public int Execute(string valSql, StringBuilder valParameters, int valCmdTimeOut, bool valUseTransaction) {
