@@ -1,13 +1,6 @@
 using System.ComponentModel.DataAnnotations;
 using System.Windows;
 using System.Windows.Controls;
-using Cyretra.Adm.Brl.CAnticipo;
-using Cyretra.Adm.Ccl.CAnticipo;
-using Cyretra.Adm.Uil.CAnticipo.ViewModel;
-using Cyretra.Saw.Lib;
-using Cyretra.Saw.Uil;
-using LibCyretra.Aos.Base.Report;
-using LibCyretra.Aos.UI.Mvvm.Report;
 
 namespace Cyretra.Adm.Uil.CAnticipo.Reportes {
     /// <summary>

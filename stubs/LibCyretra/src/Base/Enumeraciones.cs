@@ -13,7 +13,7 @@ namespace LibCyretra.Aos.Base {
 
     public enum eProcessMessageType {
         SpName, Query, QueryAd, Message, SpQuery, QueryOrFunct, QueryString, QueryEnum, QueryInfo, SqlQuery,
-        QueryStored, CustomMessage, SPInfo, QueryLibCyretra, QueryCollection
+        QueryStored, CustomMessage, SPInfo, QueryLibCyretra, QueryCollection, QueryNext
     }
 
     public enum eXmlResultType {
