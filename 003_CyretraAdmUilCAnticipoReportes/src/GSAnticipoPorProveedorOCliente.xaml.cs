@@ -1,6 +1,7 @@
 using System.ComponentModel.DataAnnotations;
 using System.Windows;
 using System.Windows.Controls;
+using LibCyretra.Aos.Base.Report;
 
 namespace Cyretra.Adm.Uil.CAnticipo.Reportes {
     /// <summary>
