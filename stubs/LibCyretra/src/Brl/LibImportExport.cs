@@ -1,7 +1,8 @@
 // Sustituto del marco de trabajo: instalación de los valores iniciales de una tabla desde un archivo
 // de texto delimitado (LibImportExport), los delimitadores (eExportDelimiterType), la carpeta de
 // las tablas comunes de cada país (LibWorkPaths) y el contrato de las clases de importación.
-// Cada línea del archivo es un registro; sus campos van, en orden, a los de la clase de importación.
+// Cada línea del archivo es un registro; sus campos van, en orden, a los de la clase de importación. Sin
+// separador (OnlyCRLF, Enter) cada línea es un campo, y un registro toma tantas líneas como campos tiene.
 using System;
 using System.IO;
 using System.Linq;
@@ -13,15 +14,15 @@ using LibCyretra.Aos.DefGen;
 
 namespace LibCyretra.Aos.Base {
     public enum eExportDelimiterType {
-        TAB = 0, Tabulador = 0, Tabulator = 0, TabDelimiter = 0, UseTab = 0,
+        TAB = 0, Tab = 0, Tabulador = 0, Tabulator = 0, TabDelimiter = 0, UseTab = 0,
         SemiColon = 1, PointAndComma = 1,
         Tilde = 2,
         CommaDelimited = 3,
-        OnlyCRLF = 4
+        OnlyCRLF = 4, Enter = 4
     }
 
     public static class LibEExportDelimiterType {
-        /// <summary>El separador de campos; con OnlyCRLF no hay separador: cada línea es un solo campo.</summary>
+        /// <summary>El separador de campos; con OnlyCRLF o Enter no hay separador: cada línea es un solo campo.</summary>
         public static string ToDelimiter(eExportDelimiterType valType) {
             switch (valType) {
                 case eExportDelimiterType.SemiColon: return ";";
@@ -82,8 +83,10 @@ namespace LibCyretra.Aos.UI.Wpf {
                 return false;
             }
             XElement vGpData = new XElement("GpData");
-            foreach (string vLinea in File.ReadAllLines(valFile, Encoding.UTF8).Where(vL => vL.Trim().Length > 0)) {
-                string[] vValores = valDelimiter.Length == 0 ? new[] { vLinea } : vLinea.Split(new[] { valDelimiter }, StringSplitOptions.None);
+            string[] vLineas = File.ReadAllLines(valFile, Encoding.UTF8).Where(vL => vL.Trim().Length > 0).ToArray();
+            int vPorRegistro = valDelimiter.Length == 0 ? Math.Max(1, valImpExp.Fields.Length) : 1;
+            for (int vInicio = 0; vInicio < vLineas.Length; vInicio += vPorRegistro) {
+                string[] vValores = valDelimiter.Length == 0 ? vLineas.Skip(vInicio).Take(vPorRegistro).ToArray() : vLineas[vInicio].Split(new[] { valDelimiter }, StringSplitOptions.None);
                 vGpData.Add(new XElement("GpResult", valImpExp.Fields.Select((vCampo, vI) => new XElement(vCampo, vI < vValores.Length ? vValores[vI].Trim() : ""))));
             }
             using (XmlReader vReader = vGpData.CreateReader()) {

@@ -1,0 +1,36 @@
+using System;
+
+namespace Cyretra.Saw.Ccl.Vehiculo {
+    [Serializable]
+    public class Marca {
+        #region Variables
+        private string _Nombre;
+        private long _fldTimeStamp;
+        #endregion //Variables
+
+        #region Propiedades
+        public string Nombre {
+            get { return _Nombre; }
+            set { _Nombre = value; }
+        }
+
+        public long fldTimeStamp {
+            get { return _fldTimeStamp; }
+            set { _fldTimeStamp = value; }
+        }
+        #endregion //Propiedades
+
+        #region Constructores
+        public Marca() {
+            Clear();
+        }
+        #endregion //Constructores
+
+        #region Metodos Generados
+        public void Clear() {
+            _Nombre = "";
+            _fldTimeStamp = 0;
+        }
+        #endregion //Metodos Generados
+    } //End of class Marca
+} //End of namespace Cyretra.Saw.Ccl.Vehiculo
