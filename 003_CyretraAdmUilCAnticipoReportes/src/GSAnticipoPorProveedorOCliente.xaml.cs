@@ -2,6 +2,7 @@ using System.ComponentModel.DataAnnotations;
 using System.Windows;
 using System.Windows.Controls;
 using LibCyretra.Aos.Base.Report;
+using LibCyretra.Aos.UI.Mvvm.Report;
 
 namespace Cyretra.Adm.Uil.CAnticipo.Reportes {
     /// <summary>

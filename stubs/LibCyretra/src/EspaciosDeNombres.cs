@@ -10,3 +10,12 @@ namespace LibCyretra.Aos.Dal.Report { internal static class clsEspacioDeNombres 
 namespace LibCyretra.Aos.Dal.Rpt.Fmt { internal static class clsEspacioDeNombres { } }
 namespace LibCyretra.Aos.DefGen.Ccl { internal static class clsEspacioDeNombres { } }
 namespace LibCyretra.Aos.Dal.Brl { internal static class clsEspacioDeNombres { } }
+namespace LibCyretra.Aos.Base.Exportacion { internal static class clsEspacioDeNombres { } }
+namespace LibCyretra.Aos.Base.Security { internal static class clsEspacioDeNombres { } }
+namespace LibCyretra.Aos.Base.Aplication.Recovery { internal static class clsEspacioDeNombres { } }
+namespace LibCyretra.Aos.Brl.Reports { internal static class clsEspacioDeNombres { } }
+namespace LibCyretra.Aos.Brl.Classes { internal static class clsEspacioDeNombres { } }
+namespace LibCyretra.Aos.Report { internal static class clsEspacioDeNombres { } }
+namespace LibCyretra.Aos.DefProg { internal static class clsEspacioDeNombres { } }
+namespace LibCyretra.Aos.ARRpt.SemanticZoom { internal static class clsEspacioDeNombres { } }
+namespace LibCyretra.Aos.ARRpt.Model { internal static class clsEspacioDeNombres { } }

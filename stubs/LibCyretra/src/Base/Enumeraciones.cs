@@ -8,7 +8,11 @@ namespace LibCyretra.Aos.Base {
         Consultar = 6, Select = 6,
         Eliminar = 11, Delete = 11, Borrar = 11,
         Buscar = 20, BuscarTipoCaracter, ConsultarForEdit, FijarValoresPorDefecto, ImportBussinesClass,
-        ImportarXML, Imprimir, InsertarAlImportar, ValidarTodo
+        ImportarXML, Imprimir, InsertarAlImportar, ValidarTodo,
+        Instalar = 40, Install = 40, InstallDefaultData = 40,
+        ReInstalar = 41, ReInstall = 41, ReEstablecer = 41,
+        RestartRecordConsecutive = 42,
+        Importar = 43
     }
 
     public enum eProcessMessageType {

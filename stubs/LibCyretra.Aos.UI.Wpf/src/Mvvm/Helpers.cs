@@ -1,0 +1,92 @@
+// Sustituto del marco de trabajo: la descripción de las columnas de las listas (LibGridColum), los
+// criterios de búsqueda de las conexiones (LibSearchCriteria) y los atributos de validación de los
+// ViewModels de entrada (LibRequired, LibCustomValidation), que LibInputViewModel revisa al grabar.
+using System;
+using System.ComponentModel.DataAnnotations;
+
+namespace LibCyretra.Aos.UI.Mvvm.Helpers {
+    public enum eGridColumType {
+        Generic, TwoMonthsLeadingDash, Money, Enum, CheckBox, ConnectionDinamic, CodeField, DateFieldType, NameField,
+        IdentificationField, Date, Decimal, Connection, ConectionKey
+    }
+
+    public enum eTextAlignment {
+        Left, Center, Right
+    }
+
+    /// <summary>La propiedad es una columna de la lista: su encabezado y cómo se muestra, busca e imprime.</summary>
+    [AttributeUsage(AttributeTargets.Property, AllowMultiple = false, Inherited = true)]
+    public class LibGridColumAttribute : Attribute {
+        public LibGridColumAttribute(string initHeader) : this(initHeader, eGridColumType.Generic) {
+        }
+
+        public LibGridColumAttribute(string initHeader, eGridColumType initType) {
+            Header = initHeader;
+            Type = initType;
+            IsForSearch = true;
+        }
+
+        public string Header { get; private set; }
+        public eGridColumType Type { get; private set; }
+        public int Width { get; set; }
+        public int WidthForPrinting { get; set; }
+        public int MaxWidth { get; set; }
+        public int MaxLength { get; set; }
+        public eTextAlignment Alignment { get; set; }
+        public int ColumnOrder { get; set; }
+        public bool IsForSearch { get; set; }
+        public string PrintingMemberPath { get; set; }
+        public string DbMemberPath { get; set; }
+        public string DisplayMemberPath { get; set; }
+        public string BindingStringFormat { get; set; }
+        public string ConditionalPropertyDecimalDigits { get; set; }
+        public string ConnectionDisplayMemberPath { get; set; }
+        public string ConnectionModelPropertyName { get; set; }
+        public string ConnectionSearchCommandName { get; set; }
+        public bool IsLocalizable { get; set; }
+        public string HeaderEc { get; set; }
+    }
+}
+
+namespace LibCyretra.Aos.UI.Mvvm {
+    /// <summary>
+    /// Un criterio de búsqueda de una conexión: el campo y su valor. El creado desde un texto escrito
+    /// por el usuario busca los registros cuyo campo empieza con ese texto; el otro, los de ese valor.
+    /// </summary>
+    public class LibSearchCriteria {
+        private LibSearchCriteria(string initField, object initValue, bool initFromText) {
+            Field = initField;
+            Value = initValue;
+            IsFromText = initFromText;
+        }
+
+        public string Field { get; private set; }
+        public object Value { get; private set; }
+        public bool IsFromText { get; private set; }
+
+        public static LibSearchCriteria CreateCriteria(string valField, object valValue) {
+            return new LibSearchCriteria(valField, valValue, false);
+        }
+
+        public static LibSearchCriteria CreateCriteriaFromText(string valField, string valText) {
+            return new LibSearchCriteria(valField, valText ?? string.Empty, true);
+        }
+    }
+}
+
+namespace LibCyretra.Aos.UI.Mvvm.Validation {
+    /// <summary>El campo no puede quedar vacío (ni en blanco) al grabar.</summary>
+    [AttributeUsage(AttributeTargets.Property, AllowMultiple = false, Inherited = true)]
+    public class LibRequiredAttribute : RequiredAttribute {
+    }
+
+    /// <summary>Al grabar se llama al método del ViewModel con ese nombre (sin parámetros, devuelve un ValidationResult).</summary>
+    [AttributeUsage(AttributeTargets.Property, AllowMultiple = true, Inherited = true)]
+    public class LibCustomValidationAttribute : Attribute {
+        public LibCustomValidationAttribute(string initMethodName) {
+            MethodName = initMethodName;
+        }
+
+        public string MethodName { get; private set; }
+    }
+}

@@ -1,0 +1,65 @@
+// Sustituto del marco de trabajo: bases de los ViewModels (LibCyretra.Aos.UI.Mvvm): avisos de cambio,
+// nombre del módulo, título y cinta; LibGenericViewModel es la de las pantallas de proceso.
+// Ningún miembro de estas bases usa tipos de WPF: la consola y las pruebas las usan tal cual.
+using System.ComponentModel;
+using LibCyretra.Aos.UI.Mvvm.Ribbon;
+
+namespace LibCyretra.Aos.UI.Mvvm {
+    public abstract class LibViewModelBase : INotifyPropertyChanged {
+        #region Variables
+        private string _Title;
+        #endregion
+
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        #region Propiedades
+        public abstract string ModuleName { get; }
+
+        public string Title {
+            get { return _Title; }
+            set {
+                if (_Title != value) {
+                    _Title = value;
+                    RaisePropertyChanged("Title");
+                }
+            }
+        }
+
+        public LibRibbonData RibbonData { get; private set; } = new LibRibbonData();
+        #endregion
+
+        public void RaisePropertyChanged(string valPropertyName) {
+            PropertyChangedEventHandler vHandler = PropertyChanged;
+            if (vHandler != null) {
+                vHandler(this, new PropertyChangedEventArgs(valPropertyName));
+            }
+        }
+
+        protected static LibRibbonButtonData CreateRibbonButtonData(string valLabel, System.Windows.Input.ICommand valCommand, System.Uri valImage, string valToolTipDescription, string valToolTipTitle) {
+            return new LibRibbonButtonData { Label = valLabel, Command = valCommand, LargeImage = valImage, ToolTipDescription = valToolTipDescription, ToolTipTitle = valToolTipTitle };
+        }
+    }
+
+    /// <summary>Pantalla de un proceso: sus comandos y su cinta, con el grupo "Acciones" donde van sus botones.</summary>
+    public abstract class LibGenericViewModel : LibViewModelBase {
+        protected LibGenericViewModel() {
+            Title = ModuleName;
+            InitializeCommands();
+            InitializeRibbon();
+        }
+
+        protected virtual void InitializeCommands() {
+        }
+
+        protected virtual void InitializeRibbon() {
+            LibRibbonTabData vTab = new LibRibbonTabData(ModuleName);
+            LibRibbonGroupData vGroup = new LibRibbonGroupData("Acciones");
+            vTab.AddTabGroupData(vGroup);
+            RibbonData.TabDataCollection.Add(vTab);
+        }
+
+        protected void InitializeLookAndFeel() {
+            RaisePropertyChanged(string.Empty);
+        }
+    }
+}

@@ -1,0 +1,20 @@
+// Sustituto del marco de trabajo: permisos del usuario en uso (LibSecurityManager) y valores de las
+// enumeraciones (LibEnumHelper). Un permiso es el rol "módulo.acción" del usuario del hilo
+// (Thread.CurrentPrincipal), que el programa anfitrión arma al iniciar.
+using System;
+using System.Linq;
+using System.Threading;
+
+namespace LibCyretra.Aos.Base {
+    public static class LibSecurityManager {
+        public static bool CurrentUserHasAccessTo(string valModule, string valAction) {
+            return Thread.CurrentPrincipal != null && Thread.CurrentPrincipal.IsInRole(valModule + "." + valAction);
+        }
+    }
+
+    public static class LibEnumHelper<T> where T : struct {
+        public static T[] GetValuesInArray() {
+            return Enum.GetValues(typeof(T)).Cast<T>().Distinct().ToArray();
+        }
+    }
+}
