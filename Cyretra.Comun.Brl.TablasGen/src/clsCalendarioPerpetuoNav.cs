@@ -40,7 +40,12 @@ namespace Cyretra.Comun.Brl.TablasGen {
             return CrearDat().QueryInfo(valType, valProcessMessage, valParameters);
         }
 
+        /// <summary>La lista de búsqueda de la tabla de localización que piden los detalles, o la del calendario.</summary>
         public bool GetDataFromModule(string valModule, ref XmlDocument refXmlDocument, StringBuilder valXmlParamsExpression) {
+            ILibBusinessSearch vConexion = clsConexionesDeLocalizacion.NavDeConexion(valModule);
+            if (vConexion != null) {
+                return vConexion.GetDataFromModule(valModule, ref refXmlDocument, valXmlParamsExpression);
+            }
             return CrearDat().ConnectFk(ref refXmlDocument, eProcessMessageType.SpName, "Comun.Gp_CalendarioPerpetuoSCH", valXmlParamsExpression);
         }
         #endregion //ILibBusinessMasterComponentWithSearch

@@ -19,6 +19,10 @@ namespace Cyretra.Comun.Brl.TablasGen {
             return new clsCambioDat();
         }
 
+        protected override ILibBusinessSearch NavDeConexion(string valModule) {
+            return LibString.S1IsEqualToS2(valModule, "Moneda") ? new clsMonedaNav() : null;
+        }
+
         #region ICambioPdn
         /// <summary>
         /// Lee el tipo de cambio del dólar publicado por la Sunat del servicio que nombra la clave

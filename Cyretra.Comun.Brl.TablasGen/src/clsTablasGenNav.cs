@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Text;
 using System.Xml;
 using System.Xml.Linq;
+using Cyretra.Comun.Ccl.TablasGen;
 using LibCyretra.Aos.Base;
 using LibCyretra.Aos.Catching;
 
@@ -13,13 +14,15 @@ namespace Cyretra.Comun.Brl.TablasGen {
     public abstract class clsTablasGenNav<T> : ILibBusinessComponentWithSearch<IList<T>, IList<T>> {
         #region Variables
         private readonly string _Tabla;
+        private readonly string _Esquema;
         private readonly eProcessMessageType _TipoSp;
         private readonly eProcessMessageType _TipoMensaje;
         #endregion //Variables
 
         #region Constructores
-        protected clsTablasGenNav(string initTabla, eProcessMessageType initTipoSp = eProcessMessageType.SpName, eProcessMessageType initTipoMensaje = eProcessMessageType.Message) {
+        protected clsTablasGenNav(string initTabla, eProcessMessageType initTipoSp = eProcessMessageType.SpName, eProcessMessageType initTipoMensaje = eProcessMessageType.Message, string initEsquema = "Comun") {
             _Tabla = initTabla;
+            _Esquema = initEsquema;
             _TipoSp = initTipoSp;
             _TipoMensaje = initTipoMensaje;
         }
@@ -31,9 +34,16 @@ namespace Cyretra.Comun.Brl.TablasGen {
 
         protected abstract ILibDataComponentWithSearch<IList<T>, IList<T>> CrearDat();
 
+        /// <summary>Las reglas de la tabla de otro módulo que la pantalla consulta (una conexión); null si el módulo es el propio.</summary>
+        protected virtual ILibBusinessSearch NavDeConexion(string valModule) {
+            return null;
+        }
+
         #region ILibBusinessComponentWithSearch
+        /// <summary>Las búsquedas del registro de la pantalla (SpName, y QuestionForReport y SilentMsg, que no preguntan ni avisan) van con el tipo que atiende la clase de datos.</summary>
         public IList<T> GetData(eProcessMessageType valType, string valProcessMessage, StringBuilder valParameters) {
-            return CrearDat().GetData(valType == eProcessMessageType.SpName ? _TipoSp : valType, valProcessMessage, valParameters);
+            bool vEsBusqueda = valType == eProcessMessageType.SpName || valType == eProcessMessageType.QuestionForReport || valType == eProcessMessageType.SilentMsg;
+            return CrearDat().GetData(vEsBusqueda ? _TipoSp : valType, valProcessMessage, valParameters);
         }
 
         public LibResponse DoAction(IList<T> refRecord, eAccionSR valAction, XmlReader valExtended = null) {
@@ -60,11 +70,33 @@ namespace Cyretra.Comun.Brl.TablasGen {
             return CrearDat().QueryInfo(vEsMensaje ? _TipoMensaje : valType, valProcessMessage, valParameters);
         }
 
-        /// <summary>La lista de búsqueda de la tabla (su procedimiento SCH), sea cual sea el nombre del módulo que la pide.</summary>
+        /// <summary>
+        /// La lista de búsqueda (procedimiento SCH) de la tabla del módulo que la pide: la de una conexión de
+        /// la pantalla, o la propia.
+        /// </summary>
         public bool GetDataFromModule(string valModule, ref XmlDocument refXmlDocument, StringBuilder valXmlParamsExpression) {
+            ILibBusinessSearch vConexion = NavDeConexion(valModule);
+            if (vConexion != null) {
+                return vConexion.GetDataFromModule(valModule, ref refXmlDocument, valXmlParamsExpression);
+            }
             ILibDataFKSearch vDat = CrearDat();
-            return vDat.ConnectFk(ref refXmlDocument, eProcessMessageType.SpName, "Comun.Gp_" + _Tabla + "SCH", valXmlParamsExpression);
+            return vDat.ConnectFk(ref refXmlDocument, eProcessMessageType.SpName, _Esquema + ".Gp_" + _Tabla + "SCH", valXmlParamsExpression);
         }
         #endregion //ILibBusinessComponentWithSearch
+    }
+
+    /// <summary>
+    /// Las conexiones a las tablas de localización, que se piden con el nombre que les da el país
+    /// (Estado o Provincia, Municipio o Cantón).
+    /// </summary>
+    internal static class clsConexionesDeLocalizacion {
+        internal static ILibBusinessSearch NavDeConexion(string valModule) {
+            if (LibString.S1IsEqualToS2(valModule, clsLocalizacion.PromptEstadoProvincia)) {
+                return new clsEstadoProvinciaNav();
+            } else if (LibString.S1IsEqualToS2(valModule, clsLocalizacion.PromptMunicipioCanton)) {
+                return new clsMunicipioCantonNav();
+            }
+            return null;
+        }
     }
 }

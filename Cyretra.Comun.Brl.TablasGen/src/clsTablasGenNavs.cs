@@ -59,7 +59,7 @@ namespace Cyretra.Comun.Brl.TablasGen {
     }
 
     public class clsMonedaNav : clsTablasGenNav<Moneda> {
-        public clsMonedaNav() : base("Moneda") {
+        public clsMonedaNav() : base("Moneda", initEsquema: "dbo") {
         }
 
         protected override ILibDataComponentWithSearch<IList<Moneda>, IList<Moneda>> CrearDat() {
@@ -74,6 +74,10 @@ namespace Cyretra.Comun.Brl.TablasGen {
         protected override ILibDataComponentWithSearch<IList<MunicipioCanton>, IList<MunicipioCanton>> CrearDat() {
             return new clsMunicipioCantonDat();
         }
+
+        protected override ILibBusinessSearch NavDeConexion(string valModule) {
+            return LibString.S1IsEqualToS2(valModule, clsLocalizacion.PromptEstadoProvincia) ? new clsEstadoProvinciaNav() : null;
+        }
     }
 
     public class clsMunicipioCiudadNav : clsTablasGenNav<MunicipioCiudad> {
@@ -82,6 +86,15 @@ namespace Cyretra.Comun.Brl.TablasGen {
 
         protected override ILibDataComponentWithSearch<IList<MunicipioCiudad>, IList<MunicipioCiudad>> CrearDat() {
             return new clsMunicipioCiudadDat();
+        }
+
+        protected override ILibBusinessSearch NavDeConexion(string valModule) {
+            if (LibString.S1IsEqualToS2(valModule, "Ciudad")) {
+                return new clsCiudadNav();
+            } else if (LibString.S1IsEqualToS2(valModule, "Municipio")) {
+                return new clsMunicipioNav();
+            }
+            return null;
         }
     }
 
@@ -118,6 +131,10 @@ namespace Cyretra.Comun.Brl.TablasGen {
 
         protected override ILibDataComponentWithSearch<IList<Parroquia>, IList<Parroquia>> CrearDat() {
             return new clsParroquiaDat();
+        }
+
+        protected override ILibBusinessSearch NavDeConexion(string valModule) {
+            return clsConexionesDeLocalizacion.NavDeConexion(valModule);
         }
     }
 

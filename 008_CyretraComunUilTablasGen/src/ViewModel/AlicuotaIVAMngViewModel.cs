@@ -12,7 +12,7 @@ namespace Cyretra.Comun.Uil.TablasGen.ViewModel {
     /// read-only and the airfare column is hidden.
     /// </summary>
     [LibMefInstallValuesMetadata(typeof(AlicuotaIVAMngViewModel))]
-    public class AlicuotaIVAMngViewModel : LibMngViewModel<AlicuotaIVAViewModel, AlicuotaIVA> {
+    public class AlicuotaIVAMngViewModel : LibMngViewModel<AlicuotaIVAViewModel, AlicuotaIVA>, ILibMefInstallValues {
         #region Propiedades
 
         public override string ModuleName {
@@ -114,6 +114,10 @@ namespace Cyretra.Comun.Uil.TablasGen.ViewModel {
         /// Only Insertar does anything, seeding the default record. Any other action returns false
         /// without touching data.
         /// </summary>
+        bool ILibMefInstallValues.InstallFromFile() {
+            return InstallOrReInstallDataFromFile(eAccionSR.Insertar);
+        }
+
         internal bool InstallOrReInstallDataFromFile(eAccionSR valAction) {
             bool result = false;
             IAlicuotaIVAPdn iAlicuotaIVANav = new Brl.TablasGen.clsAlicuotaIVANav();

@@ -14,8 +14,6 @@ using Cyretra.Comun.Brl.TablasGen.Reportes;
 using Cyretra.Comun.Ccl.TablasGen;
 using LibCyretra.Aos.UI.Mvvm.Validation;
 using System.IO;
-using Cyretra.Comun.Ccl.SttDef;
-using Cyretra.Comun.Brl.SttDef;
 using LibCyretra.Aos.UI.Wpf;
 
 namespace Cyretra.Comun.Uil.TablasGen.ViewModel

@@ -15,9 +15,7 @@ using LibCyretra.Aos.UI.Mvvm.Help;
 using System.Windows;
 using LibCyretra.Aos.UI.Mvvm.Search;
 using LibCyretra.Aos.UI.Mvvm.Resources;
-using Cyretra.Comun.Ccl.SttDef;
 using LibCyretra.Aos.UI.Mvvm.Ribbon;
-using Cyretra.Comun.Brl.SttDef;
 using LibCyretra.Aos.Brl.Classes;
 
 

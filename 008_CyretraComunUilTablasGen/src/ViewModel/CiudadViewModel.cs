@@ -11,6 +11,7 @@ using LibCyretra.Aos.UI.Mvvm.Messaging;
 using LibCyretra.Aos.UI.Wpf;
 using System.ComponentModel.DataAnnotations;
 using Cyretra.Comun.Ccl.TablasGen;
+using Cyretra.Comun.Brl.TablasGen;
 using LibCyretra.Aos.Base;
 
 namespace Cyretra.Comun.Uil.TablasGen.ViewModel {

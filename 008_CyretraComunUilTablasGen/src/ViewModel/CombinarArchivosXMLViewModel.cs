@@ -23,7 +23,6 @@ using LibCyretra.Aos.UI.Mvvm.MessageBoxService;
 using LibCyretra.Aos.UI.Mvvm.Ribbon;
 using System.Windows;
 using LibCyretra.Aos.ARRpt;
-using Cyretra.Comun.Uil.TablasGen.Listados;
 using Cyretra.Comun.Ccl.TablasGen;
 using Cyretra.Comun.Brl.TablasGen;
 

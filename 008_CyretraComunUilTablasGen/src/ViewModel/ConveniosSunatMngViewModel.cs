@@ -14,7 +14,6 @@ using LibCyretra.Aos.ARRpt.Reports;
 using Cyretra.Comun.Ccl.TablasGen;
 using Cyretra.Comun.Brl.TablasGen;
 using Cyretra.Comun.Brl.TablasGen.Reportes;
-using Cyretra.Comun.Uil.TablasGen.Listados;
 using System.IO;
 
 namespace Cyretra.Comun.Uil.TablasGen.ViewModel {

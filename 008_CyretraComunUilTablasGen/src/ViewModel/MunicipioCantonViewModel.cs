@@ -15,7 +15,6 @@ using LibCyretra.Aos.UI.Wpf;
 using LibCyretra.Aos.Base.Exportacion;
 using LibCyretra.Aos.UI.Mvvm.Messaging;
 using LibCyretra.Aos.Brl.Contracts;
-using Cyretra.Comun.Ccl.SttDef;
 using LibCyretra.Aos.UI.Mvvm.Resources;
 using LibCyretra.Aos.UI.Mvvm.Ribbon;
 using LibCyretra.Aos.UI.Mvvm.Search;

@@ -7,6 +7,7 @@ using LibCyretra.Aos.ARRpt.Reports;
 using LibCyretra.Aos.UI.Mvvm;
 using LibCyretra.Aos.UI.Mvvm.Command;
 using LibCyretra.Aos.UI.Mvvm.Ribbon;
+using LibCyretra.Aos.UI.Mvvm.Messaging;
 using LibCyretra.Aos.UI.Wpf;
 using LibCyretra.Aos.Brl.Contracts;
 using Cyretra.Comun.Ccl.TablasGen;

@@ -12,7 +12,6 @@ using Cyretra.Comun.Ccl.TablasGen;
 using Cyretra.Comun.Brl.TablasGen;
 using Cyretra.Comun.Brl.TablasGen.Reportes;
 using LibCyretra.Aos.ARRpt.Reports;
-using Cyretra.Comun.Brl.TablasGen.WebContractData;
 using System.IO;
 using LibCyretra.Aos.UI.Wpf;
 using LibCyretra.Aos.DefGen;

@@ -11,7 +11,6 @@ using LibCyretra.Aos.UI.Mvvm.Messaging;
 using Cyretra.Comun.Ccl.TablasGen;
 using Cyretra.Comun.Brl.TablasGen;
 using LibCyretra.Aos.DefGen;
-using Cyretra.Comun.Brl.TablasGen.WebContractData;
 
 namespace Cyretra.Comun.Uil.TablasGen.ViewModel {
     /// <summary>

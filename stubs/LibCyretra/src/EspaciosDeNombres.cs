@@ -16,6 +16,5 @@ namespace LibCyretra.Aos.Base.Aplication.Recovery { internal static class clsEsp
 namespace LibCyretra.Aos.Brl.Reports { internal static class clsEspacioDeNombres { } }
 namespace LibCyretra.Aos.Brl.Classes { internal static class clsEspacioDeNombres { } }
 namespace LibCyretra.Aos.Report { internal static class clsEspacioDeNombres { } }
-namespace LibCyretra.Aos.DefProg { internal static class clsEspacioDeNombres { } }
 namespace LibCyretra.Aos.ARRpt.SemanticZoom { internal static class clsEspacioDeNombres { } }
 namespace LibCyretra.Aos.ARRpt.Model { internal static class clsEspacioDeNombres { } }

@@ -27,9 +27,9 @@ namespace Cyretra.Tests.TablasGen {
             clsBancoED vEd = new clsBancoED();
             Assert.True(vEd.BorrarVistasYSps());
             ILibDataComponent<IList<Banco>, IList<Banco>> vDat = new clsBancoDat();
-            Assert.Contains("Could not find stored procedure", Record.Exception(() => vDat.Insert(new List<Banco> { new Banco { Codigo = "1", Nombre = "Uno" } })).Message);
+            Assert.Contains("Could not find stored procedure", Record.Exception(() => vDat.Insert(new List<Banco> { new Banco { Codigo = "9", Nombre = "Nueve" } })).Message);
             Assert.True(vEd.InstalarVistasYSps());
-            Assert.True(vDat.Insert(new List<Banco> { new Banco { Codigo = "1", Nombre = "Uno" } }).Success);
+            Assert.True(vDat.Insert(new List<Banco> { new Banco { Codigo = "9", Nombre = "Nueve" } }).Success);
         }
 
         [Fact]

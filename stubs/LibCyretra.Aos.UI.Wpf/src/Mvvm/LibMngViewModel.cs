@@ -94,7 +94,21 @@ namespace LibCyretra.Aos.UI.Mvvm {
         }
 
         #region Metodos para sobreescribir
-        protected abstract TVM CreateNewElement(T valModel, eAccionSR valAction);
+        /// <summary>
+        /// El ViewModel de entrada del registro (uno nuevo si no hay): por el constructor de TVM que
+        /// empieza con (T, eAccionSR); los demás parámetros de ese constructor van con su valor por defecto.
+        /// </summary>
+        protected virtual TVM CreateNewElement(T valModel, eAccionSR valAction) {
+            ConstructorInfo vConstructor = typeof(TVM).GetConstructors().First(vC => {
+                ParameterInfo[] vP = vC.GetParameters();
+                return vP.Length >= 2 && vP[0].ParameterType == typeof(T) && vP[1].ParameterType == typeof(eAccionSR);
+            });
+            object[] vArgs = vConstructor.GetParameters()
+                .Select(vP => vP.ParameterType.IsValueType ? Activator.CreateInstance(vP.ParameterType) : null).ToArray();
+            vArgs[0] = valModel ?? new T();
+            vArgs[1] = valAction;
+            return (TVM)vConstructor.Invoke(vArgs);
+        }
 
         /// <summary>Los registros de la búsqueda.</summary>
         protected abstract IList<T> Search(StringBuilder valParameters);

@@ -17,7 +17,7 @@ namespace LibCyretra.Aos.Base {
 
     public enum eProcessMessageType {
         SpName, Query, QueryAd, Message, SpQuery, QueryOrFunct, QueryString, QueryEnum, QueryInfo, SqlQuery,
-        QueryStored, CustomMessage, SPInfo, QueryLibCyretra, QueryCollection, QueryNext
+        QueryStored, CustomMessage, SPInfo, QueryLibCyretra, QueryCollection, QueryNext, QuestionForReport, SilentMsg
     }
 
     public enum eXmlResultType {

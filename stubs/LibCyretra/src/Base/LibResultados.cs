@@ -8,7 +8,23 @@ using System.Xml.Linq;
 
 namespace LibCyretra.Aos.Base {
     public class LibResponse {
+        #region Variables
+        private readonly StringBuilder _Errores = new StringBuilder();
+        #endregion
+
         public bool Success { get; set; }
+
+        public void AddError(string valError) {
+            if (_Errores.Length > 0) {
+                _Errores.AppendLine();
+            }
+            _Errores.Append(valError);
+        }
+
+        /// <summary>Los errores agregados, uno por línea.</summary>
+        public string GetInformation() {
+            return _Errores.ToString();
+        }
     }
 
     public class LibXmlResult {

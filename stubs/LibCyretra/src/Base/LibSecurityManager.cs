@@ -10,6 +10,12 @@ namespace LibCyretra.Aos.Base {
         public static bool CurrentUserHasAccessTo(string valModule, string valAction) {
             return Thread.CurrentPrincipal != null && Thread.CurrentPrincipal.IsInRole(valModule + "." + valAction);
         }
+
+        /// <summary>Si el usuario tiene el rol del módulo o el de alguna de sus acciones de mantenimiento.</summary>
+        public static bool CurrentUserHasAccessToModule(string valModule) {
+            return Thread.CurrentPrincipal != null && (Thread.CurrentPrincipal.IsInRole(valModule)
+                || new[] { "Insertar", "Modificar", "Eliminar", "Consultar" }.Any(vAccion => CurrentUserHasAccessTo(valModule, vAccion)));
+        }
     }
 
     public static class LibEnumHelper<T> where T : struct {

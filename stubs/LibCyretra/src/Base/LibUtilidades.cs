@@ -1,6 +1,8 @@
-// Sustituto del marco de trabajo: utilidades de texto, conversión, XML y fecha de LibCyretra.Aos.Base.
+// Sustituto del marco de trabajo: utilidades de texto, conversión, XML, fecha, cálculo y archivos de
+// LibCyretra.Aos.Base, y el documento XML de un archivo (clsLibXmlDom).
 using System;
 using System.Globalization;
+using System.IO;
 using System.Xml;
 using System.Xml.Linq;
 
@@ -21,6 +23,10 @@ namespace LibCyretra.Aos.Base {
 
         public static bool S1IsEqualToS2(string valS1, string valS2) {
             return string.Equals(Trim(valS1), Trim(valS2), StringComparison.OrdinalIgnoreCase);
+        }
+
+        public static int Len(string valValue) {
+            return valValue == null ? 0 : valValue.Length;
         }
     }
 
@@ -65,8 +71,22 @@ namespace LibCyretra.Aos.Base {
             return ToDate(valElement == null ? null : valElement.Value);
         }
 
+        public static decimal ToDec(this string valValue) {
+            return ToDec((object)valValue);
+        }
+
         public static string ToStr(DateTime valValue, string valFormat) {
             return valValue.ToString(valFormat, CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>El número con esos decimales, tal como ToDec lo vuelve a leer.</summary>
+        public static string ToStr(this decimal valValue, int valDecimals) {
+            return valValue.ToString("F" + valDecimals, CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>El número con esos decimales y separador de miles, para mostrarlo en un mensaje.</summary>
+        public static string NumToString(decimal valValue, int valDecimals) {
+            return valValue.ToString("N" + valDecimals, CultureInfo.CurrentCulture);
         }
     }
 
@@ -86,6 +106,14 @@ namespace LibCyretra.Aos.Base {
             return ValueToXElement(valValue.ToString(CultureInfo.InvariantCulture), valName);
         }
 
+        public static XmlDocument CreateXmlDocument(XElement valElement) {
+            XmlDocument vResult = new XmlDocument();
+            if (valElement != null) {
+                vResult.LoadXml(valElement.ToString());
+            }
+            return vResult;
+        }
+
         /// <summary>Valor del primer elemento con ese nombre; vacío si no está.</summary>
         public static string GetPropertyString(this XElement valElement, string valName) {
             if (valElement == null) {
@@ -101,6 +129,85 @@ namespace LibCyretra.Aos.Base {
     public static class LibDate {
         public static DateTime Today() {
             return DateTime.Today;
+        }
+
+        public static bool F1IsLessThanF2(DateTime valF1, DateTime valF2) {
+            return valF1.Date < valF2.Date;
+        }
+
+        public static bool DateIsBetweenF1AndF2(DateTime valDate, DateTime valF1, DateTime valF2) {
+            return valDate.Date >= valF1.Date && valDate.Date <= valF2.Date;
+        }
+
+        /// <summary>Si la fecha es posterior a hoy. Este sustituto no muestra mensajes: el aviso lo da quien llama.</summary>
+        public static bool DateIsGreaterThanToday(DateTime valDate, bool valShowMessage, string valFieldCaption) {
+            return valDate.Date > Today();
+        }
+
+        /// <summary>El día de la semana: 0 domingo, 1 lunes ... 5 viernes, 6 sábado.</summary>
+        public static int DayOfWeek(DateTime valDate) {
+            return (int)valDate.DayOfWeek;
+        }
+    }
+
+    public static class LibMath {
+        public static decimal TruncToNDecimals(decimal valValue, int valDecimals) {
+            decimal vFactor = (decimal)Math.Pow(10, valDecimals);
+            return Math.Truncate(valValue * vFactor) / vFactor;
+        }
+
+        public static decimal RoundToNDecimals(decimal valValue, int valDecimals) {
+            return Math.Round(valValue, valDecimals, MidpointRounding.AwayFromZero);
+        }
+
+        public static decimal Abs(decimal valValue) {
+            return Math.Abs(valValue);
+        }
+    }
+
+    public static class LibIO {
+        public static bool FileExists(string valPath) {
+            return File.Exists(valPath);
+        }
+    }
+
+    /// <summary>Un documento XML leído de un archivo, y sus atributos.</summary>
+    public class clsLibXmlDom {
+        #region Variables
+        private XmlDocument _Documento = new XmlDocument();
+        #endregion
+
+        /// <summary>Carga el documento del archivo indicado (o del texto XML, si empieza con "&lt;").</summary>
+        public void LoadXml(string valXmlOrPath) {
+            _Documento = new XmlDocument();
+            _Documento.XmlResolver = null;
+            if (LibString.Trim(valXmlOrPath).StartsWith("<")) {
+                _Documento.LoadXml(valXmlOrPath);
+            } else {
+                _Documento.Load(valXmlOrPath);
+            }
+        }
+
+        /// <summary>
+        /// El atributo valAttribute del primer elemento valElement dentro del primer valParent; sin
+        /// nombres, el del elemento raíz. Falso, y el valor vacío, si no está.
+        /// </summary>
+        public bool TryGetFromXMLAttributeValue(string valParent, string valElement, string valAttribute, out string outValue) {
+            XmlElement vElement = _Documento.DocumentElement;
+            if (vElement != null && !LibString.IsNullOrEmpty(valParent)) {
+                vElement = _Documento.GetElementsByTagName(valParent).Item(0) as XmlElement;
+            }
+            if (vElement != null && !LibString.IsNullOrEmpty(valElement)) {
+                vElement = vElement.GetElementsByTagName(valElement).Item(0) as XmlElement;
+            }
+            bool vResult = vElement != null && vElement.HasAttribute(valAttribute);
+            outValue = vResult ? vElement.GetAttribute(valAttribute) : string.Empty;
+            return vResult;
+        }
+
+        /// <summary>El texto de la declaración XML con esa codificación.</summary>
+        public string ProcessingInstruction(string valEncoding) {
+            return "version=\"1.0\" encoding=\"" + valEncoding + "\"";
         }
     }
 }

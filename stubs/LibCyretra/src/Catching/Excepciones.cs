@@ -4,7 +4,9 @@ using System.Data.SqlClient;
 
 namespace LibCyretra.Aos.Catching {
     public enum eExceptionManagementType {
-        Controlled = 0, Controled = 0
+        Controlled = 0, Controled = 0,
+        /// <summary>Un aviso al usuario, no un error.</summary>
+        WarningMessage
     }
 
     [Serializable]

@@ -1,5 +1,6 @@
 // Sustituto del marco de trabajo: datos del programa en ejecución (país y producto, leídos del
-// archivo de configuración del programa) y la restricción de fechas del programa de demostración.
+// archivo de configuración del programa; la base de datos) y la restricción de fechas del programa
+// de demostración; en LibCyretra.Aos.DefProg, cómo llama el programa anfitrión a una opción (eInterOp).
 // Este sustituto no tiene licencias: el programa es siempre de demostración.
 using System;
 using System.Configuration;
@@ -28,13 +29,35 @@ namespace LibCyretra.Aos.DefGen {
         public bool IsCountryVenezuela() {
             return LibString.S1IsEqualToS2(Country, "Venezuela");
         }
+
+        public bool IsCountryPeru() {
+            return LibString.S1IsEqualToS2(Country, "Peru") || LibString.S1IsEqualToS2(Country, "Perú");
+        }
+    }
+
+    public class LibDataBaseInfo {
+        /// <summary>Si la base de datos es una réplica de sólo lectura: la base de datos en memoria siempre admite escribir.</summary>
+        public bool IsReadOnlyRMDB {
+            get { return false; }
+        }
     }
 
     public static class LibDefGen {
         private static readonly LibProgramInfo _ProgramInfo = new LibProgramInfo();
 
+        private static readonly LibDataBaseInfo _DataBaseInfo = new LibDataBaseInfo();
+
         public static LibProgramInfo ProgramInfo {
             get { return _ProgramInfo; }
+        }
+
+        public static LibDataBaseInfo DataBaseInfo {
+            get { return _DataBaseInfo; }
+        }
+
+        /// <summary>La fecha con que empiezan los campos de fecha de un registro nuevo: hoy.</summary>
+        public static DateTime DateForInitializeInputValue() {
+            return LibDate.Today();
         }
 
         public static bool IsProduct(string valInitials) {
@@ -57,6 +80,11 @@ namespace LibCyretra.Aos.DefGen {
             return "Esta versión de demostración sólo admite fechas hasta el " + FechaLimiteDemo().ToString("dd/MM/yyyy") + ".";
         }
 
+        /// <summary>El mensaje de la restricción de fechas, para el campo indicado.</summary>
+        public static string TooltipMessageDateRestrictionDemoProgram(string valFieldCaption) {
+            return valFieldCaption + ": " + MessageDateRestrictionDemoProgram();
+        }
+
         private static DateTime FechaLimiteDemo() {
             DateTime vHoy = LibDate.Today();
             return new DateTime(vHoy.Year, vHoy.Month, 1).AddMonths(1).AddDays(-1);
@@ -76,5 +104,12 @@ namespace LibCyretra.Aos.DefGen {
         public static string GetInitialsAdmEcuador() { return "ADE"; }
         public static string GetInitialsWinIva() { return "IVA"; }
         public static string GetInitialsWinIvaEcuador() { return "IVE"; }
+    }
+}
+
+namespace LibCyretra.Aos.DefProg {
+    /// <summary>Cómo llama el programa anfitrión a una opción: desde su ventana principal o por interoperabilidad.</summary>
+    public enum eInterOp {
+        VENTANA = 0
     }
 }

@@ -1,0 +1,177 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using System.Text.RegularExpressions;
+using System.Threading;
+using System.Xml;
+using System.Xml.Linq;
+using LibCyretra.Aos.Base;
+using LibCyretra.Aos.Catching;
+using LibCyretra.Aos.Dal;
+
+namespace Cyretra.Comun.Brl.LeyCosto {
+    /// <summary>
+    /// Reglas de una tabla sin clase de datos: valida el registro como lo hacen las clases de datos y llama directo a
+    /// los procedimientos de su tabla (clsTablaED), con un parámetro por columna tomado de la propiedad del mismo
+    /// nombre (vacío si el registro no la tiene). No elimina un registro que otra tabla usa. La usan también las tablas de Contabilidad.
+    /// </summary>
+    public abstract class clsTablaNav<T> : LibData, ILibBusinessComponentWithSearch<IList<T>, IList<T>> where T : new() {
+        #region Variables
+        private readonly clsTablaED _ED;
+        #endregion //Variables
+
+        #region Constructores
+        protected clsTablaNav(clsTablaED initED) {
+            _ED = initED;
+            DbSchema = initED.DbSchema;
+        }
+        #endregion //Constructores
+
+        protected T CurrentRecord { get; private set; }
+
+        protected string Tabla {
+            get { return _ED.Tabla; }
+        }
+
+        /// <summary>Da la clave a un registro nuevo.</summary>
+        protected virtual void AsignarClave(T refRecord) {
+        }
+
+        /// <summary>Los nombres de las tablas que usan el registro, uno por línea.</summary>
+        protected virtual StringBuilder ValidateFK(T valRecord) {
+            return new StringBuilder();
+        }
+
+        protected override bool Validate(eAccionSR valAction, out string outErrorMessage) {
+            outErrorMessage = "";
+            return true;
+        }
+
+        protected bool IsValidRequerido(string valCampo, string valValor) {
+            if (LibString.IsNullOrEmpty(valValor, true)) {
+                BuildValidationInfo(MsgRequiredField(valCampo));
+                return false;
+            }
+            return true;
+        }
+
+        /// <summary>Un parámetro por columna de la tabla (sólo las de la clave para eliminar), con el valor de la propiedad del mismo nombre.</summary>
+        protected StringBuilder ParametrosActualizacion(T valRecord, eAccionSR valAction) {
+            LibGpParams vParams = new LibGpParams();
+            vParams.AddReturn();
+            string[] vClave = _ED.ColumnasDeLaClave();
+            foreach (string[] vColumna in _ED.Columnas().Where(vC => valAction != eAccionSR.Eliminar || vClave.Contains(vC[0]))) {
+                PropertyInfo vPropiedad = typeof(T).GetProperty(vColumna[0], BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase);
+                object vValor = vPropiedad == null ? null : vPropiedad.GetValue(valRecord, null);
+                if (vColumna[0] == "NombreOperador") {
+                    vValor = ((CustomIdentity)Thread.CurrentPrincipal.Identity).Login;
+                } else if (vColumna[0] == "FechaUltimaModificacion") {
+                    vValor = LibDate.Today();
+                }
+                AgregarParametro(vParams, vColumna, vValor);
+            }
+            if (valAction != eAccionSR.Insertar) {
+                vParams.AddInTimestamp("TimeStampAsInt", (long)typeof(T).GetProperty("fldTimeStamp").GetValue(valRecord, null));
+            }
+            return vParams.Get();
+        }
+
+        protected static void AgregarParametro(LibGpParams refParams, string[] valColumna, object valValor) {
+            if (valValor is int) {
+                refParams.AddInInteger(valColumna[0], (int)valValor);
+            } else if (valValor is decimal) {
+                refParams.AddInDecimal(valColumna[0], (decimal)valValor, 4);
+            } else if (valValor is DateTime) {
+                refParams.AddInDateTime(valColumna[0], (DateTime)valValor);
+            } else {
+                Match vLongitud = Regex.Match(valColumna[1], @"\((\d+)\)");
+                refParams.AddInString(valColumna[0], Convert.ToString(valValor), vLongitud.Success ? int.Parse(vLongitud.Groups[1].Value) : 8000);
+            }
+        }
+
+        #region Filas
+        /// <summary>Las filas de una tabla del esquema cuyas columnas tienen los valores de los parámetros.</summary>
+        protected List<XElement> Filas(string valTabla, StringBuilder valParametros) {
+            using (LibDatabase vDb = new LibDatabase()) {
+                XElement vDatos = vDb.LoadFromSp(vDb.ToSpName(DbSchema, valTabla + "SCH"), valParametros, CmdTimeOut).ToXElement();
+                return vDatos == null ? new List<XElement>() : vDatos.Elements("GpResult").ToList();
+            }
+        }
+
+        /// <summary>Cambia en la fila (hallada por su clave, que traen los parámetros) las columnas de los parámetros.</summary>
+        protected bool ActualizarFila(string valTabla, StringBuilder valParametros) {
+            using (LibDatabase vDb = new LibDatabase()) {
+                return vDb.ExecSpNonQueryNonTransaction(vDb.ToSpName(DbSchema, valTabla + "UPD"), valParametros);
+            }
+        }
+
+        protected bool ExisteValor(string valTabla, string valColumna, string valValor) {
+            using (LibDatabase vDb = new LibDatabase()) {
+                return vDb.ExistsValue(DbSchema + "." + valTabla, valColumna, vDb.InsSql.ToSqlValue(LibString.Trim(valValor)));
+            }
+        }
+        #endregion //Filas
+
+        #region ILibBusinessComponentWithSearch
+        public virtual IList<T> GetData(eProcessMessageType valType, string valProcessMessage, StringBuilder valParameters) {
+            if (valType != eProcessMessageType.SpName) {
+                throw new ProgrammerMissingCodeException();
+            }
+            using (LibDatabase vDb = new LibDatabase()) {
+                return vDb.LoadFromSp<T>(vDb.ToSpName(DbSchema, valProcessMessage), valParameters, CmdTimeOut);
+            }
+        }
+
+        /// <summary>Inserta o modifica el registro si es válido; lo elimina si ninguna tabla lo usa.</summary>
+        public virtual LibResponse DoAction(IList<T> refRecord, eAccionSR valAction, XmlReader valExtended = null) {
+            string vSp;
+            switch (valAction) {
+                case eAccionSR.Insertar: vSp = "INS"; break;
+                case eAccionSR.Modificar: vSp = "UPD"; break;
+                case eAccionSR.Eliminar: vSp = "DEL"; break;
+                default: throw new ProgrammerMissingCodeException();
+            }
+            CurrentRecord = refRecord[0];
+            string vErrores;
+            ClearValidationInfo();
+            if (valAction == eAccionSR.Eliminar) {
+                CanBeChoosen(refRecord, valAction);
+            } else if (!Validate(valAction, out vErrores)) {
+                throw new CyretraValidationException(vErrores);
+            }
+            if (valAction == eAccionSR.Insertar) {
+                AsignarClave(CurrentRecord);
+            }
+            using (LibDatabase vDb = new LibDatabase()) {
+                return new LibResponse { Success = vDb.ExecSpNonQueryNonTransaction(vDb.ToSpName(DbSchema, Tabla + vSp), ParametrosActualizacion(CurrentRecord, valAction)) };
+            }
+        }
+
+        /// <summary>Un registro que otra tabla usa no se puede eliminar: el aviso nombra esas tablas.</summary>
+        public bool CanBeChoosen(IList<T> refRecord, eAccionSR valAction) {
+            if (valAction == eAccionSR.Eliminar) {
+                StringBuilder vTablas = ValidateFK(refRecord[0]);
+                if (vTablas.Length > 0) {
+                    throw new CyretraAlertException(LibResMsg.InfoForeignKeyCanNotBeDeleted(vTablas.ToString()));
+                }
+            }
+            return true;
+        }
+
+        public virtual XElement QueryInfo(eProcessMessageType valType, string valProcessMessage, StringBuilder valParameters) {
+            using (LibDatabase vDb = new LibDatabase()) {
+                return vDb.LoadFromSp(vDb.ToSpName(DbSchema, valProcessMessage), valParameters, CmdTimeOut).ToXElement();
+            }
+        }
+
+        public bool GetDataFromModule(string valModule, ref XmlDocument refXmlDocument, StringBuilder valXmlParamsExpression) {
+            using (LibDatabase vDb = new LibDatabase()) {
+                refXmlDocument = vDb.LoadForConnect(vDb.ToSpName(DbSchema, Tabla + "SCH"), valXmlParamsExpression, CmdTimeOut);
+            }
+            return refXmlDocument.DocumentElement != null && refXmlDocument.DocumentElement.HasChildNodes;
+        }
+        #endregion //ILibBusinessComponentWithSearch
+    }
+}
