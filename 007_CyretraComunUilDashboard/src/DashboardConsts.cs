@@ -18,6 +18,9 @@ namespace Cyretra.Comun.Uil.Dashboard
 
         public static string UrlPlataforma()
         {
+            // La clave "UrlPlataformaDashboard" del archivo de configuración apunta a otra plataforma (el sustituto de stubs/PlataformaDashboard).
+            if (!string.IsNullOrEmpty(LibAppSettings.ReadAppSettingsKey("UrlPlataformaDashboard")))
+                return LibAppSettings.ReadAppSettingsKey("UrlPlataformaDashboard");
             if (EscenarioQA())
                 return UrlApiDashboardPlataformaQA;
             else

@@ -40,7 +40,7 @@ namespace Cyretra.Comun.Uil.Dashboard
                 }
                 else
                 {
-                    throw new CyretraValidationException("Sin conexión a internet, para ejecutar esta opcón debe contar con una conexión a internet.");
+                    throw new CyretraValidationException("Sin conexión a internet, para ejecutar esta opción debe contar con una conexión a internet.");
                 }
             }
             catch (System.AccessViolationException)

@@ -40,6 +40,11 @@ namespace Cyretra.Comun.Brl.TablasLey {
         protected virtual void AsignarClave(T refRecord) {
         }
 
+        /// <summary>Las reglas de la tabla de otro módulo que la pantalla consulta (una conexión); null si el módulo es el propio.</summary>
+        protected virtual ILibBusinessSearch NavDeConexion(string valModule) {
+            return null;
+        }
+
         protected bool KeyExists(string valColumna, StringBuilder valParametros) {
             using (LibDatabase vDb = new LibDatabase()) {
                 return vDb.ExistsRecord(DbSchema + "." + _Tabla, valColumna, valParametros);
@@ -93,6 +98,10 @@ namespace Cyretra.Comun.Brl.TablasLey {
         }
 
         public bool GetDataFromModule(string valModule, ref XmlDocument refXmlDocument, StringBuilder valXmlParamsExpression) {
+            ILibBusinessSearch vConexion = NavDeConexion(valModule);
+            if (vConexion != null) {
+                return vConexion.GetDataFromModule(valModule, ref refXmlDocument, valXmlParamsExpression);
+            }
             using (LibDatabase vDb = new LibDatabase()) {
                 refXmlDocument = vDb.LoadForConnect(vDb.ToSpName(DbSchema, _Tabla + "SCH"), valXmlParamsExpression, CmdTimeOut);
             }

@@ -1,5 +1,6 @@
 using System.Text;
 using System.Threading;
+using Cyretra.Comun.Brl.TablasGen;
 using Cyretra.Comun.Ccl.TablasLey;
 using LibCyretra.Aos.Base;
 using LibCyretra.Aos.DefGen;
@@ -8,6 +9,10 @@ namespace Cyretra.Comun.Brl.TablasLey {
     /// <summary>Valores de la unidad tributaria; la fecha de la Gaceta Oficial es la clave.</summary>
     public class clsValorUTNav : clsTablasLeyNav<ValorUT> {
         public clsValorUTNav() : base("ValorUT") {
+        }
+
+        protected override ILibBusinessSearch NavDeConexion(string valModule) {
+            return LibString.S1IsEqualToS2(valModule, "Moneda") ? new clsMonedaNav() : null;
         }
 
         protected override StringBuilder ParametrosActualizacion(ValorUT valRecord, eAccionSR valAction) {

@@ -34,6 +34,11 @@ namespace Cyretra.Saw.Brl.Vehiculo {
         protected virtual void AsignarClave(T refRecord) {
         }
 
+        /// <summary>Las reglas de la tabla de otro módulo que la pantalla consulta (una conexión); null si el módulo es el propio.</summary>
+        protected virtual ILibBusinessSearch NavDeConexion(string valModule) {
+            return null;
+        }
+
         /// <summary>Los nombres de las tablas que usan el registro, uno por línea.</summary>
         protected virtual StringBuilder ValidateFK(T valRecord) {
             return new StringBuilder();
@@ -134,6 +139,10 @@ namespace Cyretra.Saw.Brl.Vehiculo {
         }
 
         public bool GetDataFromModule(string valModule, ref XmlDocument refXmlDocument, StringBuilder valXmlParamsExpression) {
+            ILibBusinessSearch vConexion = NavDeConexion(valModule);
+            if (vConexion != null) {
+                return vConexion.GetDataFromModule(valModule, ref refXmlDocument, valXmlParamsExpression);
+            }
             using (LibDatabase vDb = new LibDatabase()) {
                 refXmlDocument = vDb.LoadForConnect(vDb.ToSpName(DbSchema, _Tabla + "SCH"), valXmlParamsExpression, CmdTimeOut);
             }

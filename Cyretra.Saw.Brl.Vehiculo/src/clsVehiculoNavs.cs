@@ -71,6 +71,10 @@ namespace Cyretra.Saw.Brl.Vehiculo {
             return vResult;
         }
 
+        protected override ILibBusinessSearch NavDeConexion(string valModule) {
+            return LibString.S1IsEqualToS2(valModule, "Marca") ? new clsMarcaNav() : null;
+        }
+
         protected override StringBuilder ValidateFK(Modelo valRecord) {
             StringBuilder vResult = new StringBuilder();
             if (ExisteValor("Vehiculo", "NombreModelo", valRecord.Nombre)) {
@@ -115,6 +119,10 @@ namespace Cyretra.Saw.Brl.Vehiculo {
             vParams.AddInInteger("Consecutivo", valRecord.Consecutivo);
             vParams.AddInTimestamp("TimeStampAsInt", valRecord.fldTimeStamp);
             return vParams.Get();
+        }
+
+        protected override ILibBusinessSearch NavDeConexion(string valModule) {
+            return LibString.S1IsEqualToS2(valModule, "Modelo") ? new clsModeloNav() : null;
         }
 
         protected override bool Validate(eAccionSR valAction, out string outErrorMessage) {

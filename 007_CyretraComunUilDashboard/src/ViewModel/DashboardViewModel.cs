@@ -800,7 +800,7 @@ namespace Cyretra.Comun.Uil.Dashboard.ViewModel {
                     }
                     DashboardDisponibles.Add(xItem);
                 }
-                if (DashboardDisponibles.Count == 0)
+                if (!DashboardDisponibles.Exists(x => x.TienePermiso))
                 {
                     LibMessages.MessageBox.Alert(this, "No hay Dashboard disponible para este usuario, debe comunicarse con el administrador del sistema para que le otorgue los permisos correspondientes.", "Dashboard");
                     RaiseRequestCloseEvent();

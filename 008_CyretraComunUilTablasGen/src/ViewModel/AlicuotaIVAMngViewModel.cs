@@ -111,8 +111,8 @@ namespace Cyretra.Comun.Uil.TablasGen.ViewModel {
         }
 
         /// <summary>
-        /// Only Insertar does anything, seeding the default record. Any other action returns false
-        /// without touching data.
+        /// Only Insertar, and the menu's InstallDefaultData, do anything, seeding the default record.
+        /// Any other action returns false without touching data.
         /// </summary>
         bool ILibMefInstallValues.InstallFromFile() {
             return InstallOrReInstallDataFromFile(eAccionSR.Insertar);
@@ -121,7 +121,7 @@ namespace Cyretra.Comun.Uil.TablasGen.ViewModel {
         internal bool InstallOrReInstallDataFromFile(eAccionSR valAction) {
             bool result = false;
             IAlicuotaIVAPdn iAlicuotaIVANav = new Brl.TablasGen.clsAlicuotaIVANav();
-            if (valAction == eAccionSR.Insertar) {
+            if (valAction == eAccionSR.Insertar || valAction == eAccionSR.InstallDefaultData) {
                 result = iAlicuotaIVANav.InsertDefaultRecord();
             }
             return result;

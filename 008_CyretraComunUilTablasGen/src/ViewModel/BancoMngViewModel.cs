@@ -135,9 +135,9 @@ namespace Cyretra.Comun.Uil.TablasGen.ViewModel {
             // The file is a tab-delimited "Banco.txt" in the folder for the program's country.
             string pathFolder = LibWorkPaths.PathOfCommonTablesForCountry(LibCyretra.Aos.DefGen.LibDefGen.ProgramInfo.Country);
             string filename = System.IO.Path.Combine(pathFolder, "Banco.txt");
-            // Insertar installs the file's rows. Any other action goes to the library's reinstall
-            // path.
-            if (valAction == eAccionSR.Insertar) {
+            // Insertar, and the menu's Instalar, install the file's rows. Any other action goes to
+            // the library's reinstall path.
+            if (valAction == eAccionSR.Insertar || valAction == eAccionSR.Instalar) {
                 result = LibImportExport.InstallData(filename, "Banco", new clsBancoImpExp(), LibEExportDelimiterType.ToDelimiter(eExportDelimiterType.TAB));
             } else {
                 result = LibImportExport.ReInstallData(filename, "Banco", new clsBancoImpExp(), LibEExportDelimiterType.ToDelimiter(eExportDelimiterType.TAB));

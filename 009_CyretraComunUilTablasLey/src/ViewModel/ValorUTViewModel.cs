@@ -32,7 +32,7 @@ namespace Cyretra.Comun.Uil.TablasLey.ViewModel{
         public const string FechaUltimaModificacionPropertyName = "FechaUltimaModificacion";
         #endregion //Constantes
         #region Variables
-        private FkMonedaViewModel _ConexionCodigoMoneda = null;
+        private Cyretra.Comun.Uil.TablasGen.ViewModel.FkMonedaViewModel _ConexionCodigoMoneda = null;
         #endregion //Variables
         #region Propiedades
         public override string ModuleName{
@@ -135,7 +135,7 @@ namespace Cyretra.Comun.Uil.TablasLey.ViewModel{
             }
         }
 
-        public FkMonedaViewModel ConexionCodigoMoneda{
+        public Cyretra.Comun.Uil.TablasGen.ViewModel.FkMonedaViewModel ConexionCodigoMoneda{
             get{
                 return _ConexionCodigoMoneda;
             }
@@ -175,9 +175,10 @@ namespace Cyretra.Comun.Uil.TablasLey.ViewModel{
 
         protected override void InitializeLookAndFeel(ValorUT valModel){
             base.InitializeLookAndFeel(valModel);
-            // Every record prepared for the screen starts with this currency code, before focus
-            // moves to the first field.
-            CodigoMoneda = "VEF";
+            // A record without a currency code starts with this one, before focus moves to the first field.
+            if (LibString.IsNullOrEmpty(CodigoMoneda, true)) {
+                CodigoMoneda = "VEF";
+            }
             RaiseMoveFocus(DefaultFocusedPropertyName);
         }
         protected override ValorUT FindCurrentRecord(ValorUT valModel){
@@ -208,7 +209,7 @@ namespace Cyretra.Comun.Uil.TablasLey.ViewModel{
             // After a record loads, the currency record is looked up by the stored code. If
             // nothing matches, the connection becomes null, which blanks CodigoMoneda through its
             // setter.
-            ConexionCodigoMoneda = this.FirstConnectionRecordOrDefault<FkMonedaViewModel>("Moneda", LibSearchCriteria.CreateCriteria("Codigo", CodigoMoneda));
+            ConexionCodigoMoneda = this.FirstConnectionRecordOrDefault<Cyretra.Comun.Uil.TablasGen.ViewModel.FkMonedaViewModel>("Moneda", LibSearchCriteria.CreateCriteria("Codigo", CodigoMoneda));
         }
 
         private void ExecuteChooseCodigoMonedaCommand(string valCodigo) {
@@ -222,7 +223,7 @@ namespace Cyretra.Comun.Uil.TablasLey.ViewModel{
                LibSearchCriteria paramExtraFilters = LibSearchCriteria.CreateCriteria("Activa", true); 
                // If the chooser returns nothing, the else branch leaves the code empty rather than
                // keeping the previous value.
-               ConexionCodigoMoneda = this.ChooseRecord<FkMonedaViewModel>("Moneda", paramFieldsCodigoAndDescripcion, paramExtraFilters, string.Empty);
+               ConexionCodigoMoneda = this.ChooseRecord<Cyretra.Comun.Uil.TablasGen.ViewModel.FkMonedaViewModel>("Moneda", paramFieldsCodigoAndDescripcion, paramExtraFilters, string.Empty);
                if (ConexionCodigoMoneda != null) {
                    CodigoMoneda = ConexionCodigoMoneda.Codigo;
                } else {

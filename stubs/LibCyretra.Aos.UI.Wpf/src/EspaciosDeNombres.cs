@@ -16,3 +16,6 @@ namespace LibCyretra.Aos.UI.Mvvm.ErrorHandling { internal static class clsEspaci
 namespace LibCyretra.Aos.Uil.Report { internal static class clsEspacioDeNombres { } }
 namespace LibCyretra.Aos.Uil.DgReport.Picker { internal static class clsEspacioDeNombres { } }
 namespace LibCyretra.Aos.Uil.DgDataExport { internal static class clsEspacioDeNombres { } }
+namespace LibCyretra.Aos.Interop { internal static class clsEspacioDeNombres { } }
+namespace LibCyretra.Aos.UI.Mvvm.Navigation { internal static class clsEspacioDeNombres { } }
+namespace LibCyretra.Aos.Uil.SettingsBase { internal static class clsEspacioDeNombres { } }

@@ -18,3 +18,8 @@ namespace LibCyretra.Aos.Brl.Classes { internal static class clsEspacioDeNombres
 namespace LibCyretra.Aos.Report { internal static class clsEspacioDeNombres { } }
 namespace LibCyretra.Aos.ARRpt.SemanticZoom { internal static class clsEspacioDeNombres { } }
 namespace LibCyretra.Aos.ARRpt.Model { internal static class clsEspacioDeNombres { } }
+namespace LibCyretra.Aos.Catalog { internal static class clsEspacioDeNombres { } }
+namespace LibCyretra.Aos.Brl.Common { internal static class clsEspacioDeNombres { } }
+namespace LibCyretra.Aos.Brl.BusinessComponent { internal static class clsEspacioDeNombres { } }
+namespace LibCyretra.Aos.BusinessComponent.Wcf { internal static class clsEspacioDeNombres { } }
+namespace LibCyretra.Aos.Client.Wcf { internal static class clsEspacioDeNombres { } }

@@ -7,7 +7,7 @@ using System.ComponentModel.DataAnnotations;
 namespace LibCyretra.Aos.UI.Mvvm.Helpers {
     public enum eGridColumType {
         Generic, TwoMonthsLeadingDash, Money, Enum, CheckBox, ConnectionDinamic, CodeField, DateFieldType, NameField,
-        IdentificationField, Date, Decimal, Connection, ConectionKey
+        IdentificationField, Date, Decimal, Connection, ConectionKey, Monetario = Money
     }
 
     public enum eTextAlignment {

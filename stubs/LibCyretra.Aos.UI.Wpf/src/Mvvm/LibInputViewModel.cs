@@ -285,7 +285,11 @@ namespace LibCyretra.Aos.UI.Mvvm {
             return BusinessComponent;
         }
 
+        /// <summary>Antes de eliminar, el componente de negocio dice si el registro se puede escoger (no lo usa otra tabla).</summary>
         protected override bool DoAction(eAccionSR valAction) {
+            if (valAction == eAccionSR.Eliminar && !BusinessComponent.CanBeChoosen(new List<T> { Model }, valAction)) {
+                return false;
+            }
             LibResponse vResponse = BusinessComponent.DoAction(new List<T> { Model }, valAction);
             return vResponse != null && vResponse.Success;
         }
@@ -316,6 +320,9 @@ namespace LibCyretra.Aos.UI.Mvvm {
         }
 
         protected override bool DoAction(eAccionSR valAction) {
+            if (valAction == eAccionSR.Eliminar && !BusinessComponent.CanBeChoosen(new List<T> { Model }, valAction)) {
+                return false;
+            }
             LibResponse vResponse = BusinessComponent.DoAction(new List<T> { Model }, valAction, null, true);
             return vResponse != null && vResponse.Success;
         }

@@ -10,7 +10,7 @@ using LibCyretra.Aos.Base;
 
 namespace LibCyretra.Aos.UI.Mvvm.Messaging {
     public enum eTipoDeMensaje {
-        Warning, Alert, Information, ValidationError
+        Warning, Alert, Information, ValidationError, Error
     }
 
     /// <summary>Lo que los ViewModels piden a la interfaz del usuario.</summary>
@@ -69,9 +69,23 @@ namespace LibCyretra.Aos.UI.Mvvm.Messaging {
                 AlEditar(valViewModel);
                 return;
             }
+            if (valViewModel is LibGenericViewModel) {
+                EscribirValores(valViewModel);
+                return;
+            }
             ILibActionViewModel vViewModel = valViewModel as ILibActionViewModel;
             if (vViewModel != null && vViewModel.ActionCommand != null && vViewModel.ActionCommand.CanExecute(null)) {
                 vViewModel.ActionCommand.Execute(null);
+            }
+        }
+
+        /// <summary>Lo que muestra una pantalla de proceso, que no tiene acción que aceptar: sus textos y sus marcas.</summary>
+        private static void EscribirValores(object valViewModel) {
+            foreach (System.Reflection.PropertyInfo vP in valViewModel.GetType().GetProperties(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.DeclaredOnly)) {
+                object vValor = (vP.PropertyType == typeof(string) || vP.PropertyType == typeof(bool)) && vP.GetIndexParameters().Length == 0 ? vP.GetValue(valViewModel, null) : null;
+                if (vValor != null && !string.IsNullOrEmpty(vValor.ToString()) && !false.Equals(vValor)) {
+                    Console.WriteLine("  " + vP.Name + ": " + vValor);
+                }
             }
         }
 
@@ -119,6 +133,10 @@ namespace LibCyretra.Aos.UI.Mvvm.Messaging {
                 Service.ShowMessage(eTipoDeMensaje.Alert, valMessage, valTitle);
             }
 
+            public void Error(object valOwner, string valMessage, string valTitle) {
+                Service.ShowMessage(eTipoDeMensaje.Error, valMessage, valTitle);
+            }
+
             public void Information(object valOwner, string valMessage, string valTitle) {
                 Service.ShowMessage(eTipoDeMensaje.Information, valMessage, valTitle);
             }
@@ -137,6 +155,10 @@ namespace LibCyretra.Aos.UI.Mvvm.Messaging {
         }
 
         public class LibEditViewModel {
+            public void ShowEditor(object valViewModel) {
+                ShowEditor(valViewModel, true);
+            }
+
             public void ShowEditor(object valViewModel, bool valIsModal) {
                 Service.ShowEditor(valViewModel, valIsModal);
             }

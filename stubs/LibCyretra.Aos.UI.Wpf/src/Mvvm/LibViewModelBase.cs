@@ -46,7 +46,11 @@ namespace LibCyretra.Aos.UI.Mvvm {
             Title = ModuleName;
             InitializeCommands();
             InitializeRibbon();
+            InitializeLookAndFeel();
         }
+
+        /// <summary>La pantalla pide cerrarse (su ventana la cierra).</summary>
+        public event System.Action RequestClose;
 
         protected virtual void InitializeCommands() {
         }
@@ -58,8 +62,15 @@ namespace LibCyretra.Aos.UI.Mvvm {
             RibbonData.TabDataCollection.Add(vTab);
         }
 
-        protected void InitializeLookAndFeel() {
+        protected virtual void InitializeLookAndFeel() {
             RaisePropertyChanged(string.Empty);
+        }
+
+        protected void RaiseRequestCloseEvent() {
+            System.Action vHandler = RequestClose;
+            if (vHandler != null) {
+                vHandler();
+            }
         }
     }
 }

@@ -3,16 +3,17 @@
 // nombres de un mismo concepto comparten valor.
 namespace LibCyretra.Aos.Base {
     public enum eAccionSR {
-        Insertar = 1, Insert = 1,
+        Insertar = 1, Insert = 1, INSERTAR = 1,
         Modificar = 2, Update = 2, Actualizar = 2,
         Consultar = 6, Select = 6,
         Eliminar = 11, Delete = 11, Borrar = 11,
         Buscar = 20, BuscarTipoCaracter, ConsultarForEdit, FijarValoresPorDefecto, ImportBussinesClass,
         ImportarXML, Imprimir, InsertarAlImportar, ValidarTodo,
         Instalar = 40, Install = 40, InstallDefaultData = 40,
-        ReInstalar = 41, ReInstall = 41, ReEstablecer = 41,
+        ReInstalar = 41, ReInstall = 41, ReEstablecer = 41, Reinstalar = 41,
         RestartRecordConsecutive = 42,
-        Importar = 43
+        Importar = 43,
+        DUPLICAR = 44, NAVEGAR = 45
     }
 
     public enum eProcessMessageType {

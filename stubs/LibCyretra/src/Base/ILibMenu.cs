@@ -1,6 +1,7 @@
 // Sustituto del marco de trabajo: contratos por los que el menú del programa anfitrión llama a una
 // opción de una parte (ILibMenu, ILibMenuMultiFile) y tipos que el anfitrión le entrega, entre ellos
 // sus valores globales (LibGlobalValues).
+using System;
 using System.Collections.Generic;
 using System.Xml;
 
@@ -42,6 +43,14 @@ namespace LibCyretra.Aos.Base {
             return LibConvert.ToDec(Valor(valGroup, valField));
         }
 
+        public string GlobalValuesGetString(string valGroup, string valField) {
+            return Valor(valGroup, valField);
+        }
+
+        public DateTime GlobalValuesGetDateTime(string valGroup, string valField) {
+            return LibConvert.ToDate(Valor(valGroup, valField));
+        }
+
         private string Valor(string valGroup, string valField) {
             XmlDocument vGrupo;
             if (!_GlobalValues.TryGetValue(valGroup, out vGrupo) || vGrupo == null) {
@@ -57,6 +66,7 @@ namespace LibCyretra.Aos.Base {
         #region Variables
         private static readonly LibGlobalValues _Instance = new LibGlobalValues();
         private readonly LibXmlMemInfo _AppMemInfo = new LibXmlMemInfo();
+        private readonly LibXmlMFC _MfcInfo = new LibXmlMFC();
         #endregion
 
         public static LibGlobalValues Instance {
@@ -66,10 +76,26 @@ namespace LibCyretra.Aos.Base {
         public LibXmlMemInfo GetAppMemInfo() {
             return _AppMemInfo;
         }
+
+        /// <summary>Los datos de la compañía en uso, que el programa anfitrión carga al iniciar.</summary>
+        public LibXmlMFC GetMfcInfo() {
+            return _MfcInfo;
+        }
     }
 
-    /// <summary>Datos de la compañía en uso que entrega el programa anfitrión; las partes sólo lo pasan de mano en mano.</summary>
-    public class LibXmlMFC {
+    /// <summary>
+    /// Datos de la compañía en uso que entrega el programa anfitrión: un elemento por dato, cuyo primer hijo
+    /// lleva el tipo en su primer atributo y el valor en su texto (&lt;Compania&gt;&lt;Valor Tipo="System.Int32"&gt;1&lt;/Valor&gt;&lt;/Compania&gt;).
+    /// </summary>
+    public class LibXmlMFC : XmlDocument {
+        public int GetInt(string valName) {
+            return LibConvert.ToInt(GetStr(valName));
+        }
+
+        public string GetStr(string valName) {
+            XmlNode vNodo = DocumentElement == null ? null : DocumentElement[valName];
+            return vNodo == null ? string.Empty : vNodo.InnerText;
+        }
     }
 
     /// <summary>Un informe listo para mostrar o imprimir: su título y sus datos.</summary>

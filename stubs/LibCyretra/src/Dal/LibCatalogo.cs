@@ -217,6 +217,10 @@ namespace LibCyretra.Aos.Dal {
         }
 
         internal static bool Igual(object valA, object valB) {
+            // Un campo lógico se compara con el valor que lo pide: "S", "true" o "1" es verdadero.
+            if (valA is bool && !(valB is bool)) {
+                return Igual(valA, LibCyretra.Aos.Base.LibString.S1IsEqualToS2(Texto(valB), "S") || LibCyretra.Aos.Base.LibString.S1IsEqualToS2(Texto(valB), bool.TrueString) || Texto(valB) == "1");
+            }
             return string.Equals(Texto(valA).TrimEnd(), Texto(valB).TrimEnd(), StringComparison.OrdinalIgnoreCase);
         }
 

@@ -18,6 +18,14 @@ namespace LibCyretra.Aos.DefGen {
             get { return ConfigurationManager.AppSettings["Programa"] ?? LibProduct.GetInitialsSaw(); }
         }
 
+        /// <summary>Versión del programa: la del ensamblado que arrancó el proceso.</summary>
+        public string ProgramVersion {
+            get {
+                System.Reflection.Assembly vPrograma = System.Reflection.Assembly.GetEntryAssembly() ?? typeof(LibProgramInfo).Assembly;
+                return vPrograma.GetName().Version.ToString();
+            }
+        }
+
         public string ProgramInitialsStr3 {
             get { return ProgramInitials.Length > 3 ? ProgramInitials.Substring(0, 3) : ProgramInitials; }
         }
@@ -53,6 +61,26 @@ namespace LibCyretra.Aos.DefGen {
 
         public static LibDataBaseInfo DataBaseInfo {
             get { return _DataBaseInfo; }
+        }
+
+        /// <summary>Sin licencia, el programa es siempre el de demostración.</summary>
+        public static bool IsDemoProgram {
+            get { return true; }
+        }
+
+        /// <summary>Si el plan de actualización del programa está vigente: sin licencia, nunca lo está.</summary>
+        public static bool PasIsActive() {
+            return false;
+        }
+
+        /// <summary>Si la licencia da acceso a la opción de ese código: sin licencia, a ninguna.</summary>
+        public static bool HasAccessTo(int valCode) {
+            return false;
+        }
+
+        /// <summary>El programa corre en el escritorio de esta máquina, no en la nube.</summary>
+        public static bool IsRunningCloudMode() {
+            return false;
         }
 
         /// <summary>La fecha con que empiezan los campos de fecha de un registro nuevo: hoy.</summary>
