@@ -133,7 +133,6 @@ namespace Cyretra.Comun.Uil.TablasGen.ViewModel {
             }
         }
 
-        [LibCustomValidation("ValidarMonedaVenta")]
         [LibGridColum("Cambio para la Venta", eGridColumType.IdentificationField, ConditionalPropertyDecimalDigits = "DecimalesDeCambio",
                       Alignment = eTextAlignment.Right, IsForSearch = false, ColumnOrder = 6, Width = 180, WidthForPrinting = 20)]
         public decimal CambioAMonedaLocalVenta {

@@ -288,7 +288,7 @@ namespace Cyretra.Comun.Uil.TablasGen.ViewModel {
                         LibMessages.MessageBox.Warning(this,"El Archivo " + valPathDocumentDestiny + " no existe", ModuleName);
                     } //fin else
                 } else {
-                    LibMessages.MessageBox.Warning(this,"El Archivo " + valPathDocumentOrigin + " no existe" , ModuleName);
+                    LibMessages.MessageBox.Warning(this,"El Archivo " + valPathDocumentDestiny + " no existe" , ModuleName);
                 }
             } //fin if
             return tuvoExito;

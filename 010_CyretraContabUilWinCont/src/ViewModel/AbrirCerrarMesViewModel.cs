@@ -3,7 +3,7 @@ using System;
 using LibCyretra.Aos.Base;
 using LibCyretra.Aos.UI.Mvvm;
 using LibCyretra.Aos.UI.Mvvm.Command;
-using LibCyretra.Aos.UI.Mvvm.Messaging.LibMessages;
+using LibCyretra.Aos.UI.Mvvm.Messaging;
 using LibCyretra.Aos.UI.Mvvm.Ribbon;
 using System.Linq;
 using System.ComponentModel.DataAnnotations;
@@ -193,7 +193,7 @@ namespace Cyretra.Contab.Uil.WinCont.ViewModel {
             // Editar lists months whose flag equals BoolToSN(false), so it offers months that can
             // be closed. Any other action lists months flagged with BoolToSN(true), the ones that
             // can be reopened. This must agree with mTipo in ExecuteAbrirCerrarMesCommand.
-            bool valMesCerrado = (this.Action == eAccionSR.Editar);
+            bool valMesCerrado = (this.Action != eAccionSR.Editar);
             List<String> miMesCerrado = new List<String>();
             for (int mI = 1; mI <= 12; mI++) {
                 DateTime mFechaCierre = LibCyretra.Aos.Base.LibDate.Today();

@@ -5,6 +5,7 @@ using Cyretra.Comun.Ccl.LeyCosto;
 using LibCyretra.Aos.Base;
 using LibCyretra.Aos.Catching;
 using LibCyretra.Aos.Uil;
+using LibCyretra.Aos.UI.Mvvm;
 using LibCyretra.Aos.UI.Mvvm.Command;
 using LibCyretra.Aos.UI.Mvvm.Helpers;
 using LibCyretra.Aos.UI.Mvvm.Messaging;

@@ -141,7 +141,7 @@ namespace Cyretra.Contab.Uil.WinCont.ViewModel {
                 filter.AddInInteger("ConsecutivoCompania", valModel.ConsecutivoCompania);
                 filter.AddInInteger("ConsecutivoPeriodo", valModel.ConsecutivoPeriodo);
                 filter.AddInInteger("Consecutivo", valModel.Consecutivo);
-                result = BusinessComponent.GetData(eProcessMessageType.Consultar, "CentroDeCostosGET", filter.Get()).FirstOrDefault<CentroDeCostos>();
+                result = BusinessComponent.GetData(eProcessMessageType.SpName, "CentroDeCostosGET", filter.Get()).FirstOrDefault<CentroDeCostos>();
             }
             return result;
         }

@@ -402,12 +402,12 @@ namespace Cyretra.Contab.Uil.WinCont.ViewModel {
         }//RutaDelArchivoValidating
 
         /// <summary>
-        /// The path must have an existing drive, and its parent directory must exist. Any
+        /// The path must have an existing drive, and the folder itself must exist. Any
         /// exception, such as from a null or malformed path, counts as an invalid path.
         /// </summary>
         private bool RutaDeAlmacenamientoEsValida(string valRutaDelArchivo) {
             try {
-                return LibIO.DriveExists(valRutaDelArchivo) && LibIO.DirExists(Directory.GetParent(valRutaDelArchivo).FullName);
+                return LibIO.DriveExists(valRutaDelArchivo) && LibIO.DirExists(valRutaDelArchivo);
             } catch (Exception) {
                 return false;
             }

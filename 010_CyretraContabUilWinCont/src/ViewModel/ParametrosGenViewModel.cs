@@ -46,11 +46,7 @@ namespace Cyretra.Contab.Uil.WinCont.ViewModel {
         public const string NombreBalanceDeComprobacionPropertyName = "NombreBalanceDeComprobacion";
         public const string NombreMovimientoDeUnaCuentaPropertyName = "NombreMovimientoDeUnaCuenta";
         public const string NombreMayorAnaliticoDetalladoPropertyName = "NombreMayorAnaliticoDetallado";
-        /// <summary>
-        /// The constant's name and its value both spell "Gerenal", while the property is
-        /// NombreBalanceGeneral; a notification raised with this string names no existing property.
-        /// </summary>
-        public const string NombreBalanceGerenalPropertyName = "NombreBalanceGerenal";
+        public const string NombreBalanceGerenalPropertyName = "NombreBalanceGeneral";
         public const string NombreEstadoDeResultadoPropertyName = "NombreEstadoDeResultado";
         public const string AgregarDatosParaFirmaEnInformePropertyName = "AgregarDatosParaFirmaEnInforme";
         public const string NombreOperadorPropertyName = "NombreOperador";

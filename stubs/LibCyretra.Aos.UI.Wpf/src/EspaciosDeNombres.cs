@@ -19,3 +19,4 @@ namespace LibCyretra.Aos.Uil.DgDataExport { internal static class clsEspacioDeNo
 namespace LibCyretra.Aos.Interop { internal static class clsEspacioDeNombres { } }
 namespace LibCyretra.Aos.UI.Mvvm.Navigation { internal static class clsEspacioDeNombres { } }
 namespace LibCyretra.Aos.Uil.SettingsBase { internal static class clsEspacioDeNombres { } }
+namespace LibCyretra.Aos.UI.Mvvm.Dialog { internal static class clsEspacioDeNombres { } }

@@ -7,3 +7,6 @@ namespace LibCyretra.Aos.UI.WpfControls {
     public class GSProgressPanel : ProgressBar {
     }
 }
+
+// Espacio de nombres que 010 importa con "using" sin usar ningún tipo de él.
+namespace LibCyretra.Aos.UI.WpfControls.BusyContent { internal static class clsEspacioDeNombres { } }

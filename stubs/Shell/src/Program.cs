@@ -161,7 +161,8 @@ namespace Cyretra.Shell {
                 vPantalla.InitializeIfNecessary();
                 vPantalla.Reload();
                 Console.WriteLine("Pantalla abierta: " + vItem.Metadata.GroupName + " / " + vPantalla.Name);
-                EscribirFilas(vPantalla.View.DataContext);
+                // Una pantalla de solo cinta (como los parámetros de contabilidad) no tiene vista.
+                EscribirFilas(vPantalla.View == null ? null : vPantalla.View.DataContext);
                 return true;
             } catch (Exception vEx) {
                 Console.WriteLine("Error al abrir " + valNombre + ": " + vEx.Message);

@@ -2,12 +2,16 @@
 // criterios de búsqueda de las conexiones (LibSearchCriteria) y los atributos de validación de los
 // ViewModels de entrada (LibRequired, LibCustomValidation), que LibInputViewModel revisa al grabar.
 using System;
+using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
+using System.Linq;
+using System.Reflection;
 
 namespace LibCyretra.Aos.UI.Mvvm.Helpers {
     public enum eGridColumType {
         Generic, TwoMonthsLeadingDash, Money, Enum, CheckBox, ConnectionDinamic, CodeField, DateFieldType, NameField,
-        IdentificationField, Date, Decimal, Connection, ConectionKey, Monetario = Money
+        IdentificationField, Date, Decimal, Connection, ConectionKey, Monetario = Money,
+        Text, Combo, ItemDescription, YesNo, RelationalOperator
     }
 
     public enum eTextAlignment {
@@ -71,6 +75,25 @@ namespace LibCyretra.Aos.UI.Mvvm {
         public static LibSearchCriteria CreateCriteriaFromText(string valField, string valText) {
             return new LibSearchCriteria(valField, valText ?? string.Empty, true);
         }
+
+        /// <summary>Los criterios añadidos con Add, que se cumplen todos junto a este.</summary>
+        public List<LibSearchCriteria> Others { get; } = new List<LibSearchCriteria>();
+
+        public void Add(LibSearchCriteria valCriteria, eLogicOperatorType valLogicOperator) {
+            Others.Add(valCriteria);
+        }
+
+        public void Add(string valField, eBooleanOperatorType valOperator, object valValue, eLogicOperatorType valLogicOperator) {
+            Others.Add(CreateCriteria(valField, valValue));
+        }
+    }
+
+    public enum eLogicOperatorType {
+        And, Or
+    }
+
+    public enum eBooleanOperatorType {
+        Equal, IsEqual = Equal
     }
 }
 
@@ -88,5 +111,31 @@ namespace LibCyretra.Aos.UI.Mvvm.Validation {
         }
 
         public string MethodName { get; private set; }
+    }
+
+    /// <summary>La validación de un ViewModel por sus atributos, común a las pantallas de entrada y de proceso.</summary>
+    public static class LibValidador {
+        /// <summary>Los mensajes de las propiedades LibRequired vacías y de los métodos LibCustomValidation que no dan Success.</summary>
+        public static List<string> Validar(object valViewModel) {
+            List<string> vResult = new List<string>();
+            foreach (PropertyInfo vProperty in valViewModel.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance).Where(vP => vP.GetIndexParameters().Length == 0)) {
+                foreach (LibRequiredAttribute vRequired in vProperty.GetCustomAttributes(typeof(LibRequiredAttribute), true)) {
+                    if (!vRequired.IsValid(vProperty.GetValue(valViewModel, null))) {
+                        vResult.Add(vRequired.FormatErrorMessage(vProperty.Name));
+                    }
+                }
+                foreach (LibCustomValidationAttribute vCustom in vProperty.GetCustomAttributes(typeof(LibCustomValidationAttribute), true)) {
+                    MethodInfo vMethod = valViewModel.GetType().GetMethod(vCustom.MethodName, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance, null, Type.EmptyTypes, null);
+                    if (vMethod == null) {
+                        throw new InvalidOperationException("La validación " + vCustom.MethodName + " de " + vProperty.Name + " no existe en " + valViewModel.GetType().Name + ".");
+                    }
+                    ValidationResult vValidation = (ValidationResult)vMethod.Invoke(valViewModel, null);
+                    if (vValidation != ValidationResult.Success && vValidation != null) {
+                        vResult.Add(vValidation.ErrorMessage);
+                    }
+                }
+            }
+            return vResult;
+        }
     }
 }

@@ -70,6 +70,10 @@ namespace LibCyretra.Aos.UI.Mvvm {
         public bool ActionCompleted { get; private set; }
 
         public ICommand ActionCommand { get; private set; }
+        /// <summary>La acción, tal como la pide otra pantalla que contiene este ViewModel.</summary>
+        public ICommand ExecuteActionCommand {
+            get { return ActionCommand; }
+        }
         public RelayCommand CancelCommand { get; private set; }
         public RelayCommand UpdateCommand { get; private set; }
 
@@ -80,6 +84,14 @@ namespace LibCyretra.Aos.UI.Mvvm {
 
         public T GetModel() {
             return Model;
+        }
+
+        /// <summary>La acción especial (cambiar código, unificar...) que ExecuteSpecialAction hace al aceptar.</summary>
+        public string CustomAction { get; private set; }
+
+        public virtual void InitializeViewModel(eAccionSR valAction, string valCustomAction) {
+            CustomAction = valCustomAction;
+            InitializeViewModel(valAction);
         }
 
         public virtual void InitializeViewModel(eAccionSR valAction) {
@@ -141,10 +153,11 @@ namespace LibCyretra.Aos.UI.Mvvm {
                     case eAccionSR.Insertar: vResult = CreateRecord(); break;
                     case eAccionSR.Modificar: vResult = UpdateRecord(); break;
                     case eAccionSR.Eliminar: vResult = DeleteRecord(); break;
-                    default: vResult = false; break;
+                    default: vResult = CustomAction != null && ExecuteSpecialAction(CustomAction); break;
                 }
                 if (vResult) {
                     ActionCompleted = true;
+                    DialogResult = true;
                     IsDirty = false;
                     LibMessages.RefreshList.Send(ModuleName);
                     if (CloseOnActionComplete && !StopClosing) {
@@ -156,6 +169,10 @@ namespace LibCyretra.Aos.UI.Mvvm {
             } catch (Exception vEx) {
                 LibMessages.RaiseError.ShowError(vEx, ModuleName);
             }
+        }
+
+        protected virtual bool ExecuteSpecialAction(string valCustomAction) {
+            return false;
         }
 
         protected virtual bool CreateRecord() {
@@ -219,27 +236,8 @@ namespace LibCyretra.Aos.UI.Mvvm {
             }
         }
 
-        /// <summary>Los mensajes de las propiedades LibRequired vacías y de los métodos LibCustomValidation que no dan Success.</summary>
         private List<string> Validar() {
-            List<string> vResult = new List<string>();
-            foreach (PropertyInfo vProperty in GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance).Where(vP => vP.GetIndexParameters().Length == 0)) {
-                foreach (LibRequiredAttribute vRequired in vProperty.GetCustomAttributes(typeof(LibRequiredAttribute), true)) {
-                    if (!vRequired.IsValid(vProperty.GetValue(this, null))) {
-                        vResult.Add(vRequired.FormatErrorMessage(vProperty.Name));
-                    }
-                }
-                foreach (LibCustomValidationAttribute vCustom in vProperty.GetCustomAttributes(typeof(LibCustomValidationAttribute), true)) {
-                    MethodInfo vMethod = GetType().GetMethod(vCustom.MethodName, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance, null, Type.EmptyTypes, null);
-                    if (vMethod == null) {
-                        throw new InvalidOperationException("La validación " + vCustom.MethodName + " de " + vProperty.Name + " no existe en " + GetType().Name + ".");
-                    }
-                    ValidationResult vValidation = (ValidationResult)vMethod.Invoke(this, null);
-                    if (vValidation != ValidationResult.Success && vValidation != null) {
-                        vResult.Add(vValidation.ErrorMessage);
-                    }
-                }
-            }
-            return vResult;
+            return LibValidador.Validar(this);
         }
 
         #region Conexiones
@@ -366,7 +364,9 @@ namespace LibCyretra.Aos.UI.Mvvm {
             }
             IEnumerable<XmlElement> vRows = vDocument.DocumentElement.ChildNodes.OfType<XmlElement>();
             foreach (LibSearchCriteria vCriteria in new[] { valSearchCriteria, valFixedCriteria }.Where(vC => vC != null && vC.IsFromText)) {
-                vRows = vRows.Where(vRow => vRow[vCriteria.Field] == null || vRow[vCriteria.Field].InnerText.StartsWith(Texto(vCriteria.Value), StringComparison.CurrentCultureIgnoreCase));
+                // Un campo puede venir calificado con la vista de la búsqueda (Comun.Gv_Xxx_B1.Codigo): la fila lo trae sin ella.
+                string vCampo = vCriteria.Field.Substring(vCriteria.Field.LastIndexOf('.') + 1);
+                vRows = vRows.Where(vRow => vRow[vCampo] == null || vRow[vCampo].InnerText.StartsWith(Texto(vCriteria.Value), StringComparison.CurrentCultureIgnoreCase));
             }
             return vRows.ToList();
         }

@@ -113,6 +113,14 @@ namespace LibCyretra.Aos.UI.Mvvm.Messaging {
         public static readonly LibMessageBox MessageBox = new LibMessageBox();
         public static readonly LibEditViewModel EditViewModel = new LibEditViewModel();
         public static readonly LibRefreshList RefreshList = new LibRefreshList();
+        public static readonly LibFolderBrowser FolderBrowser = new LibFolderBrowser();
+
+        /// <summary>Escoger una carpeta. Sin ventana en este sustituto: se acepta la carpeta propuesta.</summary>
+        public class LibFolderBrowser {
+            public string Send(object valOwner, string valTitle, string valInitialDirectory) {
+                return valInitialDirectory;
+            }
+        }
 
         public class LibRaiseError {
             public void ShowError(Exception valException) {
@@ -120,6 +128,14 @@ namespace LibCyretra.Aos.UI.Mvvm.Messaging {
             }
 
             public void ShowError(Exception valException, string valModuleName) {
+                Service.ShowError(valException, valModuleName);
+            }
+
+            public void ShowError(Exception valException, string valTitle, string valModuleName) {
+                Service.ShowError(valException, valModuleName);
+            }
+
+            public void ShowError(Exception valException, string valTitle, string valModuleName, string valDetail) {
                 Service.ShowError(valException, valModuleName);
             }
         }
@@ -155,12 +171,15 @@ namespace LibCyretra.Aos.UI.Mvvm.Messaging {
         }
 
         public class LibEditViewModel {
-            public void ShowEditor(object valViewModel) {
-                ShowEditor(valViewModel, true);
+            public bool ShowEditor(object valViewModel) {
+                return ShowEditor(valViewModel, true);
             }
 
-            public void ShowEditor(object valViewModel, bool valIsModal) {
+            /// <summary>Lo que la pantalla dejó en DialogResult al cerrarse el editor.</summary>
+            public bool ShowEditor(object valViewModel, bool valIsModal) {
                 Service.ShowEditor(valViewModel, valIsModal);
+                LibViewModelBase vViewModel = valViewModel as LibViewModelBase;
+                return vViewModel != null && vViewModel.DialogResult;
             }
         }
 

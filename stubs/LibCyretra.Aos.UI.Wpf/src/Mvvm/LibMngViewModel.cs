@@ -72,6 +72,9 @@ namespace LibCyretra.Aos.UI.Mvvm {
 
         public ObservableCollection<LibGridColumn> VisibleColumns { get; private set; }
 
+        /// <summary>Falso si el módulo no deja modificar, tenga el usuario los derechos que tenga.</summary>
+        public bool CanUpdate { get; set; } = true;
+
         public bool CanRead {
             get { return CanExecuteReadCommand(); }
         }
@@ -123,7 +126,7 @@ namespace LibCyretra.Aos.UI.Mvvm {
 
         protected virtual void InitializeCommands() {
             CreateCommand = new RelayCommand(ExecuteCreateCommand, CanExecuteCreateCommand);
-            UpdateCommand = new RelayCommand(ExecuteUpdateCommand, CanExecuteUpdateCommand);
+            UpdateCommand = new RelayCommand(ExecuteUpdateCommand, () => CanUpdate && CanExecuteUpdateCommand());
             ReadCommand = new RelayCommand(ExecuteReadCommand, CanExecuteReadCommand);
             DeleteCommand = new RelayCommand(ExecuteDeleteCommand, CanExecuteDeleteCommand);
             SearchCommand = new RelayCommand(ExecuteSearchCommand, CanExecuteSearchCommand);
@@ -216,6 +219,11 @@ namespace LibCyretra.Aos.UI.Mvvm {
             return valViewModel.ActionCompleted;
         }
         #endregion
+
+        /// <summary>Vuelve a buscar la lista.</summary>
+        protected virtual void SearchItems() {
+            ExecuteSearchCommand();
+        }
 
         /// <summary>Carga la lista con los registros de la búsqueda, ordenados por OrderByMember.</summary>
         protected void ExecuteSearchCommand() {

@@ -26,6 +26,9 @@ namespace LibCyretra.Aos.UI.Mvvm {
         }
 
         public LibRibbonData RibbonData { get; private set; } = new LibRibbonData();
+
+        /// <summary>Lo que la pantalla devuelve a quien la abrió (el editor lo da como resultado).</summary>
+        public bool DialogResult { get; set; }
         #endregion
 
         public void RaisePropertyChanged(string valPropertyName) {
@@ -44,6 +47,7 @@ namespace LibCyretra.Aos.UI.Mvvm {
     public abstract class LibGenericViewModel : LibViewModelBase {
         protected LibGenericViewModel() {
             Title = ModuleName;
+            InitializeCancelCommand();
             InitializeCommands();
             InitializeRibbon();
             InitializeLookAndFeel();
@@ -72,5 +76,39 @@ namespace LibCyretra.Aos.UI.Mvvm {
                 vHandler();
             }
         }
+
+        #region Cierre y validación
+        public Command.RelayCommand CancelCommand { get; private set; } = null;
+        public bool IsDirty { get; set; }
+        public bool IsClosing { get; set; }
+        /// <summary>La pantalla sigue abierta al pedir cerrarla.</summary>
+        public bool StopClosing { get; set; }
+
+        public bool IsValid {
+            get { return string.IsNullOrEmpty(Error); }
+        }
+
+        /// <summary>Los mensajes de las propiedades LibRequired vacías y de los métodos LibCustomValidation que no dan Success.</summary>
+        public virtual string Error {
+            get { return string.Join(System.Environment.NewLine, BuildValidationErrors()); }
+        }
+
+        protected System.Collections.Generic.IEnumerable<string> BuildValidationErrors() {
+            return Validation.LibValidador.Validar(this);
+        }
+
+        /// <summary>Sin ventana en este sustituto: no hay foco que mover.</summary>
+        protected void MoveFocusIfNecessary() {
+        }
+
+        /// <summary>Al cerrar: true mantiene la pantalla abierta.</summary>
+        public virtual bool OnClosing() {
+            return StopClosing;
+        }
+
+        protected void InitializeCancelCommand() {
+            CancelCommand = new Command.RelayCommand(RaiseRequestCloseEvent);
+        }
+        #endregion
     }
 }

@@ -6,7 +6,8 @@ using System.Linq;
 using System.Windows.Input;
 
 namespace LibCyretra.Aos.UI.Mvvm.Ribbon {
-    public class LibRibbonButtonData {
+    /// <summary>Un control de la cinta; los botones son el único que estas pantallas usan.</summary>
+    public class LibRibbonControlData {
         /// <summary>Nombre del comando del botón (Create, Update...), para quitarlo por nombre además de por su etiqueta.</summary>
         public string Name { get; set; }
         public string Label { get; set; }
@@ -15,17 +16,26 @@ namespace LibCyretra.Aos.UI.Mvvm.Ribbon {
         public string ToolTipDescription { get; set; }
         public string ToolTipTitle { get; set; }
         public bool IsVisible { get; set; } = true;
+        public object CommandParameter { get; set; }
+        public string KeyTip { get; set; }
+    }
+
+    public class LibRibbonButtonData : LibRibbonControlData {
+    }
+
+    /// <summary>El menú de aplicación de la cinta.</summary>
+    public class LibRibbonMenuButtonData : LibRibbonControlData {
     }
 
     public class LibRibbonGroupData {
         public LibRibbonGroupData(string initCaption) {
             Caption = initCaption;
-            ControlDataCollection = new ObservableCollection<LibRibbonButtonData>();
+            ControlDataCollection = new ObservableCollection<LibRibbonControlData>();
         }
 
         public string Caption { get; private set; }
 
-        public ObservableCollection<LibRibbonButtonData> ControlDataCollection { get; set; }
+        public ObservableCollection<LibRibbonControlData> ControlDataCollection { get; set; }
 
         public void AddRibbonControlData(LibRibbonButtonData valButton) {
             ControlDataCollection.Add(valButton);
@@ -54,6 +64,12 @@ namespace LibCyretra.Aos.UI.Mvvm.Ribbon {
         }
 
         public ObservableCollection<LibRibbonTabData> TabDataCollection { get; private set; }
+
+        public LibRibbonMenuButtonData ApplicationMenuData { get; set; }
+
+        public void AddTabData(LibRibbonTabData valTab) {
+            TabDataCollection.Add(valTab);
+        }
 
         public LibRibbonGroupData GetRibbonGroupData(string valGroup) {
             return TabDataCollection.SelectMany(vTab => vTab.GroupDataCollection).FirstOrDefault(vGroup => vGroup.Caption == valGroup);

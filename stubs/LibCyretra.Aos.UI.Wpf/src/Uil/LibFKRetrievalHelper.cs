@@ -16,6 +16,13 @@ namespace LibCyretra.Aos.Uil {
             Value = initValue;
         }
 
+        /// <summary>valIsForSearchOnly y el tipo del campo no cambian cómo se compara el valor en este sustituto.</summary>
+        public LibSearchDefaultValues(string initFieldName, string initValue, bool initIsForSearchOnly) : this(initFieldName, initValue) {
+        }
+
+        public LibSearchDefaultValues(string initFieldName, string initValue, bool initIsForSearchOnly, System.Type initType) : this(initFieldName, initValue) {
+        }
+
         public string FieldName { get; private set; }
         public string Value { get; private set; }
     }
@@ -26,6 +33,17 @@ namespace LibCyretra.Aos.Uil {
         /// búsqueda y tienen los valores de los criterios fijos; refXmlDocument recibe el escogido. Falso si no se escogió.
         /// TFk son las columnas que se muestran.
         /// </summary>
+        /// <summary>Igual que sin valSortField: el orden de la lista no cambia qué registro se escoge.</summary>
+        public static bool ChooseRecord<TFk>(string valTitle, ref XmlDocument refXmlDocument, List<LibSearchDefaultValues> valSearchCriteria, List<LibSearchDefaultValues> valFixedCriteria, object valBusinessComponent, string valSortField) {
+            return ChooseRecord<TFk>(valTitle, ref refXmlDocument, valSearchCriteria, valFixedCriteria, valBusinessComponent);
+        }
+
+        /// <summary>El registro que se escoge entre los que cumplen los criterios, como TFk; null si no se escoge.</summary>
+        public static TFk ChooseRecord<TFk>(string valTitle, LibSearchCriteria valSearchCriteria, LibSearchCriteria valFixedCriteria, object valBusinessComponent, string valSortField) where TFk : class {
+            List<TFk> vRecords = LibConexiones.Buscar<TFk>((ILibBusinessSearch)valBusinessComponent, valTitle, valSearchCriteria, valFixedCriteria);
+            return (TFk)LibMessages.Service.ChooseRecord(valTitle, vRecords);
+        }
+
         public static bool ChooseRecord<TFk>(string valTitle, ref XmlDocument refXmlDocument, List<LibSearchDefaultValues> valSearchCriteria, List<LibSearchDefaultValues> valFixedCriteria, object valBusinessComponent) {
             List<XmlElement> vRows = null;
             foreach (LibSearchDefaultValues vCriteria in valFixedCriteria ?? new List<LibSearchDefaultValues>()) {
@@ -47,6 +65,15 @@ namespace LibCyretra.Aos.Uil {
             vResult.LoadXml("<GpData>" + vChosen.OuterXml + "</GpData>");
             refXmlDocument = vResult;
             return true;
+        }
+    }
+
+    /// <summary>Un registro del XML de datos como objeto: cada campo va a la propiedad del mismo nombre.</summary>
+    public static class LibParserHelper {
+        public static TFk ParseToItem<TFk>(System.Xml.Linq.XElement valRecord) where TFk : class {
+            XmlDocument vDocument = new XmlDocument();
+            vDocument.LoadXml(valRecord.ToString());
+            return LibConexiones.ToObject<TFk>(vDocument.DocumentElement);
         }
     }
 }

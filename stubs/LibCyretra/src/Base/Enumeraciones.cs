@@ -13,7 +13,8 @@ namespace LibCyretra.Aos.Base {
         ReInstalar = 41, ReInstall = 41, ReEstablecer = 41, Reinstalar = 41,
         RestartRecordConsecutive = 42,
         Importar = 43,
-        DUPLICAR = 44, NAVEGAR = 45
+        DUPLICAR = 44, NAVEGAR = 45,
+        Editar = 2, Abrir = 46, Copiar = 47, CambiarCodigo = 48, Custom = 49, Anular = 50, Cancelar = 51, Cerrar = 52, DuplicarRegistro = 44
     }
 
     public enum eProcessMessageType {

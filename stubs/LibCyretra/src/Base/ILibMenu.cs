@@ -47,6 +47,11 @@ namespace LibCyretra.Aos.Base {
             return Valor(valGroup, valField);
         }
 
+        /// <summary>El valor entero de la enumeración.</summary>
+        public int GlobalValuesGetEnum(string valGroup, string valField) {
+            return LibConvert.ToInt(Valor(valGroup, valField));
+        }
+
         public DateTime GlobalValuesGetDateTime(string valGroup, string valField) {
             return LibConvert.ToDate(Valor(valGroup, valField));
         }

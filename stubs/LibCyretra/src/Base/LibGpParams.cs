@@ -18,8 +18,10 @@ namespace LibCyretra.Aos.Base {
             Agregar("ReturnValue", "Return", null);
         }
 
-        public void AddInInteger(string valName, int valValue) {
+        /// <summary>Devuelve los mismos parámetros, para encadenar: new LibGpParams().AddInInteger(..).Get().</summary>
+        public LibGpParams AddInInteger(string valName, int valValue) {
             Agregar(valName, "Integer", valValue.ToString(CultureInfo.InvariantCulture));
+            return this;
         }
 
         public void AddInString(string valName, string valValue, int valLength) {

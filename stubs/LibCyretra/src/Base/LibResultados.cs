@@ -53,11 +53,32 @@ namespace LibCyretra.Aos.Base {
         }
     }
 
-    public class LibProgressManager {
-        public bool CancellationPending { get; set; }
+    public delegate void DlgtReportProgressEventHandler(object sender, LibReportProgressEventArgs e);
 
-        /// <summary>Sin ventana de avance en este sustituto: el avance no se muestra.</summary>
+    public class LibReportProgressEventArgs : EventArgs {
+        public decimal PercentProgress { get; set; }
+        public string PrimaryMessage { get; set; }
+        public string SecondaryMessage { get; set; }
+    }
+
+    /// <summary>Sin ventana de avance en este sustituto: el avance se entrega a quien se suscribe a ReportProgressEvent.</summary>
+    public class LibProgressManager {
+        public LibProgressManager() {
+        }
+
+        public LibProgressManager(object initOwner) {
+        }
+
+        public event DlgtReportProgressEventHandler ReportProgressEvent;
+
+        public bool CancellationPending { get; set; }
+        public bool IsIndeterminate { get; set; }
+
         public void ReportProgress(int valPercent, string valTitle, string valMessage, bool valShowMessage) {
+            DlgtReportProgressEventHandler vHandler = ReportProgressEvent;
+            if (vHandler != null) {
+                vHandler(this, new LibReportProgressEventArgs { PercentProgress = valPercent, PrimaryMessage = valTitle, SecondaryMessage = valMessage });
+            }
         }
     }
 

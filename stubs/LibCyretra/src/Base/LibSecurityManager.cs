@@ -18,6 +18,13 @@ namespace LibCyretra.Aos.Base {
         }
     }
 
+    public static class LibEnumHelper {
+        /// <summary>El texto de [Description] del valor, o su nombre.</summary>
+        public static string GetDescription(Enum valValue) {
+            return (string)new LibEnumTypeConverter().ConvertTo(valValue, typeof(string));
+        }
+    }
+
     public static class LibEnumHelper<T> where T : struct {
         public static T[] GetValuesInArray() {
             return Enum.GetValues(typeof(T)).Cast<T>().Distinct().ToArray();

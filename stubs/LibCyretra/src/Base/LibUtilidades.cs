@@ -25,6 +25,24 @@ namespace LibCyretra.Aos.Base {
             return string.Equals(Trim(valS1), Trim(valS2), StringComparison.OrdinalIgnoreCase);
         }
 
+        /// <summary>valLength caracteres desde valStart (base 0), sin pasar del final.</summary>
+        public static string SubString(string valValue, int valStart, int valLength) {
+            string vValue = valValue ?? "";
+            if (valStart < 0 || valStart >= vValue.Length) {
+                return "";
+            }
+            return vValue.Substring(valStart, Math.Min(valLength, vValue.Length - valStart));
+        }
+
+        public static string Right(string valValue, int valLength) {
+            string vValue = valValue ?? "";
+            return valLength >= vValue.Length ? vValue : vValue.Substring(vValue.Length - valLength);
+        }
+
+        public static string[] Split(string valValue, char valSeparator) {
+            return (valValue ?? "").Split(valSeparator);
+        }
+
         public static int Len(string valValue) {
             return valValue == null ? 0 : valValue.Length;
         }
@@ -43,8 +61,17 @@ namespace LibCyretra.Aos.Base {
             return valValue.ToString(CultureInfo.InvariantCulture);
         }
 
-        public static int DbValueToEnum(string valValue) {
+        public static int DbValueToEnum(this string valValue) {
             return ToInt(valValue);
+        }
+
+        /// <summary>El entero con dos cifras al menos (5 da "05").</summary>
+        public static string IntToStr2(int valValue) {
+            return valValue.ToString("00", CultureInfo.InvariantCulture);
+        }
+
+        public static string ToStr(this object valValue) {
+            return Convert.ToString(valValue, CultureInfo.InvariantCulture) ?? "";
         }
 
         public static int ToInt(object valValue) {
@@ -135,6 +162,16 @@ namespace LibCyretra.Aos.Base {
             return valF1.Date < valF2.Date;
         }
 
+        public static bool F1IsGreaterOrEqualThanF2(DateTime valF1, DateTime valF2) {
+            return valF1.Date >= valF2.Date;
+        }
+
+        /// <summary>El nombre del mes (1 a 12) en español, con mayúscula inicial.</summary>
+        public static string MonthToName(int valMonth) {
+            string vName = new CultureInfo("es-ES").DateTimeFormat.GetMonthName(valMonth);
+            return vName.Length == 0 ? vName : char.ToUpper(vName[0]) + vName.Substring(1);
+        }
+
         public static bool DateIsBetweenF1AndF2(DateTime valDate, DateTime valF1, DateTime valF2) {
             return valDate.Date >= valF1.Date && valDate.Date <= valF2.Date;
         }
@@ -168,6 +205,60 @@ namespace LibCyretra.Aos.Base {
     public static class LibIO {
         public static bool FileExists(string valPath) {
             return File.Exists(valPath);
+        }
+
+        /// <summary>Si existe la unidad (la raíz) de la ruta.</summary>
+        public static bool DriveExists(string valPath) {
+            string vRoot = string.IsNullOrEmpty(valPath) ? null : Path.GetPathRoot(valPath);
+            return !string.IsNullOrEmpty(vRoot) && Directory.Exists(vRoot);
+        }
+
+        public static bool DirExists(string valPath) {
+            return Directory.Exists(valPath);
+        }
+    }
+
+    public static class LibText {
+        /// <summary>El texto ajustado a la izquierda en valLength caracteres: se corta o se completa con espacios.</summary>
+        public static string LeftJustStr(string valValue, int valLength) {
+            string vValue = valValue ?? "";
+            return vValue.Length >= valLength ? vValue.Substring(0, valLength) : vValue.PadRight(valLength);
+        }
+    }
+
+    /// <summary>Los nombres de los elementos del XML de datos: GpData con un GpResult por registro.</summary>
+    public static class LibDalProp {
+        public const string GpData = "GpData";
+        public const string GpResult = "GpResult";
+    }
+
+    /// <summary>Lee los campos de las filas (GpResult) de un documento de datos.</summary>
+    public class LibXmlDataParse {
+        private readonly XmlDocument _Document;
+
+        public LibXmlDataParse(XmlDocument initDocument) {
+            _Document = initDocument;
+        }
+
+        public bool GetBool(int valRow, string valField, bool valDefault) {
+            string vValue = GetString(valRow, valField, null);
+            return vValue == null ? valDefault : LibConvert.SNToBool(vValue) || LibString.S1IsEqualToS2(vValue, bool.TrueString);
+        }
+
+        public int GetInt(int valRow, string valField, int valDefault) {
+            string vValue = GetString(valRow, valField, null);
+            return vValue == null ? valDefault : LibConvert.ToInt(vValue);
+        }
+
+        /// <summary>El valor entero de la enumeración; valDefault si el campo no está.</summary>
+        public int GetEnum(int valRow, string valField, Enum valDefault) {
+            return GetInt(valRow, valField, Convert.ToInt32(valDefault));
+        }
+
+        public string GetString(int valRow, string valField, string valDefault) {
+            XmlNode vRow = _Document == null ? null : _Document.GetElementsByTagName(LibDalProp.GpResult).Item(valRow);
+            XmlNode vField = vRow == null ? null : vRow[valField];
+            return vField == null ? valDefault : vField.InnerText;
         }
     }
 

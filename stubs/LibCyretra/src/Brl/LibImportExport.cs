@@ -52,6 +52,11 @@ namespace LibCyretra.Aos.Base {
         public static string PathOfCommonTablesForCountry() {
             return PathOfCommonTablesForCountry("");
         }
+
+        /// <summary>La carpeta de importación y exportación: ImportExport al lado del programa; se crea si falta.</summary>
+        public static string ImportExportDir {
+            get { return Directory.CreateDirectory(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ImportExport")).FullName; }
+        }
     }
 }
 

@@ -6,7 +6,12 @@ namespace LibCyretra.Aos.Catching {
     public enum eExceptionManagementType {
         Controlled = 0, Controled = 0,
         /// <summary>Un aviso al usuario, no un error.</summary>
-        WarningMessage
+        WarningMessage,
+        /// <summary>El mensaje se muestra al usuario como aviso de consistencia.</summary>
+        ShowMessage,
+        /// <summary>Una regla de validación que no se cumplió.</summary>
+        ValidateRule,
+        BussinessException
     }
 
     [Serializable]

@@ -79,6 +79,11 @@ namespace LibCyretra.Aos.DefGen {
         }
 
         /// <summary>El programa corre en el escritorio de esta máquina, no en la nube.</summary>
+        /// <summary>La carpeta de datos del usuario para el programa: Datos/&lt;iniciales&gt; al lado del programa.</summary>
+        public static string DataPathUser(string valProgramInitials) {
+            return System.IO.Path.Combine(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Datos"), valProgramInitials ?? "");
+        }
+
         public static bool IsRunningCloudMode() {
             return false;
         }
@@ -132,6 +137,19 @@ namespace LibCyretra.Aos.DefGen {
         public static string GetInitialsAdmEcuador() { return "ADE"; }
         public static string GetInitialsWinIva() { return "IVA"; }
         public static string GetInitialsWinIvaEcuador() { return "IVE"; }
+
+        /// <summary>Si el programa es la versión para Ecuador: un producto de Ecuador, o uno instalado en Ecuador.</summary>
+        public static bool IsEcuadorProduct(string valInitials, string valCountry) {
+            return LibString.S1IsEqualToS2(valInitials, GetInitialsAdmEcuador()) || LibString.S1IsEqualToS2(valInitials, GetInitialsWinIvaEcuador())
+                || LibString.S1IsEqualToS2(valCountry, "Ecuador");
+        }
+    }
+
+    public static class LibInstallCountry {
+        /// <summary>El país de la instalación: el dado, o el del archivo de configuración si no se da.</summary>
+        public static string CountryAccordingSettings(string valCountry) {
+            return LibString.IsNullOrEmpty(valCountry, true) ? LibDefGen.ProgramInfo.Country : valCountry.Trim();
+        }
     }
 }
 
