@@ -40,7 +40,10 @@ namespace Cyretra.Comun.Brl.TablasGen {
         }
 
         #region ILibBusinessComponentWithSearch
-        /// <summary>Las búsquedas del registro de la pantalla (SpName, y QuestionForReport y SilentMsg, que no preguntan ni avisan) van con el tipo que atiende la clase de datos.</summary>
+        /// <summary>
+        /// Las búsquedas del registro de la pantalla (SpName, Message, que la de la moneda local usa para releer su registro,
+        /// y QuestionForReport y SilentMsg, que no preguntan ni avisan) van con el tipo que atiende la clase de datos.
+        /// </summary>
         public IList<T> GetData(eProcessMessageType valType, string valProcessMessage, StringBuilder valParameters) {
             bool vEsBusqueda = valType == eProcessMessageType.SpName || valType == eProcessMessageType.QuestionForReport || valType == eProcessMessageType.SilentMsg;
             return CrearDat().GetData(vEsBusqueda ? _TipoSp : valType, valProcessMessage, valParameters);

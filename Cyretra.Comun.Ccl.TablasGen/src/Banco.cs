@@ -45,6 +45,10 @@ namespace Cyretra.Comun.Ccl.TablasGen {
             get { return LibConvert.EnumToDbValue((int)_Status); }
         }
 
+        public string StatusAsString {
+            get { return _Status.ToString(); }
+        }
+
         public string NombreOperador {
             get { return _NombreOperador; }
             set { _NombreOperador = value; }

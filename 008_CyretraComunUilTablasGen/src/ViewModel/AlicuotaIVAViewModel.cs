@@ -158,10 +158,10 @@ namespace Cyretra.Comun.Uil.TablasGen.ViewModel {
 
         private ValidationResult IsValidPorcentajeAlicuotaGeneral() {
             ValidationResult result = ValidationResult.Success;
-            // The range is checked only while Action is Consultar, so values entered under other
-            // actions pass unchecked. Both bounds are inclusive: 1 and 100 pass and 0.5 fails,
-            // even though the message says "greater than 1".
-            if (Action == eAccionSR.Consultar) {
+            // The range is checked on the actions that save, not while only viewing. Both bounds
+            // are inclusive: 1 and 100 pass and 0.5 fails, even though the message says "greater
+            // than 1".
+            if (Action != eAccionSR.Consultar) {
                 if (MontoAlicuotaGeneral < 1 || MontoAlicuotaGeneral > 100) {
                     result = new ValidationResult(" El monto de la alícuota general debe ser mayor a 1 y menor a 100. ");
                 }
@@ -171,9 +171,9 @@ namespace Cyretra.Comun.Uil.TablasGen.ViewModel {
 
         private ValidationResult IsValidPorcentajePasajeAereo() {
             ValidationResult result = ValidationResult.Success;
-            // Both conditions must hold for the check to run: the action is Consultar and the
+            // Both conditions must hold for the check to run: the action is not Consultar and the
             // field is visible.
-            if (Action == eAccionSR.Consultar) {
+            if (Action != eAccionSR.Consultar) {
                 if (IsVisiblePorcentajePasajeAereo) {
                     if (PorcentajePasajeAereo < 1 || PorcentajePasajeAereo > 100) {
                         result = new ValidationResult(" El monto del porcentaje pasaje aéreo debe ser mayor a 1 y menor a 100. ");
@@ -185,7 +185,7 @@ namespace Cyretra.Comun.Uil.TablasGen.ViewModel {
 
         private ValidationResult IsValidPorcentajeAlicuotaTres() {
             ValidationResult result = ValidationResult.Success;
-            if (Action == eAccionSR.Consultar) {
+            if (Action != eAccionSR.Consultar) {
                 // Zero means the third rate is not used and is always accepted. Otherwise the
                 // 1..100 inclusive range applies, so 0.5 is rejected.
                 if (MontoAlicuota3 != 0) {
@@ -199,7 +199,7 @@ namespace Cyretra.Comun.Uil.TablasGen.ViewModel {
 
         private ValidationResult IsValidPorcentajeAlicuota2() {
             ValidationResult result = ValidationResult.Success;
-            if (Action == eAccionSR.Consultar) {
+            if (Action != eAccionSR.Consultar) {
                 // Same rule as the third rate: 0 is accepted, and any other value must be from 1
                 // to 100 inclusive.
                 if (MontoAlicuota2 != 0) {

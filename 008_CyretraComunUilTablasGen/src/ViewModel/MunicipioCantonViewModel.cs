@@ -46,7 +46,7 @@ namespace Cyretra.Comun.Uil.TablasGen.ViewModel
             get { return clsLocalizacion.PromptMunicipioCanton; }
         }
 
-        [LibGridColum("Código Estado", eGridColumType.Connection, Width = 100, WidthForPrinting = 19, ConnectionDisplayMemberPath = "Comun.Gv_Canton_B1.CodigoEstadoProvincia", ConnectionModelPropertyName = nameof(ConexionCodigoEstadoProvincia), ConnectionSearchCommandName = nameof(ChooseCodigoEstadoProvinciaCommand), IsLocalizable = true, HeaderEc = "Código Provincia")]
+        [LibGridColum("Código Estado", eGridColumType.Connection, Width = 100, WidthForPrinting = 19, ConnectionDisplayMemberPath = "Comun.Gv_MunicipioCanton_B1.CodigoEstadoProvincia", ConnectionModelPropertyName = nameof(ConexionCodigoEstadoProvincia), ConnectionSearchCommandName = nameof(ChooseCodigoEstadoProvinciaCommand), IsLocalizable = true, HeaderEc = "Código Provincia")]
         public string CodigoEstadoProvincia
         {
             get
@@ -70,7 +70,7 @@ namespace Cyretra.Comun.Uil.TablasGen.ViewModel
             }
         }
 
-        [LibGridColum("Nombre Estado", eGridColumType.Connection, Width = 200, WidthForPrinting = 19, ConnectionDisplayMemberPath = "Comun.Gv_Canton_B1.CodigoEstadoProvincia", ConnectionModelPropertyName = nameof(ConexionCodigoEstadoProvincia), ConnectionSearchCommandName = nameof(ChooseCodigoEstadoProvinciaCommand), IsLocalizable = true, HeaderEc = "Nombre Provincia")]
+        [LibGridColum("Nombre Estado", eGridColumType.Connection, Width = 200, WidthForPrinting = 19, ConnectionDisplayMemberPath = "Comun.Gv_MunicipioCanton_B1.CodigoEstadoProvincia", ConnectionModelPropertyName = nameof(ConexionCodigoEstadoProvincia), ConnectionSearchCommandName = nameof(ChooseCodigoEstadoProvinciaCommand), IsLocalizable = true, HeaderEc = "Nombre Provincia")]
         public string NombreEstadoProvincia
         {
             get

@@ -83,7 +83,7 @@ namespace Cyretra.Comun.Uil.TablasGen.Views {
 
                                 break;
                             }
-                        case "CambioAmonedaLocalVenta": {
+                        case "CambioAMonedaLocalVenta": {
                             if (txtcambioAMonedaLocalVenta.Text.ToDec() != 0 || (txtcambioAMonedaLocalVenta.Text.ToDec() == 0 && txtcambioAMonedaLocalVenta.Text.Length > 5)) {
                                 txtcambioAMonedaLocalVenta.Text = vwmDelCambio.CambioAMonedaLocalVenta.ToStr(vwmDelCambio.DecimalesDeCambio);
                                 txtcambioAMonedaLocalVenta.Select(txtcambioAMonedaLocalVenta.Text.Length, 0);

@@ -23,3 +23,4 @@ namespace LibCyretra.Aos.Brl.Common { internal static class clsEspacioDeNombres 
 namespace LibCyretra.Aos.Brl.BusinessComponent { internal static class clsEspacioDeNombres { } }
 namespace LibCyretra.Aos.BusinessComponent.Wcf { internal static class clsEspacioDeNombres { } }
 namespace LibCyretra.Aos.Client.Wcf { internal static class clsEspacioDeNombres { } }
+namespace LibCyretra.Aos.Dic { internal static class clsEspacioDeNombres { } }

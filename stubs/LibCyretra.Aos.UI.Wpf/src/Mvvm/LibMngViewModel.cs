@@ -228,10 +228,17 @@ namespace LibCyretra.Aos.UI.Mvvm {
         /// <summary>Carga la lista con los registros de la búsqueda, ordenados por OrderByMember.</summary>
         protected void ExecuteSearchCommand() {
             IEnumerable<T> vRecords = Search(new LibGpParams().Get()) ?? new List<T>();
-            PropertyInfo vOrden = string.IsNullOrEmpty(OrderByMember) ? null : typeof(T).GetProperty(OrderByMember);
-            if (vOrden != null) {
-                vRecords = vRecords.OrderBy(vR => vOrden.GetValue(vR, null));
+            // OrderByMember es una lista de propiedades, cada una con DESC si va de mayor a menor ("FechaDeVigencia DESC, CodigoMoneda").
+            IOrderedEnumerable<T> vOrdenados = null;
+            foreach (string[] vMiembro in (OrderByMember ?? string.Empty).Split(',').Select(vM => vM.Trim().Split(' ')).Where(vM => vM[0].Length > 0)) {
+                PropertyInfo vOrden = typeof(T).GetProperty(vMiembro[0]);
+                if (vOrden != null) {
+                    bool vDesc = vMiembro.Length > 1 && LibString.S1IsEqualToS2(vMiembro[vMiembro.Length - 1], "DESC");
+                    Func<T, object> vClave = vR => vOrden.GetValue(vR, null);
+                    vOrdenados = vOrdenados == null ? (vDesc ? vRecords.OrderByDescending(vClave) : vRecords.OrderBy(vClave)) : (vDesc ? vOrdenados.ThenByDescending(vClave) : vOrdenados.ThenBy(vClave));
+                }
             }
+            vRecords = vRecords;
             Items.Clear();
             foreach (T vRecord in vRecords) {
                 Items.Add(CreateNewElement(vRecord, eAccionSR.Consultar));

@@ -6,5 +6,18 @@ namespace LibCyretra.Aos.UI.Wpf {
         public static void Information(object valOwner, string valMessage, string valCaption) {
             LibMessages.MessageBox.Information(valOwner, valMessage, valCaption);
         }
+
+        public static void ValidationError(object valOwner, string valMessage, string valCaption) {
+            LibMessages.MessageBox.ValidationError(valOwner, valMessage, valCaption);
+        }
+
+        public static void Warning(object valOwner, string valMessage) {
+            LibMessages.MessageBox.Warning(valOwner, valMessage, string.Empty);
+        }
+
+        /// <summary>La respuesta a una pregunta de sí o no.</summary>
+        public static bool Confirm(object valOwner, string valMessage, string valCaption) {
+            return LibMessages.MessageBox.YesNo(valOwner, valMessage, valCaption);
+        }
     }
 }

@@ -5,8 +5,8 @@ namespace LibCyretra.Aos.Base {
     public enum eAccionSR {
         Insertar = 1, Insert = 1, INSERTAR = 1,
         Modificar = 2, Update = 2, Actualizar = 2,
-        Consultar = 6, Select = 6,
-        Eliminar = 11, Delete = 11, Borrar = 11,
+        Consultar = 6, Select = 6, Despliegue = 6, ReadingForShow = 6, GetData = 6,
+        Eliminar = 11, Delete = 11, Borrar = 11, Borrado = 11,
         Buscar = 20, BuscarTipoCaracter, ConsultarForEdit, FijarValoresPorDefecto, ImportBussinesClass,
         ImportarXML, Imprimir, InsertarAlImportar, ValidarTodo,
         Instalar = 40, Install = 40, InstallDefaultData = 40,
@@ -14,7 +14,9 @@ namespace LibCyretra.Aos.Base {
         RestartRecordConsecutive = 42,
         Importar = 43,
         DUPLICAR = 44, NAVEGAR = 45,
-        Editar = 2, Abrir = 46, Copiar = 47, CambiarCodigo = 48, Custom = 49, Anular = 50, Cancelar = 51, Cerrar = 52, DuplicarRegistro = 44
+        Editar = 2, Abrir = 46, Copiar = 47, CambiarCodigo = 48, Custom = 49, Anular = 50, Cancelar = 51, Cerrar = 52, DuplicarRegistro = 44,
+        Cancel = 51, Close = 52, Salir = 52,
+        Asociar = 53, ControlarMaestroDetalle, ModificarRegistro, HandShakingLeftCatalog, ImprimirMaestro, ExportarOdt, ExportarXls
     }
 
     public enum eProcessMessageType {

@@ -23,6 +23,11 @@ namespace LibCyretra.Aos.Base {
         public static string GetDescription(Enum valValue) {
             return (string)new LibEnumTypeConverter().ConvertTo(valValue, typeof(string));
         }
+
+        /// <summary>Los valores de la enumeración, sin repetir los de sus alias.</summary>
+        public static System.Collections.IEnumerable GetValuesInEnumeration(Type valEnumType) {
+            return Enum.GetValues(valEnumType).Cast<object>().Distinct().ToArray();
+        }
     }
 
     public static class LibEnumHelper<T> where T : struct {

@@ -61,6 +61,10 @@ namespace LibCyretra.Aos.Base {
             return valValue.ToString(CultureInfo.InvariantCulture);
         }
 
+        public static string EnumToDbValue(Enum valValue) {
+            return EnumToDbValue(Convert.ToInt32(valValue));
+        }
+
         public static int DbValueToEnum(this string valValue) {
             return ToInt(valValue);
         }
@@ -224,6 +228,11 @@ namespace LibCyretra.Aos.Base {
             string vValue = valValue ?? "";
             return vValue.Length >= valLength ? vValue.Substring(0, valLength) : vValue.PadRight(valLength);
         }
+
+        /// <summary>El separador de los pares campo=valor de una lista de criterios (ver LibSearch.CreateListOfParameter).</summary>
+        public static string ColumnSeparator() {
+            return "\t";
+        }
     }
 
     /// <summary>Los nombres de los elementos del XML de datos: GpData con un GpResult por registro.</summary>
@@ -253,6 +262,15 @@ namespace LibCyretra.Aos.Base {
         /// <summary>El valor entero de la enumeración; valDefault si el campo no está.</summary>
         public int GetEnum(int valRow, string valField, Enum valDefault) {
             return GetInt(valRow, valField, Convert.ToInt32(valDefault));
+        }
+
+        /// <summary>El valor del campo como T (una enumeración o un entero); valDefault si el campo no está.</summary>
+        public T GetEnum<T>(int valRow, string valField, T valDefault) {
+            string vValue = GetString(valRow, valField, null);
+            if (vValue == null) {
+                return valDefault;
+            }
+            return typeof(T).IsEnum ? (T)Enum.ToObject(typeof(T), LibConvert.ToInt(vValue)) : (T)Convert.ChangeType(LibConvert.ToInt(vValue), typeof(T));
         }
 
         public string GetString(int valRow, string valField, string valDefault) {
