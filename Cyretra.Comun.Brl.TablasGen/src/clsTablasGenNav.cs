@@ -45,7 +45,7 @@ namespace Cyretra.Comun.Brl.TablasGen {
         /// y QuestionForReport y SilentMsg, que no preguntan ni avisan) van con el tipo que atiende la clase de datos.
         /// </summary>
         public IList<T> GetData(eProcessMessageType valType, string valProcessMessage, StringBuilder valParameters) {
-            bool vEsBusqueda = valType == eProcessMessageType.SpName || valType == eProcessMessageType.QuestionForReport || valType == eProcessMessageType.SilentMsg;
+            bool vEsBusqueda = valType == eProcessMessageType.SpName || valType == eProcessMessageType.Message || valType == eProcessMessageType.QuestionForReport || valType == eProcessMessageType.SilentMsg;
             return CrearDat().GetData(vEsBusqueda ? _TipoSp : valType, valProcessMessage, valParameters);
         }
 

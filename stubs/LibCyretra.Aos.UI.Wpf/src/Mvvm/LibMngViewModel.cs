@@ -238,7 +238,7 @@ namespace LibCyretra.Aos.UI.Mvvm {
                     vOrdenados = vOrdenados == null ? (vDesc ? vRecords.OrderByDescending(vClave) : vRecords.OrderBy(vClave)) : (vDesc ? vOrdenados.ThenByDescending(vClave) : vOrdenados.ThenBy(vClave));
                 }
             }
-            vRecords = vRecords;
+            vRecords = vOrdenados ?? vRecords;
             Items.Clear();
             foreach (T vRecord in vRecords) {
                 Items.Add(CreateNewElement(vRecord, eAccionSR.Consultar));
