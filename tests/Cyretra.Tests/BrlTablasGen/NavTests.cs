@@ -75,7 +75,7 @@ namespace Cyretra.Tests.BrlTablasGen {
             vInstalar("Venezuela", "Provincia.txt", new clsEstadoProvinciaImpExp(), eExportDelimiterType.TabDelimiter, () => new clsEstadoProvinciaNav().GetData(eProcessMessageType.SpName, "EstadoProvinciaSCH", null).Count, 3);
             vInstalar("Venezuela", "Cantones.txt", new clsMunicipioCantonImpExp(), eExportDelimiterType.TabDelimiter, () => new clsMunicipioCantonNav().GetData(eProcessMessageType.SpName, "MunicipioCantonSCH", null).Count, 3);
             vInstalar("Venezuela", "Parroquia.txt", new clsParroquiaImpExp(), eExportDelimiterType.TabDelimiter, () => new clsParroquiaNav().GetData(eProcessMessageType.SpName, "ParroquiaSCH", null).Count, 3);
-            vInstalar("Venezuela", "Monedas.txt", new clsMonedaImpExp(), eExportDelimiterType.Tabulador, () => new clsMonedaNav().GetData(eProcessMessageType.SpName, "MonedaSCH", null).Count, 4);
+            vInstalar("Venezuela", "Monedas.txt", new clsMonedaImpExp(), eExportDelimiterType.Tabulador, () => new clsMonedaNav().GetData(eProcessMessageType.SpName, "MonedaSCH", null).Count, 5);
             vInstalar("Venezuela", "MonedaLocal.txt", new clsMonedaLocalImpExp(), eExportDelimiterType.Tilde, () => new clsMonedaLocalNav().GetData(eProcessMessageType.SpName, "MonedaLocalSCH", null).Count, 4);
             vInstalar("Venezuela", "Municipio.txt", new clsMunicipioImpExp(), eExportDelimiterType.OnlyCRLF, () => new clsMunicipioNav().GetData(eProcessMessageType.SpName, "MunicipioSCH", null).Count, 5);
             vInstalar("Peru", "ConveniosSunat.txt", new clsConveniosSunatImpExp(), eExportDelimiterType.SemiColon, () => new clsConveniosSunatNav().GetData(eProcessMessageType.SpName, "ConveniosSunatSCH", null).Count, 4);

@@ -53,5 +53,20 @@ namespace Cyretra.Tests.UilTablasGen {
             Assert.Contains("Esta seguro que desea modificar", Salida.ToString());
             Assert.Contains("No se pudo establecer conexión", Salida.ToString());
         }
+
+        [Fact]
+        public void ImportarCambioInsertaLasTasasDelArchivoYActualizaLaDelDiaQueYaTenia() {
+            new clsCambioNav().InsertarTasaDeCambioParaElDia("USD", new DateTime(2024, 5, 2), 30m, 30m);
+            string vArchivo = System.IO.Path.GetTempFileName();
+            System.IO.File.WriteAllLines(vArchivo, new[] { "USD;02/05/2024;36.5;36.7", "EUR;03/05/2024;39.1;39.4" });
+            Usuario.AlEditar = vEntrada => {
+                Escribir(vEntrada, "NombreDelArchivo", vArchivo);
+                Escribir(vEntrada, "TipoDeSeparacion", eExportDelimiterType.PointAndComma);
+                Ejecutar(vEntrada, "ImportarCommand");
+            };
+            Ejecutar(new CambioMngViewModel(), "ImportarCambioCommand");
+            Assert.Equal(new[] { "EUR 39.1 39.4", "USD 36.5 36.7" }, Tasas().Select(vC => vC.CodigoMoneda + " " + vC.CambioAMonedaLocal + " " + vC.CambioAMonedaLocalVenta).OrderBy(vT => vT));
+            Assert.Contains("Se importaron 2 tasas de cambio.", Salida.ToString());
+        }
     }
 }

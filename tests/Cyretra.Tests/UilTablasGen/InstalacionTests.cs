@@ -16,7 +16,7 @@ namespace Cyretra.Tests.UilTablasGen {
         [InlineData(typeof(CiudadMngViewModel), 4)]
         [InlineData(typeof(EstadoProvinciaMngViewModel), 3)]
         [InlineData(typeof(MonedaLocalMngViewModel), 4)]
-        [InlineData(typeof(MonedaMngViewModel), 4)]
+        [InlineData(typeof(MonedaMngViewModel), 5)]
         [InlineData(typeof(MunicipioMngViewModel), 5)]
         [InlineData(typeof(PaisMngViewModel), 5)]
         public void CadaListaInstalaSuArchivoLoBuscaLoImprimeYLoReinstala(Type valLista, int valFilas) {

@@ -18,7 +18,7 @@ namespace Cyretra.Tests.UilTablasGen {
         public void CadaMenuInstalaSuTablaYElBancoSoloReinstalaConReInstalar() {
             Tuple<ILibMenu, eAccionSR, Type, int>[] vMenus = {
                 Tuple.Create((ILibMenu)new clsBancoMenu(), eAccionSR.Instalar, typeof(BancoMngViewModel), 4),
-                Tuple.Create((ILibMenu)new clsMonedaMenu(), eAccionSR.Instalar, typeof(MonedaMngViewModel), 4),
+                Tuple.Create((ILibMenu)new clsMonedaMenu(), eAccionSR.Instalar, typeof(MonedaMngViewModel), 5),
                 Tuple.Create((ILibMenu)new clsAlicuotaIVAMenu(), eAccionSR.InstallDefaultData, typeof(AlicuotaIVAMngViewModel), 1),
                 Tuple.Create((ILibMenu)new clsCalendarioPerpetuoMenu(), eAccionSR.Insertar, typeof(CalendarioPerpetuoMngViewModel), 12),
                 Tuple.Create((ILibMenu)new clsCIIUMenu(), eAccionSR.InstallDefaultData, typeof(CIIUMngViewModel), 5),
