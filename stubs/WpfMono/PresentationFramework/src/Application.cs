@@ -1,5 +1,6 @@
 // Sustituto de WPF para Mono: la aplicación (System.Windows.Application) con su ventana principal y la
-// lista de sus ventanas. El programa anfitrión la crea al iniciar; no corre ningún ciclo de mensajes.
+// lista de sus ventanas, y la carga del XAML de las vistas (LoadComponent, que no lo lee). El programa
+// anfitrión la crea al iniciar; no corre ningún ciclo de mensajes.
 using System;
 
 namespace System.Windows {
@@ -28,5 +29,13 @@ namespace System.Windows {
             get { return _Windows; }
         }
         #endregion
+
+        /// <summary>
+        /// Lo llama el InitializeComponent de cada vista o panel compilado de XAML. WPF no corre aquí: el
+        /// XAML no se lee, así que no se crea ningún control ni se conecta ningún campo con nombre (quedan
+        /// en null); la vista queda con lo que haga su propio código.
+        /// </summary>
+        public static void LoadComponent(object component, Uri resourceLocator) {
+        }
     }
 }
