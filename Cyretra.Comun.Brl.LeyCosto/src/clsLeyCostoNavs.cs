@@ -1,5 +1,6 @@
 using System.ComponentModel.Composition;
 using System.Text;
+using Cyretra.Comun.Brl.TablasGen;
 using Cyretra.Comun.Ccl.LeyCosto;
 using LibCyretra.Aos.Base;
 using LibCyretra.Aos.Dal;

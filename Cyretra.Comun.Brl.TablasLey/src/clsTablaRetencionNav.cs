@@ -1,11 +1,12 @@
 using System.Text;
+using Cyretra.Comun.Brl.TablasGen;
 using Cyretra.Comun.Ccl.TablasLey;
 using LibCyretra.Aos.Base;
 
 namespace Cyretra.Comun.Brl.TablasLey {
     /// <summary>Conceptos de la tabla de retenciones del ISLR; el código del concepto es la clave.</summary>
-    public class clsTablaRetencionNav : clsTablasLeyNav<TablaRetencion> {
-        public clsTablaRetencionNav() : base("TablaRetencion") {
+    public class clsTablaRetencionNav : clsTablaNav<TablaRetencion> {
+        public clsTablaRetencionNav() : base(new clsTablaRetencionED()) {
         }
 
         protected override StringBuilder ParametrosActualizacion(TablaRetencion valRecord, eAccionSR valAction) {

@@ -3,6 +3,7 @@ using System.Data.SqlClient;
 using System.Linq;
 using System.Xml;
 using System.Xml.Linq;
+using Cyretra.Comun.Brl.TablasGen;
 using Cyretra.Comun.Ccl.TablasLey;
 using LibCyretra.Aos.Base;
 using LibCyretra.Aos.Catching;
@@ -21,7 +22,7 @@ namespace Cyretra.Comun.Brl.TablasLey {
             _Campos = initCampos;
         }
 
-        protected abstract clsTablasLeyNav<T> CrearNav();
+        protected abstract clsTablaNav<T> CrearNav();
 
         protected abstract T Leer(XElement valRegistro);
 
@@ -31,7 +32,7 @@ namespace Cyretra.Comun.Brl.TablasLey {
         }
 
         LibXmlResult ILibImpExp.Import(XmlReader valRecords, LibProgressManager valManager, bool valShowMessage) {
-            clsTablasLeyNav<T> vNav = CrearNav();
+            clsTablaNav<T> vNav = CrearNav();
             LibXmlResult vResult = new LibXmlResult();
             vResult.AddTitle("Importación " + vNav.Tabla);
             List<XElement> vRegistros = XElement.Load(valRecords).Descendants("GpResult").ToList();
@@ -58,7 +59,7 @@ namespace Cyretra.Comun.Brl.TablasLey {
 
         /// <summary>Las tablas de ley no guardan el origen del registro: se eliminan todos.</summary>
         bool ILibImpExp.DeleteInstalledRecords() {
-            clsTablasLeyNav<T> vNav = CrearNav();
+            clsTablaNav<T> vNav = CrearNav();
             foreach (T vRecord in vNav.GetData(eProcessMessageType.SpName, vNav.Tabla + "SCH", null)) {
                 vNav.DoAction(new List<T> { vRecord }, eAccionSR.Eliminar);
             }
@@ -71,7 +72,7 @@ namespace Cyretra.Comun.Brl.TablasLey {
         public clsValorUTImpExp() : base("FechaEnGacetaOficial", "FechaDeInicioDeVigencia", "MontoUnidadTributaria", "CodigoMoneda") {
         }
 
-        protected override clsTablasLeyNav<ValorUT> CrearNav() {
+        protected override clsTablaNav<ValorUT> CrearNav() {
             return new clsValorUTNav();
         }
 
@@ -90,7 +91,7 @@ namespace Cyretra.Comun.Brl.TablasLey {
         public clsTarifaN2ImpExp() : base("UTDesde", "UTHasta", "Porcentaje", "Sustraendo") {
         }
 
-        protected override clsTablasLeyNav<TarifaN2> CrearNav() {
+        protected override clsTablaNav<TarifaN2> CrearNav() {
             return new clsTarifaN2Nav();
         }
 
@@ -108,7 +109,7 @@ namespace Cyretra.Comun.Brl.TablasLey {
         public clsTablaRetencionImpExp() : base("Codigo", "Concepto", "TipoDePersona", "PorcentajeBaseImponible", "PorcentajeRetencion", "UsaTarifaN2") {
         }
 
-        protected override clsTablasLeyNav<TablaRetencion> CrearNav() {
+        protected override clsTablaNav<TablaRetencion> CrearNav() {
             return new clsTablaRetencionNav();
         }
 

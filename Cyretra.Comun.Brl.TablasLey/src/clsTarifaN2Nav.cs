@@ -1,12 +1,13 @@
 using System.Text;
+using Cyretra.Comun.Brl.TablasGen;
 using Cyretra.Comun.Ccl.TablasLey;
 using LibCyretra.Aos.Base;
 using LibCyretra.Aos.Dal;
 
 namespace Cyretra.Comun.Brl.TablasLey {
     /// <summary>Tramos de la Tarifa N° 2; cada tramo nuevo toma el consecutivo siguiente.</summary>
-    public class clsTarifaN2Nav : clsTablasLeyNav<TarifaN2> {
-        public clsTarifaN2Nav() : base("TarifaN2") {
+    public class clsTarifaN2Nav : clsTablaNav<TarifaN2> {
+        public clsTarifaN2Nav() : base(new clsTarifaN2ED()) {
         }
 
         protected override void AsignarClave(TarifaN2 refRecord) {

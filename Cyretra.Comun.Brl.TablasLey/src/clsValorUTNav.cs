@@ -7,8 +7,8 @@ using LibCyretra.Aos.DefGen;
 
 namespace Cyretra.Comun.Brl.TablasLey {
     /// <summary>Valores de la unidad tributaria; la fecha de la Gaceta Oficial es la clave.</summary>
-    public class clsValorUTNav : clsTablasLeyNav<ValorUT> {
-        public clsValorUTNav() : base("ValorUT") {
+    public class clsValorUTNav : clsTablaNav<ValorUT> {
+        public clsValorUTNav() : base(new clsValorUTED()) {
         }
 
         protected override ILibBusinessSearch NavDeConexion(string valModule) {

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.ComponentModel.Composition;
 using System.Linq;
+using Cyretra.Comun.Brl.TablasGen;
 using Cyretra.Comun.Brl.LeyCosto;
 using LibCyretra.Aos.Base;
 using LibCyretra.Aos.Dal;

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using System.Xml.Linq;
+using Cyretra.Comun.Brl.TablasGen;
 using Cyretra.Comun.Brl.LeyCosto;
 using Cyretra.Contab.Ccl.WinCont;
 using LibCyretra.Aos.Base;

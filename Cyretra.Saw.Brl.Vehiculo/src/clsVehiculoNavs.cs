@@ -1,12 +1,13 @@
 using System.Text;
+using Cyretra.Comun.Brl.TablasGen;
 using Cyretra.Saw.Ccl.Vehiculo;
 using LibCyretra.Aos.Base;
 using LibCyretra.Aos.Dal;
 
 namespace Cyretra.Saw.Brl.Vehiculo {
     /// <summary>Marcas de vehículo; el nombre es la clave. Una marca con modelos no se elimina.</summary>
-    public class clsMarcaNav : clsTablaVehiculoNav<Marca> {
-        public clsMarcaNav() : base("Marca") {
+    public class clsMarcaNav : clsTablaNav<Marca> {
+        public clsMarcaNav() : base(new clsMarcaED()) {
         }
 
         protected override StringBuilder ParametrosActualizacion(Marca valRecord, eAccionSR valAction) {
@@ -17,10 +18,6 @@ namespace Cyretra.Saw.Brl.Vehiculo {
                 vParams.AddInTimestamp("TimeStampAsInt", valRecord.fldTimeStamp);
             }
             return vParams.Get();
-        }
-
-        protected override StringBuilder ParametrosClave(Marca valRecord) {
-            return ParametrosActualizacion(valRecord, eAccionSR.Eliminar);
         }
 
         protected override bool Validate(eAccionSR valAction, out string outErrorMessage) {
@@ -40,8 +37,8 @@ namespace Cyretra.Saw.Brl.Vehiculo {
     }
 
     /// <summary>Modelos de vehículo, cada uno de una marca registrada; el nombre es la clave.</summary>
-    public class clsModeloNav : clsTablaVehiculoNav<Modelo> {
-        public clsModeloNav() : base("Modelo") {
+    public class clsModeloNav : clsTablaNav<Modelo> {
+        public clsModeloNav() : base(new clsModeloED()) {
         }
 
         protected override StringBuilder ParametrosActualizacion(Modelo valRecord, eAccionSR valAction) {
@@ -85,8 +82,8 @@ namespace Cyretra.Saw.Brl.Vehiculo {
     }
 
     /// <summary>Vehículos de los clientes; el consecutivo es la clave, la placa no se repite y el modelo debe estar registrado.</summary>
-    public class clsVehiculoNav : clsTablaVehiculoNav<Cyretra.Saw.Ccl.Vehiculo.Vehiculo> {
-        public clsVehiculoNav() : base("Vehiculo") {
+    public class clsVehiculoNav : clsTablaNav<Cyretra.Saw.Ccl.Vehiculo.Vehiculo> {
+        public clsVehiculoNav() : base(new clsVehiculoED()) {
         }
 
         protected override void AsignarClave(Cyretra.Saw.Ccl.Vehiculo.Vehiculo refRecord) {

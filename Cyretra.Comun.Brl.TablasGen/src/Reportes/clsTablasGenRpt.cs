@@ -4,7 +4,7 @@ using LibCyretra.Aos.Base;
 using LibCyretra.Aos.Base.Report;
 
 namespace Cyretra.Comun.Brl.TablasGen.Reportes {
-    /// <summary>Los datos de la lista impresa de una tabla general: las filas de su búsqueda con los mismos parámetros.</summary>
+    /// <summary>Los datos de la lista impresa de una tabla general, de ley o de Contabilidad: las filas de su búsqueda con los mismos parámetros.</summary>
     public abstract class clsTablasGenRpt : ILibReportInfo {
         #region Variables
         private readonly ILibBusinessSearch _Nav;

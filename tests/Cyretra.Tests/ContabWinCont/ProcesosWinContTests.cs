@@ -20,7 +20,7 @@ namespace Cyretra.Tests.ContabWinCont {
         private readonly string _Carpeta = Path.Combine(Path.GetTempPath(), "WinContPruebas" + Guid.NewGuid().ToString("N"));
 
         public ProcesosWinContTests() {
-            foreach (Type vTipo in typeof(clsPeriodoED).Assembly.GetTypes().Concat(typeof(clsTablaED).Assembly.GetTypes()).Where(vT => !vT.IsAbstract && typeof(ILibMefDalComponent).IsAssignableFrom(vT))) {
+            foreach (Type vTipo in typeof(clsPeriodoED).Assembly.GetTypes().Concat(typeof(clsCriterioDeDistribucionED).Assembly.GetTypes()).Where(vT => !vT.IsAbstract && typeof(ILibMefDalComponent).IsAssignableFrom(vT))) {
                 ((ILibMefDalComponent)Activator.CreateInstance(vTipo)).InstallTable();
             }
             Directory.CreateDirectory(_Carpeta);

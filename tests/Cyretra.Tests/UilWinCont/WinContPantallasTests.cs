@@ -30,7 +30,7 @@ namespace Cyretra.Tests.UilWinCont {
         private readonly TextWriter _SalidaAnterior = Console.Out;
 
         public WinContPantallasTests() {
-            foreach (Type vTipo in typeof(clsPeriodoED).Assembly.GetTypes().Concat(typeof(clsTablaED).Assembly.GetTypes()).Where(vT => !vT.IsAbstract && typeof(ILibMefDalComponent).IsAssignableFrom(vT))) {
+            foreach (Type vTipo in typeof(clsPeriodoED).Assembly.GetTypes().Concat(typeof(clsCriterioDeDistribucionED).Assembly.GetTypes()).Where(vT => !vT.IsAbstract && typeof(ILibMefDalComponent).IsAssignableFrom(vT))) {
                 ((ILibMefDalComponent)Activator.CreateInstance(vTipo)).InstallTable();
             }
             Insertar("Periodo", "ConsecutivoCompania", 1, "ConsecutivoPeriodo", 1, "FechaDeApertura", new DateTime(2023, 1, 1), "FechaDeCierre", new DateTime(2023, 12, 31),

@@ -4,10 +4,11 @@ using System.Text;
 using LibCyretra.Aos.Dal;
 using LibCyretra.Aos.Dal.Contracts;
 
-namespace Cyretra.Comun.Brl.LeyCosto {
+namespace Cyretra.Comun.Brl.TablasGen {
     /// <summary>
     /// Una tabla sin clase de datos y sus procedimientos Gp_ (INS, UPD, DEL, GET, SCH); el programa la instala con
-    /// las demás tablas. Las primeras columnas forman la clave. La usan también las tablas de Contabilidad.
+    /// las demás tablas. Las primeras columnas forman la clave. La usan las tablas de ley, de vehículos, de
+    /// costos y de Contabilidad.
     /// </summary>
     public abstract class clsTablaED : LibED, ILibMefDalComponent {
         #region Variables
@@ -56,7 +57,8 @@ namespace Cyretra.Comun.Brl.LeyCosto {
             bool vResult = insDbo.Exists(vTabla) || insDbo.Create(vTabla, SqlCreateTable(vColumnas));
             using (LibStoredProc vProc = new LibStoredProc()) {
                 vResult = vProc.CreateStoredProcedure(vSp + "INS", vParametros + Environment.NewLine, "INSERT INTO " + vTabla + " (" + string.Join(", ", vNombres) + ") VALUES (@" + string.Join(", @", vNombres) + ")") && vResult;
-                vResult = vProc.CreateStoredProcedure(vSp + "UPD", vParametros + vTimeStamp, "UPDATE " + vTabla + " SET " + string.Join(", ", vNombres.Skip(_ColumnasClave).Select(vN => vN + " = @" + vN)) + vWhereTimeStamp) && vResult;
+                // Una tabla que sólo tiene la clave (Marca) la cambia en su UPD.
+                vResult = vProc.CreateStoredProcedure(vSp + "UPD", vParametros + vTimeStamp, "UPDATE " + vTabla + " SET " + string.Join(", ", vNombres.Skip(vNombres.Length > _ColumnasClave ? _ColumnasClave : 0).Select(vN => vN + " = @" + vN)) + vWhereTimeStamp) && vResult;
                 vResult = vProc.CreateStoredProcedure(vSp + "DEL", vClave + vTimeStamp, "DELETE FROM " + vTabla + vWhereTimeStamp) && vResult;
                 vResult = vProc.CreateStoredProcedure(vSp + "GET", vClave + Environment.NewLine, "SELECT *, CAST(fldTimeStamp AS BIGINT) AS fldTimeStampBigint FROM " + vTabla + vWhere) && vResult;
                 vResult = vProc.CreateStoredProcedure(vSp + "SCH", "@SQLWhere" + InsSql.VarCharTypeForDb(2000) + " = NULL" + Environment.NewLine, "EXEC ('SELECT * FROM " + vTabla + " ' + @SQLWhere + ' ORDER BY " + string.Join(", ", ColumnasDeLaClave()) + "')") && vResult;

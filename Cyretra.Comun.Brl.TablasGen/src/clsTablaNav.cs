@@ -11,11 +11,12 @@ using LibCyretra.Aos.Base;
 using LibCyretra.Aos.Catching;
 using LibCyretra.Aos.Dal;
 
-namespace Cyretra.Comun.Brl.LeyCosto {
+namespace Cyretra.Comun.Brl.TablasGen {
     /// <summary>
     /// Reglas de una tabla sin clase de datos: valida el registro como lo hacen las clases de datos y llama directo a
     /// los procedimientos de su tabla (clsTablaED), con un parámetro por columna tomado de la propiedad del mismo
-    /// nombre (vacío si el registro no la tiene). No elimina un registro que otra tabla usa. La usan también las tablas de Contabilidad.
+    /// nombre (vacío si el registro no la tiene). No elimina un registro que otra tabla usa. La usan las tablas de ley,
+    /// de vehículos, de costos y de Contabilidad.
     /// </summary>
     public abstract class clsTablaNav<T> : LibData, ILibBusinessComponentWithSearch<IList<T>, IList<T>> where T : new() {
         #region Variables
@@ -29,14 +30,21 @@ namespace Cyretra.Comun.Brl.LeyCosto {
         }
         #endregion //Constructores
 
+        #region Propiedades
         protected T CurrentRecord { get; private set; }
 
-        protected string Tabla {
+        public string Tabla {
             get { return _ED.Tabla; }
         }
+        #endregion //Propiedades
 
-        /// <summary>Da la clave a un registro nuevo.</summary>
+        /// <summary>Da la clave a un registro nuevo que no la trae.</summary>
         protected virtual void AsignarClave(T refRecord) {
+        }
+
+        /// <summary>Las reglas de la tabla de otro módulo que la pantalla consulta (una conexión); null si el módulo es el propio.</summary>
+        protected virtual ILibBusinessSearch NavDeConexion(string valModule) {
+            return null;
         }
 
         /// <summary>Los nombres de las tablas que usan el registro, uno por línea.</summary>
@@ -57,8 +65,32 @@ namespace Cyretra.Comun.Brl.LeyCosto {
             return true;
         }
 
+        /// <summary>Requerido, y sin repetir en la tabla al insertar.</summary>
+        protected bool IsValidUnico(eAccionSR valAction, string valCampo, string valColumna, string valValor) {
+            if (!IsValidRequerido(valCampo, valValor)) {
+                return false;
+            }
+            if (valAction == eAccionSR.Insertar && ExisteValor(Tabla, valColumna, valValor)) {
+                BuildValidationInfo(MsgFieldValueAlreadyExist(valCampo, valValor));
+                return false;
+            }
+            return true;
+        }
+
+        /// <summary>Requerido, y registrado en la tabla que nombra.</summary>
+        protected bool IsValidConexion(string valCampo, string valTabla, string valColumna, string valValor) {
+            if (!IsValidRequerido(valCampo, valValor)) {
+                return false;
+            }
+            if (!ExisteValor(valTabla, valColumna, valValor)) {
+                BuildValidationInfo("No existe " + valCampo + " = " + valValor + ".");
+                return false;
+            }
+            return true;
+        }
+
         /// <summary>Un parámetro por columna de la tabla (sólo las de la clave para eliminar), con el valor de la propiedad del mismo nombre.</summary>
-        protected StringBuilder ParametrosActualizacion(T valRecord, eAccionSR valAction) {
+        protected virtual StringBuilder ParametrosActualizacion(T valRecord, eAccionSR valAction) {
             LibGpParams vParams = new LibGpParams();
             vParams.AddReturn();
             string[] vClave = _ED.ColumnasDeLaClave();
@@ -76,6 +108,11 @@ namespace Cyretra.Comun.Brl.LeyCosto {
                 vParams.AddInTimestamp("TimeStampAsInt", (long)typeof(T).GetProperty("fldTimeStamp").GetValue(valRecord, null));
             }
             return vParams.Get();
+        }
+
+        /// <summary>La clave y el timestamp del registro, para eliminarlo.</summary>
+        protected virtual StringBuilder ParametrosClave(T valRecord) {
+            return ParametrosActualizacion(valRecord, eAccionSR.Eliminar);
         }
 
         protected static void AgregarParametro(LibGpParams refParams, string[] valColumna, object valValor) {
@@ -107,9 +144,16 @@ namespace Cyretra.Comun.Brl.LeyCosto {
             }
         }
 
+        /// <summary>Si la columna de la tabla tiene ese valor.</summary>
         protected bool ExisteValor(string valTabla, string valColumna, string valValor) {
             using (LibDatabase vDb = new LibDatabase()) {
                 return vDb.ExistsValue(DbSchema + "." + valTabla, valColumna, vDb.InsSql.ToSqlValue(LibString.Trim(valValor)));
+            }
+        }
+
+        protected bool KeyExists(string valColumna, StringBuilder valParametros) {
+            using (LibDatabase vDb = new LibDatabase()) {
+                return vDb.ExistsRecord(DbSchema + "." + Tabla, valColumna, valParametros);
             }
         }
         #endregion //Filas
@@ -145,7 +189,8 @@ namespace Cyretra.Comun.Brl.LeyCosto {
                 AsignarClave(CurrentRecord);
             }
             using (LibDatabase vDb = new LibDatabase()) {
-                return new LibResponse { Success = vDb.ExecSpNonQueryNonTransaction(vDb.ToSpName(DbSchema, Tabla + vSp), ParametrosActualizacion(CurrentRecord, valAction)) };
+                StringBuilder vParametros = valAction == eAccionSR.Eliminar ? ParametrosClave(CurrentRecord) : ParametrosActualizacion(CurrentRecord, valAction);
+                return new LibResponse { Success = vDb.ExecSpNonQueryNonTransaction(vDb.ToSpName(DbSchema, Tabla + vSp), vParametros) };
             }
         }
 
@@ -167,6 +212,10 @@ namespace Cyretra.Comun.Brl.LeyCosto {
         }
 
         public bool GetDataFromModule(string valModule, ref XmlDocument refXmlDocument, StringBuilder valXmlParamsExpression) {
+            ILibBusinessSearch vConexion = NavDeConexion(valModule);
+            if (vConexion != null) {
+                return vConexion.GetDataFromModule(valModule, ref refXmlDocument, valXmlParamsExpression);
+            }
             using (LibDatabase vDb = new LibDatabase()) {
                 refXmlDocument = vDb.LoadForConnect(vDb.ToSpName(DbSchema, Tabla + "SCH"), valXmlParamsExpression, CmdTimeOut);
             }
