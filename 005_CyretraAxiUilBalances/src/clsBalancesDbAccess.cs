@@ -7,6 +7,7 @@ using LibCyretra.DB.DbHelper;
 using System.Collections.Generic;
 using Cyretra.Axi.Ccl.Balances;
 using LibCyretra.Base;
+using LibCyretra.Aos.Base;
 
 namespace Cyretra.Axi.Uil.Balances {
     public class clsBalancesDbAccess {
@@ -90,7 +91,7 @@ namespace Cyretra.Axi.Uil.Balances {
             // This check runs before the command is built, so the existence check happens before
             // any parameters are added.
             clsLibBalances.VerificaExisteStoredProcedure(valStoredProcedureName);
-            LibAdoCmd objLibCmd = LibDb.InstanceAdoCmd();
+            LibAdoCmd objLibCmd = LibDb.Db.InstanceAdoCmd();
             SqlCommand Command = objLibCmd.CreateCmd(valStoredProcedureName);
             if (valParameters != null && valParameters.Count > 0) {
                 foreach (KeyValuePair<string, object> item in valParameters) {

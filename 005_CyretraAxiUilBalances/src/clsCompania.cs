@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Xml.Linq;
 using LibCyretra.Base;
+using LibCyretra.Aos.Base;
 
 namespace Cyretra.Axi.Uil.Balances {
     /// <summary>

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Text;
 using LibCyretra.Base;
+using LibCyretra.Aos.Base;
 using LibCyretra.DefGen;
 using LibCyretra.Navigator;
 using LibCyretra.CommonModules;
@@ -61,7 +62,7 @@ namespace Cyretra.Axi.Uil.Balances
         {
             // The table prefix is applied only when the program initials equal "AXI". Other
             // programs use the bare table name.
-            if (LibCyretra.Base.LibString.S1IsEqualToS2(LibCyretra.DefGen.LibDefGen.ProgramInfo.ProgramInitialsStr3, "AXI"))
+            if (LibString.S1IsEqualToS2(LibCyretra.DefGen.LibDefGen.ProgramInfo.ProgramInitialsStr3, "AXI"))
             {
                 return GetTablePrefix() + "EsquemaDeBalanceMov";
             }
@@ -94,7 +95,7 @@ namespace Cyretra.Axi.Uil.Balances
             // user and today.
             Visible = true;
             NombreOperador = LibCurrentUser.UserName;
-            FechaUltimaModificacion = LibCyretra.Base.LibDate.Today();
+            FechaUltimaModificacion = LibDate.Today();
         }
 
         public int ConsecutivoMultiArchivo
@@ -133,7 +134,7 @@ namespace Cyretra.Axi.Uil.Balances
             set
             {
                 // Truncated to 30 characters to fit the VARCHAR(30) column created below.
-                mCodigoCuenta = LibCyretra.Base.LibString.Mid(value, 0, 30);
+                mCodigoCuenta = LibString.Mid(value, 0, 30);
                 OnPropertyChanged("CodigoCuenta");
             }
         }
@@ -160,7 +161,7 @@ namespace Cyretra.Axi.Uil.Balances
             get { return mCodigoCuentaPadre; }
             set
             {
-                mCodigoCuentaPadre = LibCyretra.Base.LibString.Mid(value, 0, 30);
+                mCodigoCuentaPadre = LibString.Mid(value, 0, 30);
                 OnPropertyChanged("CodigoCuentaPadre");
             }
         }
@@ -192,7 +193,7 @@ namespace Cyretra.Axi.Uil.Balances
             set
             {
                 // Truncated to 50 characters, the DescripcionCuenta column length.
-                mDescripcionCuenta = LibCyretra.Base.LibString.Mid(value, 0, 50);
+                mDescripcionCuenta = LibString.Mid(value, 0, 50);
                 OnPropertyChanged("DescripcionCuenta");
                 // DescripcionArreglada is built from ToString, which includes the description, so
                 // it must be refreshed as well.
@@ -301,7 +302,7 @@ namespace Cyretra.Axi.Uil.Balances
             set
             {
                 // Truncated to 400 characters, the Formula column length.
-                mFormula = LibCyretra.Base.LibString.Mid(value, 0, 400);
+                mFormula = LibString.Mid(value, 0, 400);
                 OnPropertyChanged("Formula");
             }
         }
@@ -1205,7 +1206,7 @@ namespace Cyretra.Axi.Uil.Balances
                 nivel = valCompaniaActual.NivelesDeCuenta[i];
                 if (nivel != null)
                 {
-                    result[i] = LibCyretra.Base.LibConvert.ToInt(nivel.DbValue);
+                    result[i] = LibConvert.ToInt(nivel.DbValue);
                 }
             }
             return result;

@@ -1,5 +1,6 @@
 using Cyretra.Axi.Ccl.Balances;
 using LibCyretra.Base;
+using LibCyretra.Aos.Base;
 using LibCyretra.Reportes;
 using System;
 using System.Collections.Generic;
@@ -337,37 +338,37 @@ namespace Cyretra.Axi.Uil.Balances {
             XElement xCurrentConfigurationParameters = XElement.Parse(valCurrentParameters);
             if (xCurrentConfigurationParameters != null) {
                 if (xCurrentConfigurationParameters.Element("InformeBalance") != null) {
-                    wContador.InformeBalance = (clsInformeRpt.eInformeBalance)LibCyretra.Base.LibConvert.DbValueToEnum(xCurrentConfigurationParameters.Element("InformeBalance").Value);
+                    wContador.InformeBalance = (clsInformeRpt.eInformeBalance)LibConvert.DbValueToEnum(xCurrentConfigurationParameters.Element("InformeBalance").Value);
                 }
                 if (xCurrentConfigurationParameters.Element("TipoInforme") != null) {
-                    wContador.TipoInforme = (eTipoInforme)LibCyretra.Base.LibConvert.DbValueToEnum(xCurrentConfigurationParameters.Element("TipoInforme").Value);
+                    wContador.TipoInforme = (eTipoInforme)LibConvert.DbValueToEnum(xCurrentConfigurationParameters.Element("TipoInforme").Value);
                 }
                 if (xCurrentConfigurationParameters.Element("MetodoDeReexpresion") != null) {
-                    wContador.MetodoDeReexpresion = (eMetodoDeReexpresionDPC10)LibCyretra.Base.LibConvert.DbValueToEnum(xCurrentConfigurationParameters.Element("MetodoDeReexpresion").Value);
+                    wContador.MetodoDeReexpresion = (eMetodoDeReexpresionDPC10)LibConvert.DbValueToEnum(xCurrentConfigurationParameters.Element("MetodoDeReexpresion").Value);
                 }
                 if (xCurrentConfigurationParameters.Element("ConsecutivoPeriodo") != null) {
-                    wContador.ConsecutivoPeriodo = (int)LibCyretra.Base.LibConvert.ToInt(xCurrentConfigurationParameters.Element("ConsecutivoPeriodo").Value);
+                    wContador.ConsecutivoPeriodo = (int)LibConvert.ToInt(xCurrentConfigurationParameters.Element("ConsecutivoPeriodo").Value);
                 }
                 if (xCurrentConfigurationParameters.Element("FechaDesde") != null) {
-                    wContador.FechaDesde = (DateTime)LibCyretra.Base.LibConvert.ToDate(xCurrentConfigurationParameters.Element("FechaDesde").Value);
+                    wContador.FechaDesde = (DateTime)LibConvert.ToDate(xCurrentConfigurationParameters.Element("FechaDesde").Value);
                 }
                 if (xCurrentConfigurationParameters.Element("FechaHasta") != null) {
-                    wContador.FechaHasta = (DateTime)LibCyretra.Base.LibConvert.ToDate(xCurrentConfigurationParameters.Element("FechaHasta").Value);
+                    wContador.FechaHasta = (DateTime)LibConvert.ToDate(xCurrentConfigurationParameters.Element("FechaHasta").Value);
                 }
                 if (xCurrentConfigurationParameters.Element("FechaCorte") != null) {
-                    wContador.FechaCorte = (DateTime)LibCyretra.Base.LibConvert.ToDate(xCurrentConfigurationParameters.Element("FechaCorte").Value);
+                    wContador.FechaCorte = (DateTime)LibConvert.ToDate(xCurrentConfigurationParameters.Element("FechaCorte").Value);
                 }
                 if (xCurrentConfigurationParameters.Element("Nivel") != null) {
-                    wContador.Nivel = (int)LibCyretra.Base.LibConvert.ToInt(xCurrentConfigurationParameters.Element("Nivel").Value);
+                    wContador.Nivel = (int)LibConvert.ToInt(xCurrentConfigurationParameters.Element("Nivel").Value);
                 }
                 if (xCurrentConfigurationParameters.Element("IncluirCodigoCuenta") != null) {
-                    wContador.IncluirCodigoCuenta = LibCyretra.Base.LibConvert.SNToBool(xCurrentConfigurationParameters.Element("IncluirCodigoCuenta").Value);
+                    wContador.IncluirCodigoCuenta = LibConvert.SNToBool(xCurrentConfigurationParameters.Element("IncluirCodigoCuenta").Value);
                 }
                 if (xCurrentConfigurationParameters.Element("IncluirCuentaSaldoCero") != null) {
-                    wContador.IncluirCuentaSaldoCero = LibCyretra.Base.LibConvert.SNToBool(xCurrentConfigurationParameters.Element("IncluirCuentaSaldoCero").Value);
+                    wContador.IncluirCuentaSaldoCero = LibConvert.SNToBool(xCurrentConfigurationParameters.Element("IncluirCuentaSaldoCero").Value);
                 }
                 if (xCurrentConfigurationParameters.Element("EsInformeComparativo") != null) {
-                    wContador.EsInformeComparativo = LibCyretra.Base.LibConvert.SNToBool(xCurrentConfigurationParameters.Element("EsInformeComparativo").Value);
+                    wContador.EsInformeComparativo = LibConvert.SNToBool(xCurrentConfigurationParameters.Element("EsInformeComparativo").Value);
                 }
             }
             return wContador;

@@ -3,6 +3,7 @@ using System.Data;
 using System.Collections.Generic;
 using Cyretra.Axi.Ccl.Balances;
 using LibCyretra.Base;
+using LibCyretra.Aos.Base;
 using LibCyretra.DefGen;
 using LibCyretra.Reportes;
 using DataDynamics.ActiveReports;
@@ -44,7 +45,22 @@ namespace Cyretra.Axi.Uil.Balances {
             BalanceGeneralPorDiferencnias,
             EdoDeMovCtasDePatrimonio,
             BalanceGeneralDetalladoContable,
-            EstadoResultadoDetalladoContable
+            EstadoResultadoDetalladoContable,
+            // Names that frmCuentaBalanceInformesFinancieros and gsesquemasdebalance (another
+            // version) use: the same report shares the value; the ones with no report here follow.
+            NoAplica = Ninguno,
+            BalanceGeneralClasico = BalanceGeneralDetalladoFinanciero,
+            BalanceGeneralInflacionario = BalanceGeneralHistoricoVsReexpresado,
+            EstadoResultadosClasico = EstadoResultadoDetalladoFinanciero,
+            EstadoResultadosInflacionario = EstadoResultadoHistoricoVsReexpresado,
+            EstadoCambioPatrimonio = EstadoResultadoDetalladoContable + 1,
+            EstadoCambioPatrimonioInflacionario,
+            EstadoCambioGastosOperacionales,
+            BalanceGeneralTensorial,
+            BalanceInflacionarioActividadCorriente,
+            BalanceRegimeNiff,
+            BalanceClasicoActividadCorriente,
+            BalanceRegimeRegular
         }
 
         #endregion

@@ -4,6 +4,7 @@ using System.Collections;
 using System.Data;
 using System.Windows.Controls;
 using LibCyretra.Base;
+using LibCyretra.Aos.Base;
 using LibCyretra.Aos.UI.Wpf;
 using LibCyretra.DB;
 using LibCyretra.DbAdo;

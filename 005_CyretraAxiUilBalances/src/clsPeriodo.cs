@@ -1,6 +1,7 @@
 using System;
 using System.Xml.Linq;
 using LibCyretra.Base;
+using LibCyretra.Aos.Base;
 using LibCyretra.Navigator;
 using Cyretra.Axi.Ccl.Balances;
 using LibCyretra.Aos.Base.Dal;

@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;
 using LibCyretra.Base;
+using LibCyretra.Aos.Base;
 using LibCyretra.Aos.Catching;
 using LibCyretra.Aos.UI.Wpf;
 using LibCyretra.Aos.UI.WpfControls;

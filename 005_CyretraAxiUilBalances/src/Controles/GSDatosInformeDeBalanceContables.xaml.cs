@@ -5,6 +5,7 @@ using System.Windows.Controls;
 using LibCyretra.Aos.Catching;
 using LibCyretra.Aos.UI.Wpf;
 using LibCyretra.Base;
+using LibCyretra.Aos.Base;
 using Cyretra.Axi.Ccl.Balances;
 using System.ComponentModel;
 using System.Windows.Markup;

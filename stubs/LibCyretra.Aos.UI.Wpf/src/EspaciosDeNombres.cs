@@ -20,3 +20,5 @@ namespace LibCyretra.Aos.Interop { internal static class clsEspacioDeNombres { }
 namespace LibCyretra.Aos.UI.Mvvm.Navigation { internal static class clsEspacioDeNombres { } }
 namespace LibCyretra.Aos.Uil.SettingsBase { internal static class clsEspacioDeNombres { } }
 namespace LibCyretra.Aos.UI.Mvvm.Dialog { internal static class clsEspacioDeNombres { } }
+namespace LibCyretra.Aos.UI.Abs { internal static class clsEspacioDeNombres { } }
+namespace LibCyretra.Aos.Rpt { internal static class clsEspacioDeNombres { } }

@@ -15,6 +15,14 @@ namespace LibCyretra.Aos.UI.Wpf {
             LibMessages.MessageBox.Warning(valOwner, valMessage, string.Empty);
         }
 
+        public static void Alert(object valOwner, string valMessage, string valCaption) {
+            LibMessages.MessageBox.Alert(valOwner, valMessage, valCaption);
+        }
+
+        public static void Error(object valOwner, string valMessage, string valCaption) {
+            LibMessages.MessageBox.Error(valOwner, valMessage, valCaption);
+        }
+
         /// <summary>La respuesta a una pregunta de sí o no.</summary>
         public static bool Confirm(object valOwner, string valMessage, string valCaption) {
             return LibMessages.MessageBox.YesNo(valOwner, valMessage, valCaption);

@@ -16,7 +16,9 @@ namespace LibCyretra.Aos.Base {
         DUPLICAR = 44, NAVEGAR = 45,
         Editar = 2, Abrir = 46, Copiar = 47, CambiarCodigo = 48, Custom = 49, Anular = 50, Cancelar = 51, Cerrar = 52, DuplicarRegistro = 44,
         Cancel = 51, Close = 52, Salir = 52,
-        Asociar = 53, ControlarMaestroDetalle, ModificarRegistro, HandShakingLeftCatalog, ImprimirMaestro, ExportarOdt, ExportarXls
+        Asociar = 53, ControlarMaestroDetalle, ModificarRegistro, HandShakingLeftCatalog, ImprimirMaestro, ExportarOdt, ExportarXls,
+        NoDefinida = 0, Print = Imprimir, ImprimirConPlantillaEditable = Imprimir,
+        ReadingDetail = 70, ReplaceUniqueKey = 71, ClearTableTest = 72
     }
 
     public enum eProcessMessageType {

@@ -113,7 +113,13 @@ namespace LibCyretra.Aos.Base {
         public LibXmlMFC Mfc { get; private set; }
     }
 
-    public static class LibEAccionSR {
+    public class LibEAccionSR {
+        /// <summary>El valor de la acción que el programa anfitrión pasa por nombre ("Consultar"); 0 si no es una acción.</summary>
+        public int ToInt(string valAction) {
+            eAccionSR vResult;
+            return Enum.TryParse((valAction ?? string.Empty).Trim(), true, out vResult) ? (int)vResult : 0;
+        }
+
         /// <summary>El nombre de la acción que se muestra al usuario (los alias de un valor dan el mismo).</summary>
         public static string ToString(eAccionSR valAction) {
             switch (valAction) {

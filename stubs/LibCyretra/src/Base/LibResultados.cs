@@ -61,6 +61,9 @@ namespace LibCyretra.Aos.Base {
         public string SecondaryMessage { get; set; }
     }
 
+    /// <summary>El trabajo de un proceso largo; verdadero si terminó bien.</summary>
+    public delegate bool DlgtAsyncMethodInvokerHandler(object sender, LibProgressManager manager);
+
     /// <summary>Sin ventana de avance en este sustituto: el avance se entrega a quien se suscribe a ReportProgressEvent.</summary>
     public class LibProgressManager {
         public LibProgressManager() {
@@ -73,6 +76,23 @@ namespace LibCyretra.Aos.Base {
 
         public bool CancellationPending { get; set; }
         public bool IsIndeterminate { get; set; }
+
+        /// <summary>Lo que recibe el proceso y lo que deja al terminar.</summary>
+        public object Argument { get; set; }
+        public object Result { get; set; }
+
+        /// <summary>Pide al proceso que se detenga.</summary>
+        public void CancelProcess() {
+            CancellationPending = true;
+        }
+
+        public void ReportProgress(int valPercent, string valMessage, bool valShowMessage) {
+            ReportProgress(valPercent, valMessage, string.Empty, valShowMessage);
+        }
+
+        public void ReportProgress(double valPercent, string valMessage, bool valShowMessage) {
+            ReportProgress((int)valPercent, valMessage, string.Empty, valShowMessage);
+        }
 
         public void ReportProgress(int valPercent, string valTitle, string valMessage, bool valShowMessage) {
             DlgtReportProgressEventHandler vHandler = ReportProgressEvent;
@@ -91,5 +111,27 @@ namespace LibCyretra.Aos.Base {
         public string Name { get { return Login; } }
         public string AuthenticationType { get { return "Cyretra"; } }
         public bool IsAuthenticated { get { return true; } }
+    }
+}
+
+namespace LibCyretra.Aos.Base {
+    /// <summary>Cómo terminó un proceso largo; las versiones del código nombran sus motivos de varias formas.</summary>
+    public class LibProgressCompletedEventArgs : EventArgs {
+        public enum eReason {
+            Normal = 0, OK = 0, Successfull = 0,
+            Cancel = 1, Canceled = 1, Cancelled = 1,
+            Error = 2, ErrorMessage = 2,
+            Timeout = 3
+        }
+
+        public LibProgressCompletedEventArgs(eReason initReason, object initResult, string initErrorMessage) {
+            Reason = initReason;
+            Result = initResult;
+            ErrorMessage = initErrorMessage;
+        }
+
+        public eReason Reason { get; private set; }
+        public object Result { get; private set; }
+        public string ErrorMessage { get; private set; }
     }
 }

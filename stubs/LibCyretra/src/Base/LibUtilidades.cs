@@ -3,6 +3,7 @@
 using System;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Xml;
 using System.Xml.Linq;
 
@@ -45,6 +46,32 @@ namespace LibCyretra.Aos.Base {
 
         public static int Len(string valValue) {
             return valValue == null ? 0 : valValue.Length;
+        }
+
+        /// <summary>Como SubString: desde valStart (desde 0) a lo más valLength caracteres.</summary>
+        public static string Mid(string valValue, int valStart, int valLength) {
+            return SubString(valValue, valStart, valLength);
+        }
+
+        public static string UCase(string valValue) {
+            return (valValue ?? "").ToUpperInvariant();
+        }
+
+        public static string Replace(string valValue, string valOld, string valNew) {
+            return (valValue ?? "").Replace(valOld, valNew);
+        }
+
+        /// <summary>valText repetido valCount veces.</summary>
+        public static string NCar(string valText, byte valCount) {
+            return string.Concat(Enumerable.Repeat(valText ?? "", valCount));
+        }
+
+        public static string CRLF() {
+            return "\r\n";
+        }
+
+        public static string TAB() {
+            return "\t";
         }
     }
 
@@ -119,6 +146,20 @@ namespace LibCyretra.Aos.Base {
         public static string NumToString(decimal valValue, int valDecimals) {
             return valValue.ToString("N" + valDecimals, CultureInfo.CurrentCulture);
         }
+
+        /// <summary>Con valThousands en falso, sin separador de miles.</summary>
+        public static string NumToString(decimal valValue, int valDecimals, bool valThousands) {
+            return valValue.ToString((valThousands ? "N" : "F") + valDecimals, CultureInfo.CurrentCulture);
+        }
+
+        /// <summary>Con dos decimales; el signo de los negativos se conserva.</summary>
+        public static string NumToString(decimal valValue, eSignoConvNum valSigno) {
+            return NumToString(valValue, 2);
+        }
+
+        public static bool IsNull(object valValue) {
+            return valValue == null || valValue == DBNull.Value;
+        }
     }
 
     public static class LibXml {
@@ -157,6 +198,10 @@ namespace LibCyretra.Aos.Base {
         }
     }
 
+    public enum eSignoConvNum {
+        NumberNegDecimalStayNegative
+    }
+
     public static class LibDate {
         public static DateTime Today() {
             return DateTime.Today;
@@ -164,6 +209,10 @@ namespace LibCyretra.Aos.Base {
 
         public static bool F1IsLessThanF2(DateTime valF1, DateTime valF2) {
             return valF1.Date < valF2.Date;
+        }
+
+        public static bool F1IsLessOrEqualThanF2(DateTime valF1, DateTime valF2) {
+            return valF1.Date <= valF2.Date;
         }
 
         public static bool F1IsGreaterOrEqualThanF2(DateTime valF1, DateTime valF2) {
@@ -232,6 +281,17 @@ namespace LibCyretra.Aos.Base {
         /// <summary>El separador de los pares campo=valor de una lista de criterios (ver LibSearch.CreateListOfParameter).</summary>
         public static string ColumnSeparator() {
             return "\t";
+        }
+
+        /// <summary>valList con valItem agregado tras valSeparator (sin separador si la lista está vacía); sin valAllowRepeated, un elemento que ya está no se repite.</summary>
+        public static string AddElementToList(string valList, string valItem, string valSeparator, bool valAllowRepeated) {
+            if (string.IsNullOrEmpty(valList)) {
+                return valItem ?? "";
+            }
+            if (!valAllowRepeated && valList.Split(new[] { valSeparator }, StringSplitOptions.None).Contains(valItem)) {
+                return valList;
+            }
+            return valList + valSeparator + valItem;
         }
     }
 

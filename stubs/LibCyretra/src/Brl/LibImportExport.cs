@@ -57,6 +57,11 @@ namespace LibCyretra.Aos.Base {
         public static string ImportExportDir {
             get { return Directory.CreateDirectory(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ImportExport")).FullName; }
         }
+
+        /// <summary>El diseño valRpxName.rpx del informe, en la carpeta Reportes/&lt;iniciales del programa&gt; al lado del programa.</summary>
+        public static string PathOfRpxFile(string valRpxName, string valReportName, bool valIsStandard, string valProgramInitials) {
+            return Path.Combine(Path.Combine(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Reportes"), valProgramInitials ?? string.Empty), valRpxName + ".rpx");
+        }
     }
 }
 

@@ -1,0 +1,115 @@
+// Sustituto del marco de trabajo (generación anterior): configurar un informe (LibARReport,
+// LibARScript, LibGraphPrnSettings, LibGraphPrnMargins) y entregarlo (LibReport). El renderizador no
+// se reconstruye: SendReportToDevice escribe en un archivo de texto los datos y textos del informe.
+using System;
+using System.Data;
+using System.IO;
+using System.Linq;
+using System.Text;
+using DataDynamics.ActiveReports;
+using DataDynamics.ActiveReports.Document;
+
+namespace LibCyretra.Reportes {
+    public enum ePrintingDevice { Screen, Printer, File }
+
+    public enum eExportFileFormat { PDF, XLS, RTF, TXT }
+
+    public static class LibARReport {
+        public static string PromptEmittedOnDateAtHour {
+            get { return "Emitido el " + DateTime.Now.ToString("dd/MM/yyyy") + " a las " + DateTime.Now.ToString("HH:mm"); }
+        }
+
+        /// <summary>Anota el diseño del informe; el renderizador sustituto no lo lee.</summary>
+        public static bool LoadLayout(ActiveReport refRpt, string valPath) {
+            refRpt.LayoutPath = valPath;
+            return true;
+        }
+
+        public static bool ConfigDataSource(ActiveReport refRpt, DataTable valData) {
+            refRpt.DataSource = valData;
+            return valData != null;
+        }
+
+        public static void ConfigFieldStr(ActiveReport refRpt, string valControl, string valText, string valDataField) {
+            refRpt.Controls[valControl] = string.IsNullOrEmpty(valDataField) ? valText : "[" + valDataField + "]";
+        }
+
+        public static void ConfigFieldDec(ActiveReport refRpt, string valControl, string valText, string valDataField) {
+            ConfigFieldStr(refRpt, valControl, valText, valDataField);
+        }
+
+        public static void ConfigLabel(ActiveReport refRpt, string valControl, string valText) {
+            refRpt.Controls[valControl] = valText;
+        }
+
+        public static void ConfigHeader(ActiveReport refRpt, string valCompany, string valEmitDate, string valTitle, string valPageNumber, string valDates, bool valPrintPageNumber, bool valPrintEmitDate) {
+            ChangeControlVisibility(refRpt, valPageNumber, valPrintPageNumber);
+            ChangeControlVisibility(refRpt, valEmitDate, valPrintEmitDate);
+        }
+
+        public static void ConfigGroupHeader(ActiveReport refRpt, string valSection, string valDataField, GroupKeepTogether valKeepTogether, RepeatStyle valRepeat, bool valNewPage) {
+            refRpt.Groups.Add(valSection + (string.IsNullOrEmpty(valDataField) ? string.Empty : "=" + valDataField));
+        }
+
+        public static void ConfigSummaryField(ActiveReport refRpt, string valControl, string valDataField, SummaryFunc valFunc, string valGroup, SummaryRunning valRunning, SummaryType valType) {
+            refRpt.Controls[valControl] = valFunc + "([" + valDataField + "])";
+        }
+
+        public static void ChangeControlVisibility(ActiveReport refRpt, string valControl, bool valVisible) {
+            refRpt.Visibility[valControl] = valVisible;
+        }
+
+        public static void ChangeSectionPropertiesVisibleAndHeight(ActiveReport refRpt, string valSection, bool valVisible, float valHeight) {
+            refRpt.Visibility[valSection] = valVisible;
+        }
+    }
+
+    public static class LibARScript {
+        /// <summary>El informe sin filas dice que no hay datos.</summary>
+        public static void AddNoDataEvent(ActiveReport refRpt) {
+            refRpt.Controls["NoData"] = "No hay datos para este informe.";
+        }
+    }
+
+    /// <summary>Ayudas que el diseño del informe llama desde su guion.</summary>
+    public class LibScript {
+    }
+
+    public static class LibGraphPrnSettings {
+        public static bool PrintPageNumber { get; set; } = true;
+        public static bool PrintEmitDate { get; set; } = true;
+    }
+
+    public static class LibGraphPrnMargins {
+        public static void SetGeneralMargins(ActiveReport refRpt, PageOrientation valOrientation) {
+        }
+
+        public static void SetSpecialMarginsAndStoreIfNeccesary(ActiveReport refRpt, string valKey, bool valUseTop, decimal valTop, bool valUseBottom, decimal valBottom,
+            bool valUseRight, decimal valRight, bool valUseGutter, decimal valGutter, bool valUseOrientation, PageOrientation valOrientation, bool valStore,
+            bool valUseLeft, decimal valLeft, bool valUseWidth, decimal valWidth) {
+        }
+    }
+
+    public static class LibReport {
+        /// <summary>La carpeta donde el renderizador sustituto deja los informes; por omisión, Informes al lado del programa.</summary>
+        public static string CarpetaDeInformes { get; set; } = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Informes");
+
+        /// <summary>Escribe el informe (título, textos y filas) en CarpetaDeInformes/valName.txt.</summary>
+        public static bool SendReportToDevice(ActiveReport valRpt, int valCopies, ePrintingDevice valDevice, string valName, bool valShowDialog, eExportFileFormat valFormat, string valFile, bool valOpen) {
+            StringBuilder vTexto = new StringBuilder();
+            vTexto.AppendLine(valName);
+            foreach (var vControl in valRpt.Controls.Where(vC => !valRpt.Visibility.ContainsKey(vC.Key) || valRpt.Visibility[vC.Key])) {
+                vTexto.AppendLine(vControl.Key + ": " + vControl.Value);
+            }
+            if (valRpt.DataSource != null) {
+                vTexto.AppendLine(string.Join("\t", valRpt.DataSource.Columns.Cast<DataColumn>().Select(vC => vC.ColumnName)));
+                foreach (DataRow vRow in valRpt.DataSource.Rows) {
+                    vTexto.AppendLine(string.Join("\t", vRow.ItemArray.Select(vV => Convert.ToString(vV))));
+                }
+            }
+            Directory.CreateDirectory(CarpetaDeInformes);
+            File.WriteAllText(Path.Combine(CarpetaDeInformes, string.Join("_", (valName ?? "Informe").Split(Path.GetInvalidFileNameChars())) + ".txt"), vTexto.ToString());
+            return true;
+        }
+    }
+}
