@@ -22,3 +22,4 @@ namespace LibCyretra.Aos.Uil.SettingsBase { internal static class clsEspacioDeNo
 namespace LibCyretra.Aos.UI.Mvvm.Dialog { internal static class clsEspacioDeNombres { } }
 namespace LibCyretra.Aos.UI.Abs { internal static class clsEspacioDeNombres { } }
 namespace LibCyretra.Aos.Rpt { internal static class clsEspacioDeNombres { } }
+namespace LibCyretra.Aos.UI.Wpf.Forms { internal static class clsEspacioDeNombres { } }

@@ -196,6 +196,16 @@ namespace LibCyretra.Aos.Base {
             }
             return "";
         }
+
+        /// <summary>El documento que da el lector; null si no hay lector.</summary>
+        public static XDocument LoadXDoc(XmlReader valReader) {
+            return valReader == null ? null : XDocument.Load(valReader);
+        }
+    }
+
+    public static class LibEnum {
+        /// <summary>El texto de la primera opción de un combo de búsqueda, la que no filtra.</summary>
+        public const string SearchAllComboBox = "(Todos)";
     }
 
     public enum eSignoConvNum {
