@@ -86,8 +86,8 @@ namespace Cyretra.Axi.Uil.Balances {
                 return mDescripcion;
             }
             set {
-                // Keeps at most the first 50 characters.
-                mDescripcion = LibString.Mid(value, 0, 50);
+                // Keeps at most the first 40 characters, matching the Descripcion column width.
+                mDescripcion = LibString.Mid(value, 0, 40);
             }
         }
 
@@ -581,8 +581,10 @@ namespace Cyretra.Axi.Uil.Balances {
                     // header must already have its final key.
                     vMovimiento.ConsecutivoMultiArchivo = this.ConsecutivoMultiArchivo;
                     vMovimiento.ConsecutivoEsquema = this.Consecutivo;
-                    if (!vMovimiento.InsertRecord(out vErrorMessage))
+                    if (!vMovimiento.InsertRecord(out vErrorMessage)) {
+                        vResult = false;
                         outErrMessage = LibText.AddElementToList(outErrMessage,vErrorMessage,LibText.ColumnSeparator(), false);
+                    }
                 }
             }
 

@@ -12,10 +12,13 @@ namespace Cyretra.Axi.Ccl.Balances {
             return Enum.GetName(typeof(T), valValue) ?? valValue.ToString();
         }
 
-        /// <summary>El valor de un nombre o de un valor en la base de datos ("2").</summary>
+        /// <summary>El valor de un nombre o de un valor en la base de datos ("2", ":").</summary>
         public static T ToEnum(string valValue) {
             T vResult;
             int vNumero;
+            if ((valValue ?? string.Empty).Trim().Length == 1) {
+                return (T)Enum.ToObject(typeof(T), LibConvert.DbValueToEnum(valValue.Trim()));
+            }
             if (int.TryParse((valValue ?? string.Empty).Trim(), out vNumero)) {
                 return (T)Enum.ToObject(typeof(T), vNumero);
             }

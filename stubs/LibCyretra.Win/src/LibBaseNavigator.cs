@@ -1,14 +1,17 @@
 // Sustituto del marco de trabajo (generación anterior): navegadores de una tabla (LibBaseNavigator) y
-// de su detalle (LibBaseDetailNavigator), con la lista de búsqueda WinForms (LibFrmSearch). El
-// navegador lleva el registro en una fila (mDataRow) de mDataSet; las tablas son DataTables en memoria
-// (LibTablas) que CreateTable arma con las columnas de SQLCreateTable y que se filtran con el texto de
-// LibDb.Sql (DataTable.Select).
+// de su detalle (LibBaseDetailNavigator), con la lista de búsqueda (LibFrmSearch). El navegador lleva
+// el registro en una fila (mDataRow) de mDataSet; las filas de cada tabla están en una DataTable
+// (LibTablas) que CreateTable arma con las columnas de SQLCreateTable (el largo de VARCHAR(n) y CHAR(n)
+// como MaxLength) y que se filtra con el texto de LibDb.Sql (DataTable.Select). La tabla se crea
+// también en la base de datos en memoria (LibDbo), la misma de las otras partes: allí se ve que
+// existe, y al reiniciarla o borrarla allí desaparecen sus filas.
 using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using System.Text.RegularExpressions;
 using LibCyretra.Aos.Base;
+using LibCyretra.Aos.Dal;
 using LibCyretra.Base;
 
 namespace LibCyretra.Navigator {
@@ -16,7 +19,11 @@ namespace LibCyretra.Navigator {
     public static class LibTablas {
         public static readonly DataSet Tablas = new DataSet("LibTablas");
 
+        /// <summary>La tabla, o null si no existe en la base de datos.</summary>
         public static DataTable Tabla(string valNombre) {
+            if (!new LibDbo().Exists(valNombre, eDboType.Table)) {
+                Quitar(valNombre);
+            }
             return Tablas.Tables.Contains(valNombre) ? Tablas.Tables[valNombre] : null;
         }
 
@@ -25,22 +32,32 @@ namespace LibCyretra.Navigator {
             if (Tabla(valNombre) != null) {
                 return false;
             }
+            Quitar(valNombre);
             DataTable vTabla = new DataTable(valNombre);
             int vInicio = valSqlCreate.IndexOf('(');
             foreach (string vColumna in Regex.Split(valSqlCreate.Substring(vInicio + 1), @",\s+(?=\w+\s*[A-Za-z])")) {
-                Match vM = Regex.Match(vColumna, @"^\s*(\w+)\s*(\w+)");
+                Match vM = Regex.Match(vColumna, @"^\s*(\w+)\s*(\w+)(?:\((\d+)\))?");
                 if (vM.Success) {
                     string vTipo = vM.Groups[2].Value.ToUpperInvariant();
-                    vTabla.Columns.Add(vM.Groups[1].Value, vTipo.StartsWith("NUMERIC") || vTipo.StartsWith("INT") || vTipo.StartsWith("DECIMAL") ? typeof(decimal)
+                    DataColumn vNueva = vTabla.Columns.Add(vM.Groups[1].Value, vTipo.StartsWith("NUMERIC") || vTipo.StartsWith("INT") || vTipo.StartsWith("DECIMAL") ? typeof(decimal)
                         : vTipo.StartsWith("DATE") || vTipo.StartsWith("SMALLDATE") ? typeof(DateTime) : typeof(string));
+                    if (vTipo.EndsWith("CHAR") && vM.Groups[3].Success) {
+                        vNueva.MaxLength = int.Parse(vM.Groups[3].Value);
+                    }
                 }
             }
             Tablas.Tables.Add(vTabla);
+            new LibDbo().Create(valNombre, valSqlCreate, true);
             return true;
         }
 
         public static void Borrar(string valNombre) {
-            if (Tabla(valNombre) != null) {
+            LibDb.Db.Execute("DROP TABLE " + valNombre);
+            Quitar(valNombre);
+        }
+
+        private static void Quitar(string valNombre) {
+            if (Tablas.Tables.Contains(valNombre)) {
                 Tablas.Tables.Remove(valNombre);
             }
         }
@@ -243,11 +260,14 @@ namespace LibCyretra.Navigator {
             _FilaOriginal = mDataRow;
         }
 
-        /// <summary>Lee el primer registro que cumple valSqlWhere.</summary>
+        /// <summary>Lee el primer registro que cumple valSqlWhere; sin valSetValues sólo dice si hay uno, y el registro leído sigue siendo el que era.</summary>
         public bool SearchBySqlWhereClause(string valSqlWhere, bool valSetValues) {
+            if (!valSetValues) {
+                return Tabla().Select(SinWhere(valSqlWhere)).Length > 0;
+            }
             InitAndFillDataSet(eAccionSR.Consultar, valSqlWhere, "*");
             bool vResult = mDataRow != null;
-            if (vResult && valSetValues) {
+            if (vResult) {
                 SetValuesWithDataSet();
                 SearchAndSetDetailValuesWithDataSet();
             }
@@ -275,22 +295,30 @@ namespace LibCyretra.Navigator {
             return vFiltro;
         }
 
-        /// <summary>Valida, inserta el registro y su detalle.</summary>
+        /// <summary>
+        /// Valida e inserta el registro; su detalle lo graba quien lo llama (ValidateDetail y UpdateDetail
+        /// son de la forma de entrada maestro-detalle, que los balances no usan). Lo que la base de datos
+        /// rechaza (un valor más largo que su columna) queda en outErrorMsg.
+        /// </summary>
         public bool InsertRecord(out string outErrorMsg) {
             outErrorMsg = string.Empty;
-            bool vResult = ExecuteProcessBeforeInsert() && ValidateAll(eAccionSR.Insertar, out outErrorMsg) && ValidateDetail(eAccionSR.Insertar);
+            bool vResult = ExecuteProcessBeforeInsert() && ValidateAll(eAccionSR.Insertar, out outErrorMsg);
             if (vResult) {
                 DataTable vTabla = Tabla();
                 DataRow vFila = vTabla.NewRow();
                 SetDataRowWithValues(eAccionSR.Insertar, vFila);
-                vTabla.Rows.Add(vFila);
+                try {
+                    vTabla.Rows.Add(vFila);
+                } catch (ArgumentException vEx) {
+                    outErrorMsg = vEx.Message;
+                    return false;
+                }
                 _FilaOriginal = vFila;
-                vResult = UpdateDetail();
             }
             return vResult;
         }
 
-        /// <summary>Valida y graba el registro leído y su detalle.</summary>
+        /// <summary>Valida y graba el registro leído (su detalle, como al insertar, lo graba quien lo llama).</summary>
         public bool UpdateRecord(eAccionSR valAction, ref string refErrorMsg) {
             string vError;
             if (!ValidateAll(valAction, out vError)) {
@@ -298,18 +326,31 @@ namespace LibCyretra.Navigator {
                 return false;
             }
             DataRow[] vFilas = _FilaOriginal == null ? new DataRow[0] : Tabla().Select(FiltroDeLaClave(_FilaOriginal));
-            bool vResult = vFilas.Length > 0 && ValidateDetail(valAction);
+            bool vResult = vFilas.Length > 0;
             if (vResult) {
+                vFilas[0].BeginEdit();
                 SetDataRowWithValues(valAction, vFilas[0]);
-                vResult = UpdateDetail();
+                try {
+                    vFilas[0].EndEdit();
+                } catch (ArgumentException vEx) {
+                    vFilas[0].CancelEdit();
+                    refErrorMsg = vEx.Message;
+                    return false;
+                }
             }
             return vResult;
         }
 
-        /// <summary>Borra el registro leído.</summary>
+        /// <summary>Borra el registro leído, y las filas que lo tienen por clave foránea con borrado en cascada.</summary>
         public bool DeleteRecord() {
             DataRow[] vFilas = _FilaOriginal == null ? new DataRow[0] : Tabla().Select(FiltroDeLaClave(_FilaOriginal));
             foreach (DataRow vFila in vFilas) {
+                foreach (LibDb.LibForeignKey vFk in LibDb.Db.ForeignKeys.Where(vF => vF.Cascade && vF.ParentTable == GetTableName() && LibTablas.Tabla(vF.ChildTable) != null)) {
+                    DataTable vHija = LibTablas.Tabla(vFk.ChildTable);
+                    foreach (DataRow vHijo in vHija.Rows.Cast<DataRow>().Where(vH => vFk.ChildColumns.Select((vC, vI) => Equals(vH[vC], vFila[vFk.ParentColumns[vI]])).All(vIgual => vIgual)).ToList()) {
+                        vHija.Rows.Remove(vHijo);
+                    }
+                }
                 vFila.Table.Rows.Remove(vFila);
             }
             return vFilas.Length > 0;
@@ -370,28 +411,28 @@ namespace LibCyretra.Navigator {
     }
 
     /// <summary>
-    /// La lista de búsqueda de un navegador (formulario hijo MDI): los controles de los criterios que
-    /// pone el navegador (GL_CreateControls) y la cuadrícula con las filas de su tabla que cumplen el
-    /// filtro fijo; escoger una fila (ChooseRow, o doble clic) hace la acción sobre ella.
+    /// La lista de búsqueda de un navegador (un formulario hijo MDI de WinForms): los criterios que pone
+    /// el navegador (GL_CreateControls) y las filas de su tabla que cumplen el filtro fijo; escoger una
+    /// fila hace la acción sobre ella. WinForms necesita bajo Mono un servidor X, que estas máquinas no
+    /// tienen, así que la lista no arma controles: al mostrarse escribe sus filas y escoge una por el
+    /// servicio de mensajes (LibMessages.Service.ChooseRecord), como los otros selectores.
     /// </summary>
-    public class LibFrmSearch : System.Windows.Forms.Form {
+    public class LibFrmSearch {
         #region Variables
-        private readonly System.Windows.Forms.DataGridView _Grid = new System.Windows.Forms.DataGridView { Dock = System.Windows.Forms.DockStyle.Bottom, Height = 300, ReadOnly = true, AllowUserToAddRows = false };
         private LibBaseNavigator _Navigator;
         private string _FixedSqlWhere;
         #endregion Variables
 
         #region Propiedades
+        public System.Windows.Forms.Form MdiParent { get; set; }
+        public string Text { get; set; }
         public string ExtendedParameters { get; set; }
         public eAccionSR Action { get; private set; }
         public DataTable Rows { get; private set; }
         public LibCollFieldFormatForGrid FieldFormat { get; private set; }
+        /// <summary>Los campos de los criterios de búsqueda, en el orden en que se pusieron.</summary>
+        public List<string> Criterios { get; private set; } = new List<string>();
         #endregion Propiedades
-
-        public LibFrmSearch() {
-            Controls.Add(_Grid);
-            _Grid.CellDoubleClick += (sender, e) => ChooseRow(e.RowIndex);
-        }
 
         public void InitLookAndFeelForListWithFixedSqlWhereClause(eAccionSR valAction, string valTitle, string valTableName, LibBaseNavigator valNavigator, string valFixedSqlWhere) {
             Action = valAction;
@@ -414,7 +455,20 @@ namespace LibCyretra.Navigator {
                     Rows.ImportRow(vFila);
                 }
             }
-            _Grid.DataSource = Rows;
+        }
+
+        /// <summary>Muestra la lista: escribe sus filas con las columnas de la cuadrícula y hace la acción sobre la fila escogida.</summary>
+        public void Show() {
+            LibCyretra.DefGen.LibDefGen.MostrarMensaje("Lista " + LibEAccionSR.ToString(Action) + ": " + Text);
+            LibCyretra.DefGen.LibDefGen.MostrarMensaje(string.Join("\t", FieldFormat.Select(vF => vF.Caption)));
+            foreach (DataRow vFila in Rows.Rows) {
+                LibCyretra.DefGen.LibDefGen.MostrarMensaje(string.Join("\t", FieldFormat.Select(vF => vF.EnumItems == null ? Convert.ToString(vFila[vF.Field]) : vF.EnumItems[LibConvert.DbValueToEnum(Convert.ToString(vFila[vF.Field]))])));
+            }
+            LibCyretra.DefGen.LibDefGen.MostrarMensaje(Rows.Rows.Count + " filas");
+            DataRow vEscogida = LibCyretra.Aos.UI.Mvvm.Messaging.LibMessages.Service.ChooseRecord(Text, Rows.Rows.Cast<DataRow>().ToList()) as DataRow;
+            if (vEscogida != null) {
+                ChooseRow(Rows.Rows.IndexOf(vEscogida));
+            }
         }
 
         /// <summary>Hace la acción de la lista sobre la fila valRow (desde 0).</summary>
@@ -425,26 +479,20 @@ namespace LibCyretra.Navigator {
         }
     }
 
-    /// <summary>Los controles de los criterios de una lista de búsqueda.</summary>
+    /// <summary>Los criterios de una lista de búsqueda: sin controles en este sustituto, la lista guarda sus campos.</summary>
     public static class LibSearch {
         public static void AddControlLabel(LibFrmSearch refForm, string valText, bool valBold, int valLeft, int valTop) {
-            refForm.Controls.Add(new System.Windows.Forms.Label { Text = valText, Left = valLeft, Top = valTop, AutoSize = true });
         }
 
         public static void AddControlString(LibFrmSearch refForm, string valField, int valMaxLength, int valLeft, int valTop, int valWidth) {
-            refForm.Controls.Add(new System.Windows.Forms.TextBox { Name = valField, MaxLength = valMaxLength, Left = valLeft, Top = valTop, Width = valWidth });
+            refForm.Criterios.Add(valField);
         }
 
         public static void AddControlEnum(LibFrmSearch refForm, string valField, string[] valItems, int valLeft, int valTop, int valWidth, int valHeight) {
-            System.Windows.Forms.ComboBox vCombo = new System.Windows.Forms.ComboBox { Name = valField, Left = valLeft, Top = valTop, Width = valWidth, Height = valHeight };
-            vCombo.Items.AddRange(valItems);
-            refForm.Controls.Add(vCombo);
+            refForm.Criterios.Add(valField);
         }
 
         public static void AddSortOrderComboBox(LibFrmSearch refForm, LibCollRelatedStrings valSortOrder) {
-            System.Windows.Forms.ComboBox vCombo = new System.Windows.Forms.ComboBox { Name = "SortOrder", DisplayMember = "DisplayValue", ValueMember = "DbValue" };
-            vCombo.Items.AddRange(valSortOrder.ToArray());
-            refForm.Controls.Add(vCombo);
         }
     }
 

@@ -1,7 +1,10 @@
 // Sustituto del marco de trabajo (generación anterior): el texto SQL de los filtros y de las tablas
 // (LibDb.Sql) y las órdenes a la base de datos (LibDb.Db), sobre la base de datos en memoria.
 using System;
+using System.Collections.Generic;
+using System.Data;
 using System.Globalization;
+using System.Text.RegularExpressions;
 using LibCyretra.Aos.Dal;
 
 namespace LibDb {
@@ -103,21 +106,44 @@ namespace LibDb {
             return new LibDbo().Exists(valName, eDboType.SP);
         }
 
-        /// <summary>Las claves foráneas creadas: hija, padre y columnas.</summary>
-        public static readonly System.Collections.Generic.List<string[]> ForeignKeys = new System.Collections.Generic.List<string[]>();
+        /// <summary>Las claves foráneas creadas.</summary>
+        public static readonly List<LibForeignKey> ForeignKeys = new List<LibForeignKey>();
 
         public static bool AddForeignKey(string valParentTable, string valChildTable, string[] valParentColumns, string[] valChildColumns, bool valCascade) {
             bool vResult = TableExists(valParentTable) && TableExists(valChildTable);
             if (vResult) {
-                ForeignKeys.Add(new[] { valChildTable, valParentTable, string.Join(",", valChildColumns), string.Join(",", valParentColumns) });
+                ForeignKeys.RemoveAll(vFk => vFk.ChildTable == valChildTable && vFk.ParentTable == valParentTable);
+                ForeignKeys.Add(new LibForeignKey { ParentTable = valParentTable, ChildTable = valChildTable, ParentColumns = valParentColumns, ChildColumns = valChildColumns, Cascade = valCascade });
             }
             return vResult;
         }
 
+        /// <summary>
+        /// "DELETE FROM tabla [WHERE filtro]" sobre la tabla de un navegador borra sus filas que cumplen el
+        /// filtro; cualquier otro SQL va a la base de datos en memoria.
+        /// </summary>
         public static int Execute(string valSql) {
+            Match vM = Regex.Match(valSql ?? string.Empty, @"^\s*DELETE\s+FROM\s+([\w.]+)\s*(?:WHERE\s+(.*?))?\s*$", RegexOptions.IgnoreCase | RegexOptions.Singleline);
+            DataTable vTabla = vM.Success ? LibCyretra.Navigator.LibTablas.Tabla(vM.Groups[1].Value) : null;
+            if (vTabla != null) {
+                DataRow[] vFilas = vTabla.Select(vM.Groups[2].Value);
+                foreach (DataRow vFila in vFilas) {
+                    vTabla.Rows.Remove(vFila);
+                }
+                return vFilas.Length;
+            }
             using (LibDatabase vDb = new LibDatabase()) {
                 return vDb.Execute(valSql);
             }
         }
+    }
+
+    /// <summary>Una clave foránea: las columnas de la tabla hija que apuntan a las del padre.</summary>
+    public class LibForeignKey {
+        public string ParentTable { get; set; }
+        public string ChildTable { get; set; }
+        public string[] ParentColumns { get; set; }
+        public string[] ChildColumns { get; set; }
+        public bool Cascade { get; set; }
     }
 }

@@ -9,6 +9,9 @@
 //                       Reload, y muestra las filas que cargó su lista
 //   menu CLASE ACCION   ejecuta la opción de menú (ILibMenu o ILibMenuMultiFile) de esa clase con la
 //                       acción eAccionSR de ese nombre, como desde un programa de interop (1)
+//   balance ACCION [XML]  pide a los balances (clsWrpBalance.Execute) la acción de ese nombre para la
+//                       compañía del archivo de configuración, con los parámetros XML, como el
+//                       programa de contabilidad
 // WPF no corre aquí: una ventana que una opción abriría sólo lo dice (sustituto stubs/WpfMono); el
 // programa muestra las filas de la lista que le dieron (su DataContext) y la cierra.
 // Cada corrida empieza con la base de datos en memoria vacía.
@@ -86,9 +89,18 @@ namespace Cyretra.Shell {
             foreach (string vArchivo in Directory.GetFiles(AppDomain.CurrentDomain.BaseDirectory, "Cyretra.*.dll").OrderBy(vA => vA)) {
                 Assembly vParte = Assembly.LoadFrom(vArchivo);
                 _Partes.Add(vParte);
-                vCatalogo.Catalogs.Add(new TypeCatalog(vParte.GetTypes().Where(vT => vT.IsDefined(typeof(ExportAttribute), false))));
+                vCatalogo.Catalogs.Add(new TypeCatalog(Tipos(vParte).Where(vT => vT.IsDefined(typeof(ExportAttribute), false))));
             }
             new CompositionContainer(vCatalogo).ComposeParts(this);
+        }
+
+        /// <summary>Las clases de una parte que cargan: una ventana WPF cuya carga ya falló (sus controles no existen aquí) queda fuera.</summary>
+        private static IEnumerable<Type> Tipos(Assembly valParte) {
+            try {
+                return valParte.GetTypes();
+            } catch (ReflectionTypeLoadException vEx) {
+                return vEx.Types.Where(vT => vT != null);
+            }
         }
 
         private bool Ejecutar(string valComando) {
@@ -108,6 +120,13 @@ namespace Cyretra.Shell {
                         return EjecutarMenu(vClaseYAccion[0], vClaseYAccion[1]);
                     }
                     Console.Error.WriteLine("Uso: menu CLASE ACCION");
+                    return false;
+                case "balance":
+                    string[] vAccionYXml = vArgumentos.Split((char[])null, 2, StringSplitOptions.RemoveEmptyEntries);
+                    if (vAccionYXml.Length > 0) {
+                        return EjecutarBalance(vAccionYXml[0], vAccionYXml.Length > 1 ? vAccionYXml[1] : string.Empty);
+                    }
+                    Console.Error.WriteLine("Uso: balance ACCION [XML]");
                     return false;
                 default:
                     Console.Error.WriteLine("Comando desconocido: " + valComando);
@@ -171,7 +190,7 @@ namespace Cyretra.Shell {
         }
 
         private bool EjecutarMenu(string valClase, string valAccion) {
-            Type vTipo = _Partes.SelectMany(vP => vP.GetTypes())
+            Type vTipo = _Partes.SelectMany(Tipos)
                 .FirstOrDefault(vT => vT.Name == valClase && (typeof(ILibMenu).IsAssignableFrom(vT) || typeof(ILibMenuMultiFile).IsAssignableFrom(vT)));
             eAccionSR vAccion;
             if (vTipo == null || !Enum.TryParse(valAccion, true, out vAccion)) {
@@ -191,6 +210,24 @@ namespace Cyretra.Shell {
                 return false;
             }
             CerrarVentanas();
+            return true;
+        }
+
+        /// <summary>
+        /// La acción de los balances, como la pide el programa de contabilidad. Un trabajo que abre una
+        /// ventana WPF se detiene en ella: su clase no carga bajo Mono (sus controles no existen aquí), y
+        /// se dice cuál es.
+        /// </summary>
+        private bool EjecutarBalance(string valAccion, string valXml) {
+            Console.WriteLine("Balance: " + valAccion);
+            try {
+                Console.WriteLine("Resultado: " + new Cyretra.Axi.Uil.Balances.clsWrpBalance().Execute(valAccion, ConfigurationManager.AppSettings["Compania"] ?? "1", valXml));
+            } catch (TypeLoadException vEx) {
+                Console.WriteLine("El trabajo se detiene en la ventana WPF " + vEx.TypeName.Split('.').Last() + ": WPF no corre aquí.");
+            } catch (Exception vEx) {
+                Console.WriteLine("Error en balance " + valAccion + ": " + vEx.Message);
+                return false;
+            }
             return true;
         }
 

@@ -84,16 +84,18 @@ namespace LibCyretra.Aos.Base {
             return LibString.S1IsEqualToS2(valValue, "S");
         }
 
+        /// <summary>El valor de una enumeración en su columna CHAR(1): un carácter, "0" más el valor (0 da "0", 10 da ":").</summary>
         public static string EnumToDbValue(int valValue) {
-            return valValue.ToString(CultureInfo.InvariantCulture);
+            return ((char)('0' + valValue)).ToString();
         }
 
         public static string EnumToDbValue(Enum valValue) {
             return EnumToDbValue(Convert.ToInt32(valValue));
         }
 
+        /// <summary>El valor de un carácter de EnumToDbValue; un número de varias cifras es ese número.</summary>
         public static int DbValueToEnum(this string valValue) {
-            return ToInt(valValue);
+            return valValue != null && valValue.Length == 1 ? valValue[0] - '0' : ToInt(valValue);
         }
 
         /// <summary>El entero con dos cifras al menos (5 da "05").</summary>
