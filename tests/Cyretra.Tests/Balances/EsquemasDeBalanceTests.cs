@@ -17,7 +17,7 @@ namespace Cyretra.Tests.Balances {
     /// unen el asistente y el copiador, sobre la base de datos en memoria. Las ventanas WPF no cargan
     /// bajo Mono: el trabajo que abre una se detiene allí (TypeLoadException de su clase).
     /// </summary>
-    public class EsquemasDeBalanceTests : BaseDeDatosEnMemoria {
+    public class EsquemasDeBalanceTests : BaseDeDatosEnMemoria, IDisposable {
         private const string Parametros = "<Parametros><Periodo><ConsecutivoPeriodo>1</ConsecutivoPeriodo></Periodo></Parametros>";
         private readonly clsWrpBalance _Balance = new clsWrpBalance();
         private readonly Usuario _Usuario = new Usuario();
@@ -27,6 +27,11 @@ namespace Cyretra.Tests.Balances {
             LibMessages.Service = _Usuario;
             LibCyretra.DefGen.LibDefGen.MostrarMensaje = _Mensajes.Add;
             Assert.True(_Balance.Execute("CrearTablasEsquemaDeBalances", "1", string.Empty));
+        }
+
+        public void Dispose() {
+            LibMessages.Service = null;
+            LibCyretra.DefGen.LibDefGen.MostrarMensaje = Console.WriteLine;
         }
 
         /// <summary>El usuario de la lista de búsqueda: anota las filas que se le ofrecen y escoge la de la posición pedida (ninguna con -1).</summary>
