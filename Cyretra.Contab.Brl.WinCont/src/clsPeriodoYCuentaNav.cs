@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -7,12 +8,37 @@ using Cyretra.Comun.Brl.TablasGen;
 using Cyretra.Comun.Brl.LeyCosto;
 using Cyretra.Contab.Ccl.WinCont;
 using LibCyretra.Aos.Base;
+using LibCyretra.Aos.Dal;
 
 namespace Cyretra.Contab.Brl.WinCont {
-    /// <summary>Los períodos de cada compañía: sus meses abiertos o cerrados y sus niveles para asientos e impresión.</summary>
-    public class clsPeriodoNav : clsTablaNav<Periodo>, IPeriodoPdn {
+    /// <summary>
+    /// Los períodos de cada compañía: sus meses abiertos o cerrados, sus niveles para asientos e impresión y las cuentas
+    /// de sus informes, que se buscan en el catálogo de cuentas. El consecutivo de un período nuevo es el siguiente de todos.
+    /// </summary>
+    public class clsPeriodoNav : clsTablaNav<Periodo>, IPeriodoPdn, ILibBusinessMasterComponentWithSearch<IList<Periodo>, IList<Periodo>> {
         public clsPeriodoNav() : base(new clsPeriodoED()) {
         }
+
+        protected override void AsignarClave(Periodo refRecord) {
+            using (LibDatabase vDb = new LibDatabase()) {
+                refRecord.ConsecutivoPeriodo = vDb.NextLngConsecutive(DbSchema + "." + Tabla, "ConsecutivoPeriodo", new LibGpParams().Get());
+            }
+        }
+
+        protected override ILibBusinessSearch NavDeConexion(string valModule) {
+            return LibString.S1IsEqualToS2(valModule, "Cuenta") ? new clsCuentaNav() : null;
+        }
+
+        #region ILibBusinessMasterComponentWithSearch
+        /// <summary>El período no tiene detalles: se lee y se graba solo.</summary>
+        public IList<Periodo> GetData(eProcessMessageType valType, string valProcessMessage, StringBuilder valParameters, bool valUseDetail) {
+            return GetData(valType, valProcessMessage, valParameters);
+        }
+
+        public LibResponse DoAction(IList<Periodo> refRecord, eAccionSR valAction, System.Xml.XmlReader valExtended, bool valUseDetail) {
+            return DoAction(refRecord, valAction, valExtended);
+        }
+        #endregion //ILibBusinessMasterComponentWithSearch
 
         private XElement Buscar(int valConsecutivoCompania, int valConsecutivoPeriodo) {
             return Filas(Tabla, clsFiltro.Crear("ConsecutivoCompania", valConsecutivoCompania, "ConsecutivoPeriodo", valConsecutivoPeriodo)).FirstOrDefault();

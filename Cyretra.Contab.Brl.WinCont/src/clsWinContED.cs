@@ -22,7 +22,9 @@ namespace Cyretra.Contab.Brl.WinCont {
                 new[] { "FechaDeCierre", InsSql.DateTypeForDb() },
                 new[] { "PeriodoCerrado", InsSql.CharTypeForDb(1) },
                 new[] { "NumeroNivelParaAsientos", InsSql.NumericTypeForDb(2, 0) },
-                new[] { "NumeroNivelParaImpresion", InsSql.NumericTypeForDb(2, 0) }
+                new[] { "NumeroNivelParaImpresion", InsSql.NumericTypeForDb(2, 0) },
+                new[] { "TipoDeNumeracion", InsSql.CharTypeForDb(1) },
+                new[] { "CuentaConCerosALaDerecha", InsSql.CharTypeForDb(1) }
             };
             for (int vI = 1; vI <= 12; vI++) {
                 vResult.Add(new[] { "Mes" + vI + "Cerrado", InsSql.CharTypeForDb(1) });
@@ -30,6 +32,10 @@ namespace Cyretra.Contab.Brl.WinCont {
             for (int vI = 1; vI <= 10; vI++) {
                 vResult.Add(new[] { "Nivel" + vI, InsSql.NumericTypeForDb(2, 0) });
                 vResult.Add(new[] { "NombreNivel" + vI, InsSql.VarCharTypeForDb(20) });
+            }
+            foreach (string vCuenta in new[] { "CapitalSocial", "CierreDeEjerciciosAnteriores", "CierreDelEjercicio", "DiferenciaEnCalculosReconversionMonetaria", "SuperavitDeRevaluaciones" }) {
+                vResult.Add(new[] { "ConsecutivoCuenta" + vCuenta, InsSql.NumericTypeForDb(10, 0) });
+                vResult.Add(new[] { "CodigoCuenta" + vCuenta, InsSql.VarCharTypeForDb(30) });
             }
             vResult.Add(new[] { "NombreOperador", InsSql.VarCharTypeForDb(20) });
             vResult.Add(new[] { "FechaUltimaModificacion", InsSql.DateTypeForDb() });
@@ -59,7 +65,8 @@ namespace Cyretra.Contab.Brl.WinCont {
                 new[] { "SaldoInicial", InsSql.DecimalTypeForDb(25, 4) },
                 new[] { "TipoCosto", InsSql.CharTypeForDb(1) },
                 new[] { "ConsecutivoCriterioDeDistribucion", InsSql.NumericTypeForDb(10, 0) },
-                new[] { "ConsecutivoElementoDelCosto", InsSql.NumericTypeForDb(10, 0) }
+                new[] { "ConsecutivoElementoDelCosto", InsSql.NumericTypeForDb(10, 0) },
+                new[] { "Consecutivo", InsSql.NumericTypeForDb(10, 0) }
             };
         }
     }

@@ -53,12 +53,91 @@ namespace Cyretra.Contab.Ccl.WinCont {
         #endregion //Propiedades
     }
 
-    /// <summary>Un período contable de una compañía; sus meses, niveles y cuentas están en su tabla (clsPeriodoNav).</summary>
+    /// <summary>
+    /// Un período contable de una compañía: sus fechas, sus meses abiertos o cerrados, la estructura de niveles de
+    /// sus códigos de cuenta y las cuentas de sus informes (clsPeriodoNav). Las opciones Copiar* son las de su
+    /// creación a partir del catálogo de otra empresa, y no se guardan.
+    /// </summary>
     [Serializable]
     public class Periodo {
         #region Propiedades
         public int ConsecutivoCompania { get; set; }
         public int ConsecutivoPeriodo { get; set; }
+        public DateTime FechaDeApertura { get; set; }
+        public DateTime FechaDeCierre { get; set; }
+        public bool PeriodoCerradoAsBool { get; set; }
+        public string PeriodoCerrado { get { return PeriodoCerradoAsBool.BoolToSN(); } set { PeriodoCerradoAsBool = LibConvert.SNToBool(value); } }
+        public eTipoNumeracionComprobante TipoDeNumeracionAsEnum { get; set; }
+        public string TipoDeNumeracion { get { return LibConvert.EnumToDbValue((int)TipoDeNumeracionAsEnum); } set { TipoDeNumeracionAsEnum = (eTipoNumeracionComprobante)LibConvert.DbValueToEnum(value); } }
+        public bool CopiarCatalogoExistenteAsBool { get; set; }
+        public int ConsecutivoEmpresaParaCopiarCatalogo { get; set; }
+        public bool CopiarAuxiliaresAsBool { get; set; }
+        public bool CopiarCentrosDeCostosAsBool { get; set; }
+        public bool CopiarGrupoDeInventariosAsBool { get; set; }
+        public bool CopiarGrupoDeActivoFijoAsBool { get; set; }
+        public bool CopiarEstructuraDeCostoAsBool { get; set; }
+        public int NumeroNivelParaAsientos { get; set; }
+        public int NumeroNivelParaImpresion { get; set; }
+        public bool CuentaConCerosALaDerechaAsBool { get; set; }
+        public string CuentaConCerosALaDerecha { get { return CuentaConCerosALaDerechaAsBool.BoolToSN(); } set { CuentaConCerosALaDerechaAsBool = LibConvert.SNToBool(value); } }
+        public bool Mes1CerradoAsBool { get; set; }
+        public string Mes1Cerrado { get { return Mes1CerradoAsBool.BoolToSN(); } set { Mes1CerradoAsBool = LibConvert.SNToBool(value); } }
+        public bool Mes2CerradoAsBool { get; set; }
+        public string Mes2Cerrado { get { return Mes2CerradoAsBool.BoolToSN(); } set { Mes2CerradoAsBool = LibConvert.SNToBool(value); } }
+        public bool Mes3CerradoAsBool { get; set; }
+        public string Mes3Cerrado { get { return Mes3CerradoAsBool.BoolToSN(); } set { Mes3CerradoAsBool = LibConvert.SNToBool(value); } }
+        public bool Mes4CerradoAsBool { get; set; }
+        public string Mes4Cerrado { get { return Mes4CerradoAsBool.BoolToSN(); } set { Mes4CerradoAsBool = LibConvert.SNToBool(value); } }
+        public bool Mes5CerradoAsBool { get; set; }
+        public string Mes5Cerrado { get { return Mes5CerradoAsBool.BoolToSN(); } set { Mes5CerradoAsBool = LibConvert.SNToBool(value); } }
+        public bool Mes6CerradoAsBool { get; set; }
+        public string Mes6Cerrado { get { return Mes6CerradoAsBool.BoolToSN(); } set { Mes6CerradoAsBool = LibConvert.SNToBool(value); } }
+        public bool Mes7CerradoAsBool { get; set; }
+        public string Mes7Cerrado { get { return Mes7CerradoAsBool.BoolToSN(); } set { Mes7CerradoAsBool = LibConvert.SNToBool(value); } }
+        public bool Mes8CerradoAsBool { get; set; }
+        public string Mes8Cerrado { get { return Mes8CerradoAsBool.BoolToSN(); } set { Mes8CerradoAsBool = LibConvert.SNToBool(value); } }
+        public bool Mes9CerradoAsBool { get; set; }
+        public string Mes9Cerrado { get { return Mes9CerradoAsBool.BoolToSN(); } set { Mes9CerradoAsBool = LibConvert.SNToBool(value); } }
+        public bool Mes10CerradoAsBool { get; set; }
+        public string Mes10Cerrado { get { return Mes10CerradoAsBool.BoolToSN(); } set { Mes10CerradoAsBool = LibConvert.SNToBool(value); } }
+        public bool Mes11CerradoAsBool { get; set; }
+        public string Mes11Cerrado { get { return Mes11CerradoAsBool.BoolToSN(); } set { Mes11CerradoAsBool = LibConvert.SNToBool(value); } }
+        public bool Mes12CerradoAsBool { get; set; }
+        public string Mes12Cerrado { get { return Mes12CerradoAsBool.BoolToSN(); } set { Mes12CerradoAsBool = LibConvert.SNToBool(value); } }
+        public int Nivel1 { get; set; }
+        public string NombreNivel1 { get; set; }
+        public int Nivel2 { get; set; }
+        public string NombreNivel2 { get; set; }
+        public int Nivel3 { get; set; }
+        public string NombreNivel3 { get; set; }
+        public int Nivel4 { get; set; }
+        public string NombreNivel4 { get; set; }
+        public int Nivel5 { get; set; }
+        public string NombreNivel5 { get; set; }
+        public int Nivel6 { get; set; }
+        public string NombreNivel6 { get; set; }
+        public int Nivel7 { get; set; }
+        public string NombreNivel7 { get; set; }
+        public int Nivel8 { get; set; }
+        public string NombreNivel8 { get; set; }
+        public int Nivel9 { get; set; }
+        public string NombreNivel9 { get; set; }
+        public int Nivel10 { get; set; }
+        public string NombreNivel10 { get; set; }
+        public int ConsecutivoCuentaCapitalSocial { get; set; }
+        public string CodigoCuentaCapitalSocial { get; set; }
+        public int ConsecutivoCuentaCierreDeEjerciciosAnteriores { get; set; }
+        public string CodigoCuentaCierreDeEjerciciosAnteriores { get; set; }
+        public int ConsecutivoCuentaCierreDelEjercicio { get; set; }
+        public string CodigoCuentaCierreDelEjercicio { get; set; }
+        public int ConsecutivoCuentaDiferenciaEnCalculosReconversionMonetaria { get; set; }
+        public string CodigoCuentaDiferenciaEnCalculosReconversionMonetaria { get; set; }
+        public int ConsecutivoCuentaSuperavitDeRevaluaciones { get; set; }
+        public string CodigoCuentaSuperavitDeRevaluaciones { get; set; }
+        public string NombreOperador { get; set; }
+        public DateTime FechaUltimaModificacion { get; set; }
+        public long fldTimeStamp { get; set; }
+        public XmlDocument Datos { get; set; }
         #endregion //Propiedades
     }
 

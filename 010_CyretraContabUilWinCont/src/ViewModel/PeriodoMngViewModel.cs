@@ -73,6 +73,7 @@ namespace Cyretra.Contab.Uil.WinCont.ViewModel {
         protected override void InitializeCommands() {
             base.InitializeCommands();
             EscogerCommand = new RelayCommand(ExecuteEscogerCommand, CanExecuteEscogerCommand);
+            InsertarAnteriorCommand = new RelayCommand(ExecuteCreateCommand, CanExecuteInsertarAnteriorCommand);
             CambiarPrimerNivelParaAsientoCommand = new RelayCommand(ExecuteCambiarPrimerNivelParaAsientoCommand, CanExecuteCambiarPrimerNivelParaAsientoCommand);
             CambiarNivelParaImpresionCommand = new RelayCommand(ExecuteCambiarNivelParaImpresionCommand, CanExecuteCambiarNivelParaImpresionCommand);
         }

@@ -400,7 +400,7 @@ namespace Cyretra.Contab.Uil.WinCont.ViewModel {
         private FkCuentaViewModel _ConexionCodigoCuentaSuperavitDeRevaluaciones;
 
         private LibLevel _NivelesLocal;
-        private bool _IsVisibleParaDefinirCuentasInformes;
+        private bool _IsVisibleParaDefinirCuentasInformes = true;
 
         private bool vUsaAuxiliares;
         private bool vUsaCentroDeCostos;
@@ -424,11 +424,26 @@ namespace Cyretra.Contab.Uil.WinCont.ViewModel {
         }
         #region Propiedades
 
-        #region PeriodoCerrado
+        #region FechaDeApertura
 
         [LibRequired(ErrorMessage = "El campo Fecha de Apertura es requerido.")]
         [LibCustomValidation("FechaDeAperturaValidating")]
         [LibGridColum("Fecha de Apertura", eGridColumType.Date, BindingStringFormat = "dd/MM/yyyy", WidthForPrinting = 20)]
+        public DateTime FechaDeApertura {
+            get { return Model.FechaDeApertura; }
+            set {
+                if (Model.FechaDeApertura != value) {
+                    Model.FechaDeApertura = value;
+                    IsDirty = true;
+                    RaisePropertyChanged(FechaDeAperturaPropertyName);
+                }
+            }
+        }
+
+        #endregion //FechaDeApertura
+
+        #region PeriodoCerrado
+
         public bool PeriodoCerrado {
             get { return Model.PeriodoCerradoAsBool; }
             set {
@@ -2027,13 +2042,11 @@ namespace Cyretra.Contab.Uil.WinCont.ViewModel {
                 this.ActionLabel = "Definir Cuentas de Informe";
             }
             base.InitializeLookAndFeel(valModel);
-            // These run after the base initialisation, so both level combos always open on level 2
-            // whatever the loaded record held.
-            NumeroNivelParaAsientos = 2;
-            NumeroNivelParaImpresion = 2;
-            // Only a new period gets the default numbering type. Existing periods keep their
-            // stored one.
+            // Only a new period gets the default levels (2) and numbering type. Existing periods
+            // keep their stored ones.
             if (this.Action == eAccionSR.Insertar) {
+                NumeroNivelParaAsientos = 2;
+                NumeroNivelParaImpresion = 2;
                 TipoDeNumeracion = eTipoNumeracionComprobante.ConsecutivoDiario;
             }
         }
@@ -2275,6 +2288,21 @@ namespace Cyretra.Contab.Uil.WinCont.ViewModel {
         } 
 
         /// <summary>
+        /// La fecha de apertura, como las demás fechas que se ingresan, no puede pasar del límite del programa de
+        /// demostración. Al eliminar o consultar no se revisa.
+        /// </summary>
+        private ValidationResult FechaDeAperturaValidating() {
+            ValidationResult result = ValidationResult.Success;
+            if (Action == eAccionSR.Eliminar || Action == eAccionSR.Consultar) {
+                return result;
+            }
+            if (LibDefGen.DateIsGreaterThanDateLimitForEnterData(FechaDeApertura, false, Action)) {
+                result = new ValidationResult(LibDefGen.TooltipMessageDateRestrictionDemoProgram("Fecha de Apertura"));
+            }
+            return result;
+        }
+
+        /// <summary>
         /// The sum rule for the ten lengths against the maximum code length is applied by the
         /// business component. The level validators share this check.
         /// </summary>
@@ -2347,6 +2375,32 @@ namespace Cyretra.Contab.Uil.WinCont.ViewModel {
         /// Duplicate level names are only rejected while a period is being created, and only for a
         /// non-empty name. The name under test is passed first, followed by the other nine.
         /// </summary>
+        private ValidationResult NombreNivel1Validating() {
+            ValidationResult result = ValidationResult.Success;
+            if (CopiarCatalogoExistente) {
+                return result;
+            }
+            if (Action == eAccionSR.Insertar && !LibString.IsNullOrEmpty(NombreNivel1) && ((IPeriodoPdn)new clsPeriodoNav()).HayNombresDeNivelesRepetidos(NombreNivel1, NombreNivel2, NombreNivel3, NombreNivel4, NombreNivel5, NombreNivel6,
+                NombreNivel7, NombreNivel8, NombreNivel9, NombreNivel10))
+            {
+                result = new ValidationResult("No se admiten nombres de Niveles repetidos");
+            }
+            return result;
+        }
+
+        private ValidationResult NombreNivel2Validating() {
+            ValidationResult result = ValidationResult.Success;
+            if (CopiarCatalogoExistente) {
+                return result;
+            }
+            if (Action == eAccionSR.Insertar && !LibString.IsNullOrEmpty(NombreNivel2) && ((IPeriodoPdn)new clsPeriodoNav()).HayNombresDeNivelesRepetidos(NombreNivel2, NombreNivel1, NombreNivel3, NombreNivel4, NombreNivel5, NombreNivel6,
+                NombreNivel7, NombreNivel8, NombreNivel9, NombreNivel10))
+            {
+                result = new ValidationResult("No se admiten nombres de Niveles repetidos");
+            }
+            return result;
+        }
+
         private ValidationResult NombreNivel3Validating() {
             ValidationResult result = ValidationResult.Success;
             if(CopiarCatalogoExistente){
@@ -2450,6 +2504,38 @@ namespace Cyretra.Contab.Uil.WinCont.ViewModel {
             }
             return result;
         }
+        private ValidationResult CodigoCuentaCapitalSocialValidating() {
+            return CodigoCuentaDeInformeValidating(CodigoCuentaCapitalSocial, ConexionCodigoCuentaCapitalSocial);
+        }
+
+        private ValidationResult CodigoCuentaCierreDeEjerciciosAnterioresValidating() {
+            return CodigoCuentaDeInformeValidating(CodigoCuentaCierreDeEjerciciosAnteriores, ConexionCodigoCuentaCierreDeEjerciciosAnteriores);
+        }
+
+        private ValidationResult CodigoCuentaCierreDelEjercicioValidating() {
+            return CodigoCuentaDeInformeValidating(CodigoCuentaCierreDelEjercicio, ConexionCodigoCuentaCierreDelEjercicio);
+        }
+
+        private ValidationResult CodigoCuentaDiferenciaEnCalculosReconversionMonetariaValidating() {
+            return CodigoCuentaDeInformeValidating(CodigoCuentaDiferenciaEnCalculosReconversionMonetaria, ConexionCodigoCuentaDiferenciaEnCalculosReconversionMonetaria);
+        }
+
+        private ValidationResult CodigoCuentaSuperavitDeRevaluacionesValidating() {
+            return CodigoCuentaDeInformeValidating(CodigoCuentaSuperavitDeRevaluaciones, ConexionCodigoCuentaSuperavitDeRevaluaciones);
+        }
+
+        /// <summary>
+        /// Al definir las cuentas de informe (Consultar) el período ya tiene catálogo: un código escrito debe ser el de
+        /// la cuenta escogida en él. Al crear el período sólo se guarda el código, ajustado a la estructura.
+        /// </summary>
+        private ValidationResult CodigoCuentaDeInformeValidating(string valCodigo, FkCuentaViewModel valConexion) {
+            ValidationResult result = ValidationResult.Success;
+            if (Action == eAccionSR.Consultar && !LibString.IsNullOrEmpty(valCodigo, true) && (valConexion == null || !LibString.S1IsEqualToS2(valConexion.Codigo, valCodigo))) {
+                result = new ValidationResult("La cuenta " + valCodigo + " no existe en el catálogo del período.");
+            }
+            return result;
+        }
+
         public override void InitializeViewModel(eAccionSR valAction) {
             base.InitializeViewModel(valAction);
             ActualizaComboBoxDeNivelesParaAsientos();

@@ -10,14 +10,11 @@ using LibCyretra.Aos.Base;
 using LibCyretra.Aos.Dal;
 
 namespace LibCyretra.Base {
-    public class LibItemRelatedStrings {
+    public class LibItemRelatedStrings : LibCyretra.Aos.DefGen.LibItemRelatedStrings {
         public LibItemRelatedStrings(string initDisplayValue, string initDbValue) {
             DisplayValue = initDisplayValue;
             DbValue = initDbValue;
         }
-
-        public string DisplayValue { get; set; }
-        public string DbValue { get; set; }
     }
 
     /// <summary>Pares clave/valor en orden.</summary>
@@ -99,52 +96,10 @@ namespace LibCyretra.DefGen {
 }
 
 namespace LibCyretra.CommonModules {
-    /// <summary>Los niveles de los códigos de cuenta: cuántos caracteres agrega cada nivel.</summary>
-    public class LibLevel {
-        public LibLevel(int initMaxLevels, int initFirstLevelLength, int initLevelLength, int initMaxLength, bool initUseZeroAtRight) {
-            ArrayOfLevels = Enumerable.Range(0, initMaxLevels).Select(vI => vI == 0 ? initFirstLevelLength : initLevelLength).ToArray();
-            MaxLength = initMaxLength;
-            UseZeroAtRigth = initUseZeroAtRight;
-        }
-
-        public int[] ArrayOfLevels { get; set; }
-        public int MaxLength { get; private set; }
-        public bool UseZeroAtRigth { get; set; }
-
-        /// <summary>
-        /// El código del nivel anterior: el código cortado en el largo acumulado del nivel anterior al suyo
-        /// (con ceros a la derecha, completado con ceros hasta su largo). Un código del primer nivel no tiene anterior.
-        /// </summary>
-        /// <summary>El nivel del código: el primero cuyo largo acumulado lo alcanza.</summary>
-        public int CodeLevel(string valCode) {
-            string vCode = (valCode ?? string.Empty).Trim();
-            string vSignificativo = UseZeroAtRigth ? vCode.TrimEnd('0') : vCode;
-            int vAcumulado = 0;
-            int vNivel = 0;
-            foreach (int vLargo in ArrayOfLevels.Where(vL => vL > 0)) {
-                vNivel++;
-                vAcumulado += vLargo;
-                if (vAcumulado >= vSignificativo.Length) {
-                    break;
-                }
-            }
-            return vNivel;
-        }
-
-        public string CodeOfPreviousLevel(string valCode) {
-            string vCode = (valCode ?? string.Empty).Trim();
-            string vSignificativo = UseZeroAtRigth ? vCode.TrimEnd('0') : vCode;
-            int vAcumulado = 0;
-            int vAnterior = 0;
-            foreach (int vLargo in ArrayOfLevels.Where(vL => vL > 0)) {
-                vAnterior = vAcumulado;
-                vAcumulado += vLargo;
-                if (vAcumulado >= vSignificativo.Length) {
-                    break;
-                }
-            }
-            string vResult = vCode.Substring(0, Math.Min(vAnterior, vCode.Length));
-            return UseZeroAtRigth && vResult.Length > 0 ? vResult.PadRight(vCode.Length, '0') : vResult;
+    /// <summary>Los niveles de los códigos de cuenta (la clase de la generación nueva).</summary>
+    public class LibLevel : LibCyretra.Aos.DefGen.LibLevel {
+        public LibLevel(int initMaxLevels, int initFirstLevelLength, int initLevelLength, int initMaxLength, bool initUseZeroAtRight)
+            : base(initMaxLevels, initFirstLevelLength, initLevelLength, initMaxLength, initUseZeroAtRight) {
         }
     }
 }

@@ -24,15 +24,8 @@ namespace Cyretra.Tests.UilWinCont {
     /// compañía 1 con el período 1 (2023): dos auxiliares de empleados (A1 con asientos), un centro de costos, dos cuentas y dos comprobantes.
     /// </summary>
     [Collection("BaseDeDatos")]
-    public class WinContPantallasTests : BaseDeDatosEnMemoria, IDisposable {
-        private readonly LibConsoleMessagesService _Usuario = new LibConsoleMessagesService();
-        private readonly StringWriter _Salida = new StringWriter();
-        private readonly TextWriter _SalidaAnterior = Console.Out;
-
+    public class WinContPantallasTests : PantallasWinContEnMemoria {
         public WinContPantallasTests() {
-            foreach (Type vTipo in typeof(clsPeriodoED).Assembly.GetTypes().Concat(typeof(clsCriterioDeDistribucionED).Assembly.GetTypes()).Where(vT => !vT.IsAbstract && typeof(ILibMefDalComponent).IsAssignableFrom(vT))) {
-                ((ILibMefDalComponent)Activator.CreateInstance(vTipo)).InstallTable();
-            }
             Insertar("Periodo", "ConsecutivoCompania", 1, "ConsecutivoPeriodo", 1, "FechaDeApertura", new DateTime(2023, 1, 1), "FechaDeCierre", new DateTime(2023, 12, 31),
                 "PeriodoCerrado", "N", "Mes3Cerrado", "N", "Nivel1", 1, "NombreNivel1", "Grupo", "Nivel2", 2, "NombreNivel2", "SubGrupo", "NumeroNivelParaAsientos", 2);
             Insertar("Auxiliar", "ConsecutivoPeriodo", 1, "Consecutivo", 1, "Codigo", "A1", "Nombre", "Ana", "TipodeAuxiliar", "2");
@@ -47,15 +40,6 @@ namespace Cyretra.Tests.UilWinCont {
             string[] vModulos = { "Auxiliar", "Centro de Costo", "Parámetros Contabilidad", "Periodo" };
             string[] vAcciones = { "Insertar", "Modificar", "Eliminar", "Consultar", "Cambiar Código Auxiliar", "Unificar Auxiliares", "Cambiar Código Centro de Costo" };
             Thread.CurrentPrincipal = new GenericPrincipal(new CustomIdentity("PRUEBA"), vModulos.SelectMany(vM => vAcciones.Select(vA => vM + "." + vA)).ToArray());
-            LibMessages.Service = _Usuario;
-            Console.SetOut(_Salida);
-        }
-
-        public void Dispose() {
-            Console.SetOut(_SalidaAnterior);
-            LibMessages.Service = new LibConsoleMessagesService();
-            LibGlobalValues.Instance.GetAppMemInfo().GlobalValues.Clear();
-            LibGlobalValues.Instance.GetMfcInfo().RemoveAll();
         }
 
         #region Ayudantes
@@ -73,13 +57,6 @@ namespace Cyretra.Tests.UilWinCont {
                 string[] vNombre = valTabla.Contains('.') ? valTabla.Split('.') : new[] { "Contab", valTabla };
                 vDb.ExecSpNonQueryNonTransaction(vDb.ToSpName(vNombre[0], vNombre[1] + "INS"), vParams.Get());
             }
-        }
-
-        /// <summary>Un grupo de valores de memoria, como lo carga el programa anfitrión.</summary>
-        private static void Grupo(string valGrupo, params string[] valPares) {
-            XmlDocument vDocumento = new XmlDocument();
-            vDocumento.LoadXml(new XElement(valGrupo, Enumerable.Range(0, valPares.Length / 2).Select(vI => new XElement(valPares[2 * vI], valPares[2 * vI + 1]))).ToString());
-            LibGlobalValues.Instance.GetAppMemInfo().GlobalValues[valGrupo] = vDocumento;
         }
 
         private static string[] Columna(string valTabla, string valColumna) {
@@ -106,14 +83,6 @@ namespace Cyretra.Tests.UilWinCont {
 
         private static string Archivo(string valNombre) {
             return Path.Combine(Path.GetTempPath(), valNombre);
-        }
-
-        /// <summary>El usuario del editor: ajusta el ViewModel y acepta su acción.</summary>
-        private void AlEditar<TVM>(Action<TVM> valCambios) where TVM : class {
-            _Usuario.AlEditar = vVm => {
-                valCambios((TVM)vVm);
-                ((ILibActionViewModel)vVm).ActionCommand.Execute(null);
-            };
         }
         #endregion
 

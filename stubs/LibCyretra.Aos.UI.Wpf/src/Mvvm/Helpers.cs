@@ -52,7 +52,7 @@ namespace LibCyretra.Aos.UI.Mvvm.Helpers {
     }
 }
 
-namespace LibCyretra.Aos.UI.Mvvm {
+namespace LibCyretra.Aos.Base {
     /// <summary>
     /// Un criterio de búsqueda de una conexión: el campo y su valor. El creado desde un texto escrito
     /// por el usuario busca los registros cuyo campo empieza con ese texto; el otro, los de ese valor.
@@ -79,14 +79,17 @@ namespace LibCyretra.Aos.UI.Mvvm {
         /// <summary>Los criterios añadidos con Add, que se cumplen todos junto a este.</summary>
         public List<LibSearchCriteria> Others { get; } = new List<LibSearchCriteria>();
 
-        public void Add(LibSearchCriteria valCriteria, eLogicOperatorType valLogicOperator) {
+        public void Add(LibSearchCriteria valCriteria, UI.Mvvm.eLogicOperatorType valLogicOperator) {
             Others.Add(valCriteria);
         }
 
-        public void Add(string valField, eBooleanOperatorType valOperator, object valValue, eLogicOperatorType valLogicOperator) {
+        public void Add(string valField, UI.Mvvm.eBooleanOperatorType valOperator, object valValue, UI.Mvvm.eLogicOperatorType valLogicOperator) {
             Others.Add(CreateCriteria(valField, valValue));
         }
     }
+}
+
+namespace LibCyretra.Aos.UI.Mvvm {
 
     public enum eLogicOperatorType {
         And, Or

@@ -62,9 +62,9 @@ namespace LibCyretra.Aos.UI.Mvvm {
         }
 
         public string DefaultFocusedPropertyName { get; set; }
+        /// <summary>El nombre que la pantalla da a su acción ("Definir Cuentas de Informe").</summary>
+        public string ActionLabel { get; set; }
         public bool IsVisibleLastModifiedRegion { get; set; } = true;
-        /// <summary>La acción terminó pero el editor no se cierra.</summary>
-        public bool StopClosing { get; set; }
         public bool CloseOnActionComplete { get; set; } = true;
         /// <summary>La acción se hizo (grabó o eliminó).</summary>
         public bool ActionCompleted { get; private set; }
@@ -302,6 +302,9 @@ namespace LibCyretra.Aos.UI.Mvvm {
         protected LibInputMasterViewModel(T initModel, eAccionSR initAction) : base(initModel, initAction) {
         }
 
+        /// <summary>El componente de negocio lee y graba el registro con sus detalles.</summary>
+        public bool UseDetail { get; set; } = true;
+
         public ILibBusinessMasterComponentWithSearch<IList<T>, IList<T>> BusinessComponent {
             get {
                 if (_BusinessComponent == null) {
@@ -321,7 +324,7 @@ namespace LibCyretra.Aos.UI.Mvvm {
             if (valAction == eAccionSR.Eliminar && !BusinessComponent.CanBeChoosen(new List<T> { Model }, valAction)) {
                 return false;
             }
-            LibResponse vResponse = BusinessComponent.DoAction(new List<T> { Model }, valAction, null, true);
+            LibResponse vResponse = BusinessComponent.DoAction(new List<T> { Model }, valAction, null, UseDetail);
             return vResponse != null && vResponse.Success;
         }
     }
@@ -352,18 +355,22 @@ namespace LibCyretra.Aos.UI.Mvvm {
             return vResult;
         }
 
-        /// <summary>Las filas de la búsqueda del módulo: el criterio fijo va como parámetro; el del texto escrito filtra por el inicio del campo.</summary>
+        /// <summary>
+        /// Las filas de la búsqueda del módulo: cada criterio fijo (también los añadidos a otro) va como parámetro con el
+        /// último nombre de su campo; el del texto escrito filtra por el inicio del campo.
+        /// </summary>
         internal static List<XmlElement> Filas(ILibBusinessSearch valBusiness, string valModuleName, LibSearchCriteria valSearchCriteria, LibSearchCriteria valFixedCriteria) {
+            LibSearchCriteria[] vTodos = new[] { valSearchCriteria, valFixedCriteria }.Where(vC => vC != null).SelectMany(vC => new[] { vC }.Concat(vC.Others)).ToArray();
             LibGpParams vParams = new LibGpParams();
-            foreach (LibSearchCriteria vCriteria in new[] { valSearchCriteria, valFixedCriteria }.Where(vC => vC != null && !vC.IsFromText)) {
-                vParams.AddInString(vCriteria.Field, Texto(vCriteria.Value), int.MaxValue);
+            foreach (LibSearchCriteria vCriteria in vTodos.Where(vC => !vC.IsFromText)) {
+                vParams.AddInString(vCriteria.Field.Substring(vCriteria.Field.LastIndexOf('.') + 1), Texto(vCriteria.Value), int.MaxValue);
             }
             XmlDocument vDocument = null;
             if (valBusiness == null || !valBusiness.GetDataFromModule(valModuleName, ref vDocument, vParams.Get()) || vDocument == null || vDocument.DocumentElement == null) {
                 return new List<XmlElement>();
             }
             IEnumerable<XmlElement> vRows = vDocument.DocumentElement.ChildNodes.OfType<XmlElement>();
-            foreach (LibSearchCriteria vCriteria in new[] { valSearchCriteria, valFixedCriteria }.Where(vC => vC != null && vC.IsFromText)) {
+            foreach (LibSearchCriteria vCriteria in vTodos.Where(vC => vC.IsFromText)) {
                 // Un campo puede venir calificado con la vista de la búsqueda (Comun.Gv_Xxx_B1.Codigo): la fila lo trae sin ella.
                 string vCampo = vCriteria.Field.Substring(vCriteria.Field.LastIndexOf('.') + 1);
                 vRows = vRows.Where(vRow => vRow[vCampo] == null || vRow[vCampo].InnerText.StartsWith(Texto(vCriteria.Value), StringComparison.CurrentCultureIgnoreCase));

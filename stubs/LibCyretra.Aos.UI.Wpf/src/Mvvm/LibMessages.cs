@@ -98,6 +98,15 @@ namespace LibCyretra.Aos.UI.Mvvm.Messaging {
         }
     }
 
+    /// <summary>Las ventanas abiertas del programa: aquí, los editores de un registro que LibMessages está mostrando.</summary>
+    public static class LibWindowsManager {
+        internal static int EntradasAbiertas;
+
+        public static bool IsThereAnyOpenInput() {
+            return EntradasAbiertas > 0;
+        }
+    }
+
     public static class LibMessages {
         #region Variables
         private static ILibMessagesService _Service = new LibConsoleMessagesService();
@@ -145,8 +154,10 @@ namespace LibCyretra.Aos.UI.Mvvm.Messaging {
                 Service.ShowMessage(eTipoDeMensaje.Warning, valMessage, valTitle);
             }
 
-            public void Alert(object valOwner, string valMessage, string valTitle) {
+            /// <summary>True cuando el usuario cerró el aviso (con su único botón, Aceptar).</summary>
+            public bool Alert(object valOwner, string valMessage, string valTitle) {
                 Service.ShowMessage(eTipoDeMensaje.Alert, valMessage, valTitle);
+                return true;
             }
 
             public void Error(object valOwner, string valMessage, string valTitle) {
@@ -177,7 +188,13 @@ namespace LibCyretra.Aos.UI.Mvvm.Messaging {
 
             /// <summary>Lo que la pantalla dejó en DialogResult al cerrarse el editor.</summary>
             public bool ShowEditor(object valViewModel, bool valIsModal) {
-                Service.ShowEditor(valViewModel, valIsModal);
+                bool vEsEntrada = valViewModel is ILibActionViewModel;
+                LibWindowsManager.EntradasAbiertas += vEsEntrada ? 1 : 0;
+                try {
+                    Service.ShowEditor(valViewModel, valIsModal);
+                } finally {
+                    LibWindowsManager.EntradasAbiertas -= vEsEntrada ? 1 : 0;
+                }
                 LibViewModelBase vViewModel = valViewModel as LibViewModelBase;
                 return vViewModel != null && vViewModel.DialogResult;
             }

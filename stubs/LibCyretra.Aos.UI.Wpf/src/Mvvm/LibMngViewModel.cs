@@ -70,6 +70,9 @@ namespace LibCyretra.Aos.UI.Mvvm {
         /// <summary>La propiedad por la que se ordena la lista.</summary>
         public string OrderByMember { get; set; }
 
+        /// <summary>"ASC" o "DESC": el orden de las propiedades de OrderByMember que no dicen el suyo.</summary>
+        public string OrderByDirection { get; set; }
+
         public ObservableCollection<LibGridColumn> VisibleColumns { get; private set; }
 
         /// <summary>Falso si el módulo no deja modificar, tenga el usuario los derechos que tenga.</summary>
@@ -233,7 +236,7 @@ namespace LibCyretra.Aos.UI.Mvvm {
             foreach (string[] vMiembro in (OrderByMember ?? string.Empty).Split(',').Select(vM => vM.Trim().Split(' ')).Where(vM => vM[0].Length > 0)) {
                 PropertyInfo vOrden = typeof(T).GetProperty(vMiembro[0]);
                 if (vOrden != null) {
-                    bool vDesc = vMiembro.Length > 1 && LibString.S1IsEqualToS2(vMiembro[vMiembro.Length - 1], "DESC");
+                    bool vDesc = LibString.S1IsEqualToS2(vMiembro.Length > 1 ? vMiembro[vMiembro.Length - 1] : OrderByDirection, "DESC");
                     Func<T, object> vClave = vR => vOrden.GetValue(vR, null);
                     vOrdenados = vOrdenados == null ? (vDesc ? vRecords.OrderByDescending(vClave) : vRecords.OrderBy(vClave)) : (vDesc ? vOrdenados.ThenByDescending(vClave) : vOrdenados.ThenBy(vClave));
                 }
@@ -244,6 +247,17 @@ namespace LibCyretra.Aos.UI.Mvvm {
                 Items.Add(CreateNewElement(vRecord, eAccionSR.Consultar));
             }
             CurrentItem = Items.FirstOrDefault();
+            ExecuteCommandsRaiseCanExecuteChanged();
+        }
+
+        /// <summary>Los botones de la cinta revisan si se pueden usar con la lista recién cargada.</summary>
+        protected virtual void ExecuteCommandsRaiseCanExecuteChanged() {
+            CreateCommand.RaiseCanExecuteChanged();
+            UpdateCommand.RaiseCanExecuteChanged();
+            ReadCommand.RaiseCanExecuteChanged();
+            DeleteCommand.RaiseCanExecuteChanged();
+            SearchCommand.RaiseCanExecuteChanged();
+            PrintCommand.RaiseCanExecuteChanged();
         }
 
         protected void RemoveColumnByIndex(int valIndex) {

@@ -38,6 +38,19 @@ namespace LibCyretra.Aos.UI.Mvvm {
             }
         }
 
+        /// <summary>El aviso de la propiedad que nombra la expresión (() => Propiedad).</summary>
+        public void RaisePropertyChanged<TProperty>(System.Linq.Expressions.Expression<System.Func<TProperty>> valProperty) {
+            RaisePropertyChanged(((System.Linq.Expressions.MemberExpression)valProperty.Body).Member.Name);
+        }
+
+        /// <summary>La pantalla sigue abierta al pedir cerrarla.</summary>
+        public bool StopClosing { get; set; }
+
+        /// <summary>Al cerrar: true mantiene la pantalla abierta.</summary>
+        public virtual bool OnClosing() {
+            return StopClosing;
+        }
+
         protected static LibRibbonButtonData CreateRibbonButtonData(string valLabel, System.Windows.Input.ICommand valCommand, System.Uri valImage, string valToolTipDescription, string valToolTipTitle) {
             return new LibRibbonButtonData { Label = valLabel, Command = valCommand, LargeImage = valImage, ToolTipDescription = valToolTipDescription, ToolTipTitle = valToolTipTitle };
         }
@@ -81,8 +94,6 @@ namespace LibCyretra.Aos.UI.Mvvm {
         public Command.RelayCommand CancelCommand { get; private set; } = null;
         public bool IsDirty { get; set; }
         public bool IsClosing { get; set; }
-        /// <summary>La pantalla sigue abierta al pedir cerrarla.</summary>
-        public bool StopClosing { get; set; }
 
         public bool IsValid {
             get { return string.IsNullOrEmpty(Error); }
@@ -99,11 +110,6 @@ namespace LibCyretra.Aos.UI.Mvvm {
 
         /// <summary>Sin ventana en este sustituto: no hay foco que mover.</summary>
         protected void MoveFocusIfNecessary() {
-        }
-
-        /// <summary>Al cerrar: true mantiene la pantalla abierta.</summary>
-        public virtual bool OnClosing() {
-            return StopClosing;
         }
 
         protected void InitializeCancelCommand() {

@@ -1,7 +1,8 @@
 // Sustituto del marco de trabajo: las bases de los ViewModels que leen la compañía y el período de
-// la información MFC (LibInputViewModelMfc, LibMngViewModelMfc) y la de las pestañas de procesos
-// sin lista (LibGenericMngViewModel). La lista busca con los criterios MFC: el último nombre de cada
-// campo es un parámetro del procedimiento <Entidad>SCH.
+// la información MFC (LibInputViewModelMfc, LibMngViewModelMfc y sus variantes de maestro
+// LibInputMasterViewModelMfc, LibMngMasterViewModelMfc) y la de las pestañas de procesos sin lista
+// (LibGenericMngViewModel). La lista busca con los criterios MFC: el último nombre de cada campo es un
+// parámetro del procedimiento <Entidad>SCH.
 using System.Collections.Generic;
 using System.Text;
 using LibCyretra.Aos.Base;
@@ -35,27 +36,8 @@ namespace LibCyretra.Aos.UI.Mvvm {
             return GetMFCCriteria();
         }
 
-        protected override void SearchItems() {
-            base.SearchItems();
-            ExecuteCommandsRaiseCanExecuteChanged();
-        }
-
         protected override IList<T> Search(StringBuilder valParameters) {
-            LibGpParams vParams = new LibGpParams();
-            LibSearchCriteria vCriteria = GetCriteria();
-            if (vCriteria != null) {
-                List<LibSearchCriteria> vTerms = new List<LibSearchCriteria> { vCriteria };
-                vTerms.AddRange(vCriteria.Others);
-                foreach (LibSearchCriteria vTerm in vTerms) {
-                    string vName = vTerm.Field.Substring(vTerm.Field.LastIndexOf('.') + 1);
-                    if (vTerm.Value is int) {
-                        vParams.AddInInteger(vName, (int)vTerm.Value);
-                    } else {
-                        vParams.AddInString(vName, LibConexiones.Texto(vTerm.Value), 255);
-                    }
-                }
-            }
-            return base.Search(vParams.Get());
+            return base.Search(LibCriteriosMfc.Parametros(GetCriteria()));
         }
 
         protected void RemoveColumnByHeader(string valHeader) {
@@ -65,14 +47,56 @@ namespace LibCyretra.Aos.UI.Mvvm {
                 }
             }
         }
+    }
 
-        protected virtual void ExecuteCommandsRaiseCanExecuteChanged() {
-            CreateCommand.RaiseCanExecuteChanged();
-            UpdateCommand.RaiseCanExecuteChanged();
-            ReadCommand.RaiseCanExecuteChanged();
-            DeleteCommand.RaiseCanExecuteChanged();
-            SearchCommand.RaiseCanExecuteChanged();
-            PrintCommand.RaiseCanExecuteChanged();
+    public abstract class LibInputMasterViewModelMfc<T> : LibInputMasterViewModel<T> where T : class, new() {
+        protected LibInputMasterViewModelMfc(T initModel, eAccionSR initAction, LibXmlMemInfo initAppMemInfo, LibXmlMFC initMfc) : base(initModel, initAction) {
+            AppMemoryInfo = initAppMemInfo;
+            Mfc = initMfc;
+        }
+
+        public LibXmlMemInfo AppMemoryInfo { get; private set; }
+        public LibXmlMFC Mfc { get; private set; }
+
+        /// <summary>Arma los ViewModels de los detalles del maestro.</summary>
+        protected abstract void InitializeDetails();
+    }
+
+    public abstract class LibMngMasterViewModelMfc<TVM, T> : LibMngMasterViewModel<TVM, T> where TVM : LibInputViewModelBase<T> where T : class, new() {
+        protected LibMngMasterViewModelMfc(LibXmlMemInfo initAppMemInfo, LibXmlMFC initMfc) {
+            AppMemoryInfo = initAppMemInfo;
+            Mfc = initMfc;
+        }
+
+        public LibXmlMemInfo AppMemoryInfo { get; private set; }
+        public LibXmlMFC Mfc { get; private set; }
+
+        protected virtual LibSearchCriteria GetMFCCriteria() {
+            return null;
+        }
+
+        protected override IList<T> Search(StringBuilder valParameters) {
+            return base.Search(LibCriteriosMfc.Parametros(GetMFCCriteria()));
+        }
+    }
+
+    internal static class LibCriteriosMfc {
+        /// <summary>Un parámetro por criterio (y por cada uno de los añadidos), con el último nombre de su campo.</summary>
+        internal static StringBuilder Parametros(LibSearchCriteria valCriteria) {
+            LibGpParams vParams = new LibGpParams();
+            if (valCriteria != null) {
+                List<LibSearchCriteria> vTerms = new List<LibSearchCriteria> { valCriteria };
+                vTerms.AddRange(valCriteria.Others);
+                foreach (LibSearchCriteria vTerm in vTerms) {
+                    string vName = vTerm.Field.Substring(vTerm.Field.LastIndexOf('.') + 1);
+                    if (vTerm.Value is int) {
+                        vParams.AddInInteger(vName, (int)vTerm.Value);
+                    } else {
+                        vParams.AddInString(vName, LibConexiones.Texto(vTerm.Value), 255);
+                    }
+                }
+            }
+            return vParams.Get();
         }
     }
 

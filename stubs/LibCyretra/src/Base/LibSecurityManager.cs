@@ -1,6 +1,7 @@
-// Sustituto del marco de trabajo: permisos del usuario en uso (LibSecurityManager) y valores de las
-// enumeraciones (LibEnumHelper). Un permiso es el rol "módulo.acción" del usuario del hilo
-// (Thread.CurrentPrincipal), que el programa anfitrión arma al iniciar.
+// Sustituto del marco de trabajo: permisos del usuario en uso (LibSecurityManager), la sesión especial
+// del programador (LibSpecialSession) y valores de las enumeraciones (LibEnumHelper). Un permiso es el
+// rol "módulo.acción" del usuario del hilo (Thread.CurrentPrincipal), que el programa anfitrión arma al
+// iniciar; el supervisor y el jefe tienen los roles "Supervisor" y "Jefe".
 using System;
 using System.Linq;
 using System.Threading;
@@ -15,6 +16,24 @@ namespace LibCyretra.Aos.Base {
         public static bool CurrentUserHasAccessToModule(string valModule) {
             return Thread.CurrentPrincipal != null && (Thread.CurrentPrincipal.IsInRole(valModule)
                 || new[] { "Insertar", "Modificar", "Eliminar", "Consultar" }.Any(vAccion => CurrentUserHasAccessTo(valModule, vAccion)));
+        }
+
+        public static bool CurrentUserIsSuperviser() {
+            return Thread.CurrentPrincipal != null && Thread.CurrentPrincipal.IsInRole("Supervisor");
+        }
+
+        public static bool CurrentUserIsJefe() {
+            return Thread.CurrentPrincipal != null && Thread.CurrentPrincipal.IsInRole("Jefe");
+        }
+    }
+
+    /// <summary>
+    /// La sesión especial que el programa anfitrión abre a un programador con su parámetro; este sustituto
+    /// del anfitrión no la abre nunca.
+    /// </summary>
+    public static class LibSpecialSession {
+        public static bool IsActiveProgrammerParameter() {
+            return false;
         }
     }
 

@@ -186,6 +186,10 @@ namespace LibCyretra.Aos.Base {
             return vResult;
         }
 
+        public static XmlDocument ToXmlDocument(XElement valElement) {
+            return CreateXmlDocument(valElement);
+        }
+
         /// <summary>Valor del primer elemento con ese nombre; vacío si no está.</summary>
         public static string GetPropertyString(this XElement valElement, string valName) {
             if (valElement == null) {
