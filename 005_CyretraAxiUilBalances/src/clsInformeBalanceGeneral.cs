@@ -575,7 +575,7 @@ namespace Cyretra.Axi.Uil.Balances {
                 // The results column is always present, even when no account maps to it. This
                 // keeps the total expression valid.
                 if (!eDt.Columns.Contains(columaResultados)) {
-                    eDt.Columns.Add(new System.Data.DataColumn(columaResultados, typeof(System.Decimal)));
+                    eDt.Columns.Add(new System.Data.DataColumn(columaResultados, typeof(System.Decimal)) { DefaultValue = 0 });
                     if (exppresionComun.Length > 0) {
                         exppresionComun += "+";
                     }

@@ -1,5 +1,6 @@
 // Sustituto del motor de informes (DataDynamics ActiveReports): el informe guarda lo que se le
-// configura (datos, textos de sus controles, grupos, visibilidad) para que el renderizador lo entregue.
+// configura (datos, textos de sus controles, campos que enlaza, resúmenes, grupos, visibilidad) para que
+// el renderizador lo entregue.
 using System.Collections.Generic;
 using System.Data;
 
@@ -23,6 +24,10 @@ namespace DataDynamics.ActiveReports {
         public Dictionary<string, bool> Visibility { get; } = new Dictionary<string, bool>();
         public Dictionary<string, object> NamedItems { get; } = new Dictionary<string, object>();
         public List<string> Groups { get; } = new List<string>();
+        /// <summary>El aviso que el informe muestra cuando no tiene filas.</summary>
+        public string NoDataText { get; set; }
+        /// <summary>Los campos de resumen: control, función y campo de datos que resume.</summary>
+        public Dictionary<string, KeyValuePair<SummaryFunc, string>> Summaries { get; } = new Dictionary<string, KeyValuePair<SummaryFunc, string>>();
         #endregion Propiedades
 
         public void AddNamedItem(string valName, object valItem) {

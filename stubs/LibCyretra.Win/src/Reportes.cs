@@ -1,8 +1,11 @@
 // Sustituto del marco de trabajo (generación anterior): configurar un informe (LibARReport,
 // LibARScript, LibGraphPrnSettings, LibGraphPrnMargins) y entregarlo (LibReport). El renderizador no
-// se reconstruye: SendReportToDevice escribe en un archivo de texto los datos y textos del informe.
+// se reconstruye: SendReportToDevice escribe en un archivo de texto los textos del informe, las filas con
+// los campos que sus controles enlazan y sus resúmenes.
 using System;
+using System.Collections.Generic;
 using System.Data;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -52,7 +55,7 @@ namespace LibCyretra.Reportes {
         }
 
         public static void ConfigSummaryField(ActiveReport refRpt, string valControl, string valDataField, SummaryFunc valFunc, string valGroup, SummaryRunning valRunning, SummaryType valType) {
-            refRpt.Controls[valControl] = valFunc + "([" + valDataField + "])";
+            refRpt.Summaries[valControl] = new KeyValuePair<SummaryFunc, string>(valFunc, valDataField);
         }
 
         public static void ChangeControlVisibility(ActiveReport refRpt, string valControl, bool valVisible) {
@@ -67,7 +70,7 @@ namespace LibCyretra.Reportes {
     public static class LibARScript {
         /// <summary>El informe sin filas dice que no hay datos.</summary>
         public static void AddNoDataEvent(ActiveReport refRpt) {
-            refRpt.Controls["NoData"] = "No hay datos para este informe.";
+            refRpt.NoDataText = "No hay datos para este informe.";
         }
     }
 
@@ -94,22 +97,46 @@ namespace LibCyretra.Reportes {
         /// <summary>La carpeta donde el renderizador sustituto deja los informes; por omisión, Informes al lado del programa.</summary>
         public static string CarpetaDeInformes { get; set; } = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Informes");
 
-        /// <summary>Escribe el informe (título, textos y filas) en CarpetaDeInformes/valName.txt.</summary>
+        /// <summary>
+        /// Escribe el informe en CarpetaDeInformes/valName.txt: el título, los textos de sus controles
+        /// visibles, una línea por fila con los campos que esos controles enlazan (un salto de línea dentro
+        /// de un campo se escribe \n), el aviso de que no hay datos si no hay filas, y el valor de cada
+        /// campo de resumen visible.
+        /// </summary>
         public static bool SendReportToDevice(ActiveReport valRpt, int valCopies, ePrintingDevice valDevice, string valName, bool valShowDialog, eExportFileFormat valFormat, string valFile, bool valOpen) {
             StringBuilder vTexto = new StringBuilder();
             vTexto.AppendLine(valName);
-            foreach (var vControl in valRpt.Controls.Where(vC => !valRpt.Visibility.ContainsKey(vC.Key) || valRpt.Visibility[vC.Key])) {
-                vTexto.AppendLine(vControl.Key + ": " + vControl.Value);
+            DataTable vDatos = valRpt.DataSource;
+            List<string> vCampos = new List<string>();
+            foreach (var vControl in valRpt.Controls.Where(vC => EsVisible(valRpt, vC.Key))) {
+                bool vEnlazado = vControl.Value != null && vControl.Value.StartsWith("[") && vControl.Value.EndsWith("]");
+                string vCampo = vEnlazado ? vControl.Value.Substring(1, vControl.Value.Length - 2) : null;
+                if (!vEnlazado) {
+                    vTexto.AppendLine(vControl.Key + ": " + vControl.Value);
+                } else if (vDatos != null && vDatos.Columns.Contains(vCampo) && !vCampos.Contains(vCampo)) {
+                    vCampos.Add(vCampo);
+                }
             }
-            if (valRpt.DataSource != null) {
-                vTexto.AppendLine(string.Join("\t", valRpt.DataSource.Columns.Cast<DataColumn>().Select(vC => vC.ColumnName)));
-                foreach (DataRow vRow in valRpt.DataSource.Rows) {
-                    vTexto.AppendLine(string.Join("\t", vRow.ItemArray.Select(vV => Convert.ToString(vV))));
+            if (vDatos != null) {
+                vTexto.AppendLine(string.Join("\t", vCampos));
+                foreach (DataRow vRow in vDatos.Rows) {
+                    vTexto.AppendLine(string.Join("\t", vCampos.Select(vC => Convert.ToString(vRow[vC], CultureInfo.InvariantCulture).Replace("\n", "\\n"))));
+                }
+                if (vDatos.Rows.Count == 0 && valRpt.NoDataText != null) {
+                    vTexto.AppendLine(valRpt.NoDataText);
+                }
+                foreach (var vResumen in valRpt.Summaries.Where(vS => EsVisible(valRpt, vS.Key) && vDatos.Columns.Contains(vS.Value.Value))) {
+                    object vValor = vDatos.Compute(vResumen.Value.Key + "([" + vResumen.Value.Value + "])", string.Empty);
+                    vTexto.AppendLine(vResumen.Key + ": " + Convert.ToString(vValor, CultureInfo.InvariantCulture));
                 }
             }
             Directory.CreateDirectory(CarpetaDeInformes);
             File.WriteAllText(Path.Combine(CarpetaDeInformes, string.Join("_", (valName ?? "Informe").Split(Path.GetInvalidFileNameChars())) + ".txt"), vTexto.ToString());
             return true;
+        }
+
+        private static bool EsVisible(ActiveReport valRpt, string valControl) {
+            return !valRpt.Visibility.ContainsKey(valControl) || valRpt.Visibility[valControl];
         }
     }
 }
