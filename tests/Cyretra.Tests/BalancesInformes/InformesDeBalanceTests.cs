@@ -308,5 +308,12 @@ namespace Cyretra.Tests.BalancesInformes {
             Assert.StartsWith("DescripcionArreglada\t", vLineas[vLineas.Length - 2]);
             Assert.Equal("No hay datos para este informe.", vLineas[vLineas.Length - 1]);
         }
+
+        [Fact]
+        public void SinServidorSqlElInformeSeDetieneEnSuPrimerProcedimiento() {
+            object vInforme = Informe("clsInformeBalanceGeneral", Configuracion(clsInformeRpt.eInformeBalance.BalanceGeneralDetalladoFinanciero, 2, EsquemaBalance()));
+            Exception vError = Assert.Throws<TargetInvocationException>(() => Llamar(vInforme, "EjecutarInforme")).InnerException;
+            Assert.Contains("El procedimiento almacenado " + clsBalancesDbAccess.GetFullSpName(clsBalanceSpNames.BGActivoFijo) + " no existe.", vError.Message);
+        }
     }
 }
