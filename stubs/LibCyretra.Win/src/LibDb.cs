@@ -88,7 +88,7 @@ namespace LibDb {
         }
 
         public static string SqlEnumValueWithOperators(string valFilter, string valField, int valValue, string valConnector, string valOperator) {
-            return Agregar(valFilter, valField, ToSqlValue(valValue.ToString(CultureInfo.InvariantCulture)), valConnector, valOperator);
+            return Agregar(valFilter, valField, ToSqlValue(LibCyretra.Aos.Base.LibConvert.EnumToDbValue(valValue)), valConnector, valOperator);
         }
         #endregion Filtros
     }
