@@ -7,6 +7,7 @@ using Cyretra.Contab.Uil.WinCont.ViewModel;
 using LibCyretra.Aos.Uil;
 using LibCyretra.Aos.UI.Mvvm;
 using LibCyretra.Aos.UI.Mvvm.Messaging;
+using LibCyretra.Aos.UI.Wpf;
 
 
 namespace Cyretra.Contab.Uil.WinCont {

@@ -59,7 +59,9 @@ namespace Cyretra.Contab.Brl.WinCont {
                 new[] { "SaldoInicial", InsSql.DecimalTypeForDb(25, 4) },
                 new[] { "TipoCosto", InsSql.CharTypeForDb(1) },
                 new[] { "ConsecutivoCriterioDeDistribucion", InsSql.NumericTypeForDb(10, 0) },
-                new[] { "ConsecutivoElementoDelCosto", InsSql.NumericTypeForDb(10, 0) }
+                new[] { "ConsecutivoElementoDelCosto", InsSql.NumericTypeForDb(10, 0) },
+                new[] { "EsMonedaExtranjera", InsSql.CharTypeForDb(1) },
+                new[] { "CodigoMoneda", InsSql.VarCharTypeForDb(4) }
             };
         }
     }

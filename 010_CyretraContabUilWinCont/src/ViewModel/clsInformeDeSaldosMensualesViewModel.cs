@@ -351,6 +351,19 @@ namespace Cyretra.Contab.Uil.WinCont.ViewModel {
             return MyValidationResult;
         }
 
+        /// <summary>
+        /// Las fechas van en orden y dentro del período abierto, de su apertura a su cierre.
+        /// </summary>
+        private ValidationResult EsValidoRangoDeFechas() {
+            ValidationResult MyValidationResult = ValidationResult.Success;
+            DateTime FechaApertura = LibGlobalValues.Instance.GetAppMemInfo().GlobalValuesGetDateTime("Periodo", "FechaApertura");
+            DateTime FechaCierre = LibGlobalValues.Instance.GetAppMemInfo().GlobalValuesGetDateTime("Periodo", "FechaCierre");
+            if (LibDate.F1IsGreaterThanF2(FechaInicial, FechaFinal) || !LibDate.DateIsBetweenF1AndF2(FechaInicial, FechaApertura, FechaCierre) || !LibDate.DateIsBetweenF1AndF2(FechaFinal, FechaApertura, FechaCierre)) {
+                MyValidationResult = new ValidationResult("Esta fecha no pertenece al período actual");
+            }
+            return MyValidationResult;
+        }
+
         private ValidationResult EsValidoNivelCuenta() {
             ValidationResult MyValidationResult = ValidationResult.Success;
 

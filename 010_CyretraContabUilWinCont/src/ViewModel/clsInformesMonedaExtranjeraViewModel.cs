@@ -63,13 +63,13 @@ namespace Cyretra.Contab.Uil.WinCont.ViewModel
         private ILibRpt ConfigReportInformesDeDiferenciaCambiaria(clsInformeMovCuentasDiferenciaCambiariaViewModel valViewModel)
         {
             ILibRpt result = null;
-            eTipoDeNumeracion TipoDeNumeracion;
+            eTipoNumeracionComprobante TipoDeNumeracion;
             DateTime valFechaInicial;
             DateTime valFechaFinal;
             IMonedaLocalActual MonedaLocalActualBrl;
 
             MonedaLocalActualBrl = new clsMonedaLocalActual();
-            TipoDeNumeracion = (eTipoDeNumeracion)LibGlobalValues.Instance.GetAppMemInfo().GlobalValuesGetEnum("Periodo", "TipoDeNumeracion");
+            TipoDeNumeracion = (eTipoNumeracionComprobante)LibGlobalValues.Instance.GetAppMemInfo().GlobalValuesGetEnum("Periodo", "TipoDeNumeracion");
             valFechaInicial = LibGlobalValues.Instance.GetAppMemInfo().GlobalValuesGetDateTime("Periodo", "FechaApertura");            
             valFechaFinal = LibGlobalValues.Instance.GetAppMemInfo().GlobalValuesGetDateTime("Periodo", "FechaCierre");            
             string valCuentaDesde = valViewModel.CuentaDesde;

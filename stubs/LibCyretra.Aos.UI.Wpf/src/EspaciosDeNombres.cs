@@ -23,3 +23,5 @@ namespace LibCyretra.Aos.UI.Mvvm.Dialog { internal static class clsEspacioDeNomb
 namespace LibCyretra.Aos.UI.Abs { internal static class clsEspacioDeNombres { } }
 namespace LibCyretra.Aos.Rpt { internal static class clsEspacioDeNombres { } }
 namespace LibCyretra.Aos.UI.Wpf.Forms { internal static class clsEspacioDeNombres { } }
+namespace LibCyretra.Aos.UI.Mvvm.AppServices { internal static class clsEspacioDeNombres { } }
+namespace LibCyretra.Aos.UI.Mvvm.DynamicEntities { internal static class clsEspacioDeNombres { } }

@@ -1,6 +1,6 @@
 // Sustituto del marco de trabajo (generación anterior): configurar un informe (LibARReport,
 // LibARScript, LibGraphPrnSettings, LibGraphPrnMargins) y entregarlo (LibReport). El renderizador no
-// se reconstruye: SendReportToDevice escribe en un archivo de texto los datos y textos del informe.
+// se reconstruye: SendReportToDevice pasa los datos y textos del informe a LibRenderer (LibCyretra), que los escribe en un archivo.
 using System;
 using System.Data;
 using System.IO;
@@ -10,10 +10,6 @@ using DataDynamics.ActiveReports;
 using DataDynamics.ActiveReports.Document;
 
 namespace LibCyretra.Reportes {
-    public enum ePrintingDevice { Screen, Printer, File }
-
-    public enum eExportFileFormat { PDF, XLS, RTF, TXT }
-
     public static class LibARReport {
         public static string PromptEmittedOnDateAtHour {
             get { return "Emitido el " + DateTime.Now.ToString("dd/MM/yyyy") + " a las " + DateTime.Now.ToString("HH:mm"); }
@@ -92,23 +88,16 @@ namespace LibCyretra.Reportes {
 
     public static class LibReport {
         /// <summary>La carpeta donde el renderizador sustituto deja los informes; por omisión, Informes al lado del programa.</summary>
-        public static string CarpetaDeInformes { get; set; } = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Informes");
+        public static string CarpetaDeInformes {
+            get { return LibRenderer.CarpetaDeInformes; }
+            set { LibRenderer.CarpetaDeInformes = value; }
+        }
 
-        /// <summary>Escribe el informe (título, textos y filas) en CarpetaDeInformes/valName.txt.</summary>
+        /// <summary>Entrega al renderizador sustituto el informe (título, textos y filas), que lo escribe en CarpetaDeInformes/valName.txt.</summary>
         public static bool SendReportToDevice(ActiveReport valRpt, int valCopies, ePrintingDevice valDevice, string valName, bool valShowDialog, eExportFileFormat valFormat, string valFile, bool valOpen) {
-            StringBuilder vTexto = new StringBuilder();
-            vTexto.AppendLine(valName);
-            foreach (var vControl in valRpt.Controls.Where(vC => !valRpt.Visibility.ContainsKey(vC.Key) || valRpt.Visibility[vC.Key])) {
-                vTexto.AppendLine(vControl.Key + ": " + vControl.Value);
-            }
-            if (valRpt.DataSource != null) {
-                vTexto.AppendLine(string.Join("\t", valRpt.DataSource.Columns.Cast<DataColumn>().Select(vC => vC.ColumnName)));
-                foreach (DataRow vRow in valRpt.DataSource.Rows) {
-                    vTexto.AppendLine(string.Join("\t", vRow.ItemArray.Select(vV => Convert.ToString(vV))));
-                }
-            }
-            Directory.CreateDirectory(CarpetaDeInformes);
-            File.WriteAllText(Path.Combine(CarpetaDeInformes, string.Join("_", (valName ?? "Informe").Split(Path.GetInvalidFileNameChars())) + ".txt"), vTexto.ToString());
+            LibRenderer.Escribir(valName, valRpt.Controls.Where(vC => !valRpt.Visibility.ContainsKey(vC.Key) || valRpt.Visibility[vC.Key]).Select(vC => vC.Key + ": " + vC.Value),
+                valRpt.DataSource == null ? null : valRpt.DataSource.Columns.Cast<DataColumn>().Select(vC => vC.ColumnName),
+                valRpt.DataSource == null ? null : valRpt.DataSource.Rows.Cast<DataRow>().Select(vRow => vRow.ItemArray.Select(vV => Convert.ToString(vV))));
             return true;
         }
     }

@@ -30,9 +30,7 @@ namespace Cyretra.Tests.UilWinCont {
         private readonly TextWriter _SalidaAnterior = Console.Out;
 
         public WinContPantallasTests() {
-            foreach (Type vTipo in typeof(clsPeriodoED).Assembly.GetTypes().Concat(typeof(clsCriterioDeDistribucionED).Assembly.GetTypes()).Where(vT => !vT.IsAbstract && typeof(ILibMefDalComponent).IsAssignableFrom(vT))) {
-                ((ILibMefDalComponent)Activator.CreateInstance(vTipo)).InstallTable();
-            }
+            InstalarTablas();
             Insertar("Periodo", "ConsecutivoCompania", 1, "ConsecutivoPeriodo", 1, "FechaDeApertura", new DateTime(2023, 1, 1), "FechaDeCierre", new DateTime(2023, 12, 31),
                 "PeriodoCerrado", "N", "Mes3Cerrado", "N", "Nivel1", 1, "NombreNivel1", "Grupo", "Nivel2", 2, "NombreNivel2", "SubGrupo", "NumeroNivelParaAsientos", 2);
             Insertar("Auxiliar", "ConsecutivoPeriodo", 1, "Consecutivo", 1, "Codigo", "A1", "Nombre", "Ana", "TipodeAuxiliar", "2");
@@ -59,8 +57,15 @@ namespace Cyretra.Tests.UilWinCont {
         }
 
         #region Ayudantes
+        /// <summary>Las tablas de Contab y de la ley de costos, como las instala el programa.</summary>
+        internal static void InstalarTablas() {
+            foreach (Type vTipo in typeof(clsPeriodoED).Assembly.GetTypes().Concat(typeof(clsCriterioDeDistribucionED).Assembly.GetTypes()).Where(vT => !vT.IsAbstract && typeof(ILibMefDalComponent).IsAssignableFrom(vT))) {
+                ((ILibMefDalComponent)Activator.CreateInstance(vTipo)).InstallTable();
+            }
+        }
+
         /// <summary>Una fila de una tabla de Contab, o del esquema que se nombra ("Comun.Tabla").</summary>
-        private static void Insertar(string valTabla, params object[] valPares) {
+        internal static void Insertar(string valTabla, params object[] valPares) {
             LibGpParams vParams = new LibGpParams();
             for (int vI = 0; vI < valPares.Length; vI += 2) {
                 object vValor = valPares[vI + 1];
@@ -76,7 +81,7 @@ namespace Cyretra.Tests.UilWinCont {
         }
 
         /// <summary>Un grupo de valores de memoria, como lo carga el programa anfitrión.</summary>
-        private static void Grupo(string valGrupo, params string[] valPares) {
+        internal static void Grupo(string valGrupo, params string[] valPares) {
             XmlDocument vDocumento = new XmlDocument();
             vDocumento.LoadXml(new XElement(valGrupo, Enumerable.Range(0, valPares.Length / 2).Select(vI => new XElement(valPares[2 * vI], valPares[2 * vI + 1]))).ToString());
             LibGlobalValues.Instance.GetAppMemInfo().GlobalValues[valGrupo] = vDocumento;

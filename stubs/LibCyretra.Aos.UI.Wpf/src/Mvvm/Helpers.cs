@@ -1,6 +1,6 @@
 // Sustituto del marco de trabajo: la descripción de las columnas de las listas (LibGridColum), los
 // criterios de búsqueda de las conexiones (LibSearchCriteria) y los atributos de validación de los
-// ViewModels de entrada (LibRequired, LibCustomValidation), que LibInputViewModel revisa al grabar.
+// ViewModels de entrada (LibRequired, LibCustomValidation, LibDateValidation), que LibInputViewModel revisa al grabar.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
@@ -113,6 +113,24 @@ namespace LibCyretra.Aos.UI.Mvvm.Validation {
         public string MethodName { get; private set; }
     }
 
+    /// <summary>Una fecha comparada con otra propiedad de fecha del ViewModel: la segunda respecto de la primera.</summary>
+    [AttributeUsage(AttributeTargets.Property, AllowMultiple = false, Inherited = true)]
+    public class LibDateValidation : Attribute {
+        public enum eOperator {
+            IsGreaterOrEqualThan
+        }
+
+        public LibDateValidation(string initFirstPropertyName, string initSecondPropertyName, eOperator initOperator) {
+            FirstPropertyName = initFirstPropertyName;
+            SecondPropertyName = initSecondPropertyName;
+            Operator = initOperator;
+        }
+
+        public string FirstPropertyName { get; private set; }
+        public string SecondPropertyName { get; private set; }
+        public eOperator Operator { get; private set; }
+    }
+
     /// <summary>La validación de un ViewModel por sus atributos, común a las pantallas de entrada y de proceso.</summary>
     public static class LibValidador {
         /// <summary>Los mensajes de las propiedades LibRequired vacías y de los métodos LibCustomValidation que no dan Success.</summary>
@@ -122,6 +140,11 @@ namespace LibCyretra.Aos.UI.Mvvm.Validation {
                 foreach (LibRequiredAttribute vRequired in vProperty.GetCustomAttributes(typeof(LibRequiredAttribute), true)) {
                     if (!vRequired.IsValid(vProperty.GetValue(valViewModel, null))) {
                         vResult.Add(vRequired.FormatErrorMessage(vProperty.Name));
+                    }
+                }
+                foreach (LibDateValidation vDate in vProperty.GetCustomAttributes(typeof(LibDateValidation), true)) {
+                    if ((DateTime)valViewModel.GetType().GetProperty(vDate.SecondPropertyName).GetValue(valViewModel, null) < (DateTime)valViewModel.GetType().GetProperty(vDate.FirstPropertyName).GetValue(valViewModel, null)) {
+                        vResult.Add(vDate.SecondPropertyName + " debe ser mayor o igual que " + vDate.FirstPropertyName + ".");
                     }
                 }
                 foreach (LibCustomValidationAttribute vCustom in vProperty.GetCustomAttributes(typeof(LibCustomValidationAttribute), true)) {

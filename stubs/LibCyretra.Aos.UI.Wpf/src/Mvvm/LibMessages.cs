@@ -2,7 +2,7 @@
 // los ViewModels (LibMessages). Todo pasa por un servicio reemplazable (LibMessages.Service): el
 // programa anfitrión con ventanas pondría el suyo; aquí el que hay por defecto es de consola: escribe
 // cada mensaje, responde las preguntas con la respuesta fijada, escoge el primer registro ofrecido y,
-// en un editor, ejecuta la acción del ViewModel. No usa ningún tipo de WPF.
+// en un editor, ejecuta la acción del ViewModel; los informes los escribe el renderizador sustituto. No usa ningún tipo de WPF.
 using System;
 using System.Collections;
 using System.Windows.Input;
@@ -93,8 +93,9 @@ namespace LibCyretra.Aos.UI.Mvvm.Messaging {
             return valRecords == null || valRecords.Count == 0 ? null : valRecords[0];
         }
 
+        /// <summary>El informe va al renderizador sustituto, que lo escribe en un archivo.</summary>
         public void ShowReport(ILibRpt valReport) {
-            Console.WriteLine("Informe: " + valReport.Title);
+            Console.WriteLine("Informe: " + valReport.Title + " -> " + LibCyretra.Reportes.LibRenderer.Escribir(valReport));
         }
     }
 
@@ -114,6 +115,14 @@ namespace LibCyretra.Aos.UI.Mvvm.Messaging {
         public static readonly LibEditViewModel EditViewModel = new LibEditViewModel();
         public static readonly LibRefreshList RefreshList = new LibRefreshList();
         public static readonly LibFolderBrowser FolderBrowser = new LibFolderBrowser();
+        public static readonly LibReportsView ReportsView = new LibReportsView();
+
+        /// <summary>La ventana de una pantalla de informes: el servicio la atiende como a un editor.</summary>
+        public class LibReportsView {
+            public void ShowReportsView(object valViewModel, bool valIsModal) {
+                Service.ShowEditor(valViewModel, valIsModal);
+            }
+        }
 
         /// <summary>Escoger una carpeta. Sin ventana en este sustituto: se acepta la carpeta propuesta.</summary>
         public class LibFolderBrowser {

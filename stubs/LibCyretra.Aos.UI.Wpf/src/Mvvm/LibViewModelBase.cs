@@ -43,8 +43,28 @@ namespace LibCyretra.Aos.UI.Mvvm {
         }
     }
 
+    /// <summary>Una pantalla que se valida por sus atributos (LibRequired, LibCustomValidation, LibDateValidation).</summary>
+    public abstract class ViewModelBase : LibViewModelBase {
+        public bool IsValid {
+            get { return string.IsNullOrEmpty(Error); }
+        }
+
+        /// <summary>Los mensajes de las validaciones que no se cumplen, uno por línea.</summary>
+        public virtual string Error {
+            get { return string.Join(System.Environment.NewLine, BuildValidationErrors()); }
+        }
+
+        protected System.Collections.Generic.IEnumerable<string> BuildValidationErrors() {
+            return Validation.LibValidador.Validar(this);
+        }
+
+        /// <summary>Sin ventana en este sustituto: no hay foco que mover.</summary>
+        protected void MoveFocusIfNecessary() {
+        }
+    }
+
     /// <summary>Pantalla de un proceso: sus comandos y su cinta, con el grupo "Acciones" donde van sus botones.</summary>
-    public abstract class LibGenericViewModel : LibViewModelBase {
+    public abstract class LibGenericViewModel : ViewModelBase {
         protected LibGenericViewModel() {
             Title = ModuleName;
             InitializeCancelCommand();
@@ -83,23 +103,6 @@ namespace LibCyretra.Aos.UI.Mvvm {
         public bool IsClosing { get; set; }
         /// <summary>La pantalla sigue abierta al pedir cerrarla.</summary>
         public bool StopClosing { get; set; }
-
-        public bool IsValid {
-            get { return string.IsNullOrEmpty(Error); }
-        }
-
-        /// <summary>Los mensajes de las propiedades LibRequired vacías y de los métodos LibCustomValidation que no dan Success.</summary>
-        public virtual string Error {
-            get { return string.Join(System.Environment.NewLine, BuildValidationErrors()); }
-        }
-
-        protected System.Collections.Generic.IEnumerable<string> BuildValidationErrors() {
-            return Validation.LibValidador.Validar(this);
-        }
-
-        /// <summary>Sin ventana en este sustituto: no hay foco que mover.</summary>
-        protected void MoveFocusIfNecessary() {
-        }
 
         /// <summary>Al cerrar: true mantiene la pantalla abierta.</summary>
         public virtual bool OnClosing() {

@@ -40,3 +40,9 @@ namespace LibCyretra.Aos.Base {
         Insert, BulkInsert
     }
 }
+
+namespace LibCyretra.Aos.Base {
+    /// <summary>Cómo se asignan los consecutivos de un período; los informes de cuentas sólo convierten a él el valor guardado.</summary>
+    public enum eTypeOfConsecutiveAsigment {
+    }
+}

@@ -26,6 +26,11 @@ namespace LibCyretra.Aos.Base {
             return string.Equals(Trim(valS1), Trim(valS2), StringComparison.OrdinalIgnoreCase);
         }
 
+        /// <summary>S1 va después de S2 en el orden de los textos (carácter a carácter, sin distinguir mayúsculas): "2" va después de "10".</summary>
+        public static bool S1IsGreaterThanS2(this string valS1, string valS2) {
+            return string.Compare(Trim(valS1), Trim(valS2), StringComparison.OrdinalIgnoreCase) > 0;
+        }
+
         /// <summary>valLength caracteres desde valStart (base 0), sin pasar del final.</summary>
         public static string SubString(string valValue, int valStart, int valLength) {
             string vValue = valValue ?? "";
@@ -105,7 +110,7 @@ namespace LibCyretra.Aos.Base {
             return Convert.ToString(valValue, CultureInfo.InvariantCulture) ?? "";
         }
 
-        public static int ToInt(object valValue) {
+        public static int ToInt(this object valValue) {
             int vResult;
             return int.TryParse(Convert.ToString(valValue, CultureInfo.InvariantCulture), NumberStyles.Integer, CultureInfo.InvariantCulture, out vResult) ? vResult : 0;
         }
@@ -157,7 +162,7 @@ namespace LibCyretra.Aos.Base {
             return NumToString(valValue, 2);
         }
 
-        public static bool IsNull(object valValue) {
+        public static bool IsNull(this object valValue) {
             return valValue == null || valValue == DBNull.Value;
         }
     }
@@ -223,6 +228,10 @@ namespace LibCyretra.Aos.Base {
 
         public static bool F1IsLessOrEqualThanF2(DateTime valF1, DateTime valF2) {
             return valF1.Date <= valF2.Date;
+        }
+
+        public static bool F1IsGreaterThanF2(DateTime valF1, DateTime valF2) {
+            return valF1.Date > valF2.Date;
         }
 
         public static bool F1IsGreaterOrEqualThanF2(DateTime valF1, DateTime valF2) {
