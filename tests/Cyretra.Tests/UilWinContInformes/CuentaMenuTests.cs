@@ -129,6 +129,13 @@ namespace Cyretra.Tests.UilWinContInformes {
             Assert.Empty(Informe<clsInformeMovCuentasDiferenciaCambiariaViewModel>(vTitulo, vVm => vVm.FechaFinal = new DateTime(2023, 1, 31)));
         }
 
+        [Fact]
+        public void ElSelectorDelInformeDeDiferenciaCambiariaOfreceSoloCuentasEnMonedaExtranjeraQueNoSonDeTitulo() {
+            clsInformeMovCuentasDiferenciaCambiariaViewModel vVm = new clsInformeMovCuentasDiferenciaCambiariaViewModel();
+            vVm.ChooseCuentaDesdeCommand.Execute("");
+            Assert.Equal("1102", vVm.CuentaDesde);
+        }
+
         /// <summary>El selector de cuentas de clsCuentaMenu para el código dado, sin ventana dueña (por reflexión: la prueba no compila contra WPF).</summary>
         private static bool Escoger(string valSelector, string valCodigo) {
             List<LibSearchDefaultValues> vCriterio = new List<LibSearchDefaultValues> { new LibSearchDefaultValues("Codigo", valCodigo) };

@@ -355,7 +355,8 @@ namespace LibCyretra.Aos.UI.Mvvm {
         /// <summary>Las filas de la búsqueda del módulo: el criterio fijo va como parámetro; el del texto escrito filtra por el inicio del campo.</summary>
         internal static List<XmlElement> Filas(ILibBusinessSearch valBusiness, string valModuleName, LibSearchCriteria valSearchCriteria, LibSearchCriteria valFixedCriteria) {
             LibGpParams vParams = new LibGpParams();
-            foreach (LibSearchCriteria vCriteria in new[] { valSearchCriteria, valFixedCriteria }.Where(vC => vC != null && !vC.IsFromText)) {
+            // Los criterios añadidos a otro (Add) se cumplen junto a él.
+            foreach (LibSearchCriteria vCriteria in new[] { valSearchCriteria, valFixedCriteria }.Where(vC => vC != null).SelectMany(vC => new[] { vC }.Concat(vC.Others)).Where(vC => !vC.IsFromText)) {
                 vParams.AddInString(vCriteria.Field, Texto(vCriteria.Value), int.MaxValue);
             }
             XmlDocument vDocument = null;
@@ -366,7 +367,8 @@ namespace LibCyretra.Aos.UI.Mvvm {
             foreach (LibSearchCriteria vCriteria in new[] { valSearchCriteria, valFixedCriteria }.Where(vC => vC != null && vC.IsFromText)) {
                 // Un campo puede venir calificado con la vista de la búsqueda (Comun.Gv_Xxx_B1.Codigo): la fila lo trae sin ella.
                 string vCampo = vCriteria.Field.Substring(vCriteria.Field.LastIndexOf('.') + 1);
-                vRows = vRows.Where(vRow => vRow[vCampo] == null || vRow[vCampo].InnerText.StartsWith(Texto(vCriteria.Value), StringComparison.CurrentCultureIgnoreCase));
+                // Un "*" al final es cualquier continuación.
+                vRows = vRows.Where(vRow => vRow[vCampo] == null || vRow[vCampo].InnerText.StartsWith(Texto(vCriteria.Value).TrimEnd('*'), StringComparison.CurrentCultureIgnoreCase));
             }
             return vRows.ToList();
         }
