@@ -25,6 +25,10 @@ namespace Cyretra.Contab.Brl.WinCont {
             get { return new clsNivelesCuenta(); }
         }
 
+        /// <summary>Instance lee siempre los valores globales de ahora: no hay nada que volver a leer.</summary>
+        public static void RefreshDefinition() {
+        }
+
         public static int[] BuildSetOfLevels(int valNivel1, int valNivel2, int valNivel3, int valNivel4, int valNivel5, int valNivel6, int valNivel7, int valNivel8, int valNivel9, int valNivel10) {
             return new[] { valNivel1, valNivel2, valNivel3, valNivel4, valNivel5, valNivel6, valNivel7, valNivel8, valNivel9, valNivel10 };
         }
@@ -40,6 +44,26 @@ namespace Cyretra.Contab.Brl.WinCont {
         public string AdjustCode(string valCodigo, bool valParaBuscar) {
             string vResult = _Niveles.AdjustCode(valCodigo);
             return valParaBuscar && _Niveles.UseZeroAtRigth ? vResult.TrimEnd('0') : vResult;
+        }
+
+        /// <summary>El nivel (desde 1) del código.</summary>
+        public int CodeLevel(string valCodigo) {
+            return _Niveles.CodeLevel(valCodigo);
+        }
+
+        /// <summary>La posición (desde 0) del último nivel con largo; el primero siempre está (un período no lo acepta en cero).</summary>
+        public int LastLevelIndexWithInformation() {
+            int vResult = 0;
+            for (int vI = 0; vI < _Niveles.ArrayOfLevels.Length; vI++) {
+                if (_Niveles.ArrayOfLevels[vI] > 0) {
+                    vResult = vI;
+                }
+            }
+            return vResult;
+        }
+
+        public string LevelNameValueAtPosition(int valPosicion) {
+            return _Niveles.ArrayOfNames[valPosicion];
         }
     }
 }

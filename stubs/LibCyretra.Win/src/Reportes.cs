@@ -1,7 +1,7 @@
 // Sustituto del marco de trabajo (generación anterior): configurar un informe (LibARReport,
 // LibARScript, LibGraphPrnSettings, LibGraphPrnMargins) y entregarlo (LibReport). El renderizador no
-// se reconstruye: SendReportToDevice escribe en un archivo de texto los textos del informe, las filas con
-// los campos que sus controles enlazan y sus resúmenes.
+// se reconstruye: SendReportToDevice pasa a LibRenderer (LibCyretra), que los escribe en un archivo de texto,
+// los textos del informe, las filas con los campos que sus controles enlazan y sus resúmenes.
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -13,10 +13,6 @@ using DataDynamics.ActiveReports;
 using DataDynamics.ActiveReports.Document;
 
 namespace LibCyretra.Reportes {
-    public enum ePrintingDevice { Screen, Printer, File }
-
-    public enum eExportFileFormat { PDF, XLS, RTF, TXT }
-
     public static class LibARReport {
         public static string PromptEmittedOnDateAtHour {
             get { return "Emitido el " + DateTime.Now.ToString("dd/MM/yyyy") + " a las " + DateTime.Now.ToString("HH:mm"); }
@@ -95,43 +91,42 @@ namespace LibCyretra.Reportes {
 
     public static class LibReport {
         /// <summary>La carpeta donde el renderizador sustituto deja los informes; por omisión, Informes al lado del programa.</summary>
-        public static string CarpetaDeInformes { get; set; } = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Informes");
+        public static string CarpetaDeInformes {
+            get { return LibRenderer.CarpetaDeInformes; }
+            set { LibRenderer.CarpetaDeInformes = value; }
+        }
 
         /// <summary>
-        /// Escribe el informe en CarpetaDeInformes/valName.txt: el título, los textos de sus controles
-        /// visibles, una línea por fila con los campos que esos controles enlazan (un salto de línea dentro
-        /// de un campo se escribe \n), el aviso de que no hay datos si no hay filas, y el valor de cada
+        /// Entrega al renderizador sustituto, que lo escribe en CarpetaDeInformes/valName.txt, el informe: el título, los
+        /// textos de sus controles visibles, una línea por fila con los campos que esos controles enlazan (un salto de
+        /// línea dentro de un campo se escribe \n), el aviso de que no hay datos si no hay filas, y el valor de cada
         /// campo de resumen visible.
         /// </summary>
         public static bool SendReportToDevice(ActiveReport valRpt, int valCopies, ePrintingDevice valDevice, string valName, bool valShowDialog, eExportFileFormat valFormat, string valFile, bool valOpen) {
-            StringBuilder vTexto = new StringBuilder();
-            vTexto.AppendLine(valName);
+            List<string> vTextos = new List<string>();
             DataTable vDatos = valRpt.DataSource;
             List<string> vCampos = new List<string>();
             foreach (var vControl in valRpt.Controls.Where(vC => EsVisible(valRpt, vC.Key))) {
                 bool vEnlazado = vControl.Value != null && vControl.Value.StartsWith("[") && vControl.Value.EndsWith("]");
                 string vCampo = vEnlazado ? vControl.Value.Substring(1, vControl.Value.Length - 2) : null;
                 if (!vEnlazado) {
-                    vTexto.AppendLine(vControl.Key + ": " + vControl.Value);
+                    vTextos.Add(vControl.Key + ": " + vControl.Value);
                 } else if (vDatos != null && vDatos.Columns.Contains(vCampo) && !vCampos.Contains(vCampo)) {
                     vCampos.Add(vCampo);
                 }
             }
+            List<string> vPie = new List<string>();
             if (vDatos != null) {
-                vTexto.AppendLine(string.Join("\t", vCampos));
-                foreach (DataRow vRow in vDatos.Rows) {
-                    vTexto.AppendLine(string.Join("\t", vCampos.Select(vC => Convert.ToString(vRow[vC], CultureInfo.InvariantCulture).Replace("\n", "\\n"))));
-                }
                 if (vDatos.Rows.Count == 0 && valRpt.NoDataText != null) {
-                    vTexto.AppendLine(valRpt.NoDataText);
+                    vPie.Add(valRpt.NoDataText);
                 }
                 foreach (var vResumen in valRpt.Summaries.Where(vS => EsVisible(valRpt, vS.Key) && vDatos.Columns.Contains(vS.Value.Value))) {
                     object vValor = vDatos.Compute(vResumen.Value.Key + "([" + vResumen.Value.Value + "])", string.Empty);
-                    vTexto.AppendLine(vResumen.Key + ": " + Convert.ToString(vValor, CultureInfo.InvariantCulture));
+                    vPie.Add(vResumen.Key + ": " + Convert.ToString(vValor, CultureInfo.InvariantCulture));
                 }
             }
-            Directory.CreateDirectory(CarpetaDeInformes);
-            File.WriteAllText(Path.Combine(CarpetaDeInformes, string.Join("_", (valName ?? "Informe").Split(Path.GetInvalidFileNameChars())) + ".txt"), vTexto.ToString());
+            LibRenderer.Escribir(valName, vTextos, vDatos == null ? null : vCampos,
+                vDatos == null ? null : vDatos.Rows.Cast<DataRow>().Select(vRow => vCampos.Select(vC => Convert.ToString(vRow[vC], CultureInfo.InvariantCulture).Replace("\n", "\\n"))), vPie);
             return true;
         }
 

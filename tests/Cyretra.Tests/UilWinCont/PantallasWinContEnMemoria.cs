@@ -17,6 +17,7 @@ namespace Cyretra.Tests.UilWinCont {
     /// </summary>
     public abstract class PantallasWinContEnMemoria : BaseDeDatosEnMemoria, IDisposable {
         protected readonly LibConsoleMessagesService _Usuario = new LibConsoleMessagesService();
+        protected readonly StringWriter _Salida = new StringWriter();
         private readonly TextWriter _SalidaAnterior = Console.Out;
 
         protected PantallasWinContEnMemoria() {
@@ -24,7 +25,7 @@ namespace Cyretra.Tests.UilWinCont {
                 ((ILibMefDalComponent)Activator.CreateInstance(vTipo)).InstallTable();
             }
             LibMessages.Service = _Usuario;
-            Console.SetOut(new StringWriter());
+            Console.SetOut(_Salida);
         }
 
         public void Dispose() {

@@ -44,7 +44,7 @@ namespace Cyretra.Tests.UilWinCont {
 
         #region Ayudantes
         /// <summary>Una fila de una tabla de Contab, o del esquema que se nombra ("Comun.Tabla").</summary>
-        private static void Insertar(string valTabla, params object[] valPares) {
+        internal static void Insertar(string valTabla, params object[] valPares) {
             LibGpParams vParams = new LibGpParams();
             for (int vI = 0; vI < valPares.Length; vI += 2) {
                 object vValor = valPares[vI + 1];

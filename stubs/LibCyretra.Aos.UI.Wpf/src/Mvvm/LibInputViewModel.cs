@@ -373,7 +373,8 @@ namespace LibCyretra.Aos.UI.Mvvm {
             foreach (LibSearchCriteria vCriteria in vTodos.Where(vC => vC.IsFromText)) {
                 // Un campo puede venir calificado con la vista de la búsqueda (Comun.Gv_Xxx_B1.Codigo): la fila lo trae sin ella.
                 string vCampo = vCriteria.Field.Substring(vCriteria.Field.LastIndexOf('.') + 1);
-                vRows = vRows.Where(vRow => vRow[vCampo] == null || vRow[vCampo].InnerText.StartsWith(Texto(vCriteria.Value), StringComparison.CurrentCultureIgnoreCase));
+                // Un "*" al final es cualquier continuación.
+                vRows = vRows.Where(vRow => vRow[vCampo] == null || vRow[vCampo].InnerText.StartsWith(Texto(vCriteria.Value).TrimEnd('*'), StringComparison.CurrentCultureIgnoreCase));
             }
             return vRows.ToList();
         }
