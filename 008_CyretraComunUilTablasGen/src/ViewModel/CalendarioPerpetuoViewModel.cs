@@ -81,7 +81,7 @@ namespace Cyretra.Comun.Uil.TablasGen.ViewModel {
 
         public override void InitializeViewModel(eAccionSR valAction) {
             base.InitializeViewModel(valAction);
-            DetailCalendarioPerpetuoDetalle = new CalendarioPerpetuoDetalleMngViewModel(this, Model.DetailCalendarioPerpetuoDetalle, valAction);
+            DetailCalendarioPerpetuoDetalle = new CalendarioPerpetuoDetalleMngViewModel(this, Model.DetailCalendarioPerpetuoDetalle, valAction) { Detail = Model.DetailCalendarioPerpetuoDetalle };
         }
 
         protected override CalendarioPerpetuo FindCurrentRecord(CalendarioPerpetuo valModel) {
@@ -107,10 +107,10 @@ namespace Cyretra.Comun.Uil.TablasGen.ViewModel {
             return true;
         }
 
-        /// <summary>El municipio del estado no puede estar ya en otra región del día.</summary>
+        /// <summary>El municipio del estado no puede estar ya en otra línea del día (la línea que se edita cuenta una vez).</summary>
         public bool PuedoAnexarDetallesAlRegistroMunicipio(out string outMessage, string valCodigoEstado, string valCodigoMunicipio, string valNombreEstado, string valNombreMunicipio) {
             outMessage = string.Empty;
-            if (Model.DetailCalendarioPerpetuoDetalle.Count(vD => vD.CodigoEstadoProvinciaMunicipioCanton == valCodigoEstado && vD.CodigoMunicipioCanton == valCodigoMunicipio) > 0) {
+            if (Model.DetailCalendarioPerpetuoDetalle.Count(vD => vD.CodigoEstadoProvinciaMunicipioCanton == valCodigoEstado && vD.CodigoMunicipioCanton == valCodigoMunicipio) > 1) {
                 outMessage = "El " + clsLocalizacion.PromptMunicipioCanton + " " + valNombreMunicipio + " de " + valNombreEstado + " ya está en este día feriado.";
                 return false;
             }

@@ -141,6 +141,17 @@ namespace Cyretra.Tests.Balances {
             Assert.EndsWith("frmEsquemaDeBalanceInput", vVentana.TypeName);
         }
 
+        /// <summary>
+        /// Configurar abre el editor sin lista de búsqueda, con la acción que EditarEsquema saca de su nombre y el formulario
+        /// le pasa (FromAccionSR): Insertar, la única con que el editor crea un esquema (el editor no carga aquí).
+        /// </summary>
+        [Fact]
+        public void ConfigurarAbreElEditorParaInsertarUnEsquema() {
+            Assert.EndsWith("frmEsquemaDeBalanceInput", Assert.Throws<TypeLoadException>(() => _Balance.Execute("Configurar", "1", Parametros)).TypeName);
+            Assert.Null(_Usuario.Ofrecidas);
+            Assert.Equal(eAccionBalances.Insertar, clsEAccionBalances.FromAccionSR((eAccionSR)new LibEAccionSR().ToInt("Configurar")));
+        }
+
         /// <summary>El esquema no tiene estado: anular y reactivar abren la lista con esa acción, que pasa al asistente con la fila escogida.</summary>
         [Theory]
         [InlineData("Anular", "Lista Anular: ")]

@@ -77,6 +77,7 @@ namespace Cyretra.Tests.BrlTablasGen {
             vInstalar("Venezuela", "Parroquia.txt", new clsParroquiaImpExp(), eExportDelimiterType.TabDelimiter, () => new clsParroquiaNav().GetData(eProcessMessageType.SpName, "ParroquiaSCH", null).Count, 3);
             vInstalar("Venezuela", "Monedas.txt", new clsMonedaImpExp(), eExportDelimiterType.Tabulador, () => new clsMonedaNav().GetData(eProcessMessageType.SpName, "MonedaSCH", null).Count, 5);
             vInstalar("Venezuela", "MonedaLocal.txt", new clsMonedaLocalImpExp(), eExportDelimiterType.Tilde, () => new clsMonedaLocalNav().GetData(eProcessMessageType.SpName, "MonedaLocalSCH", null).Count, 4);
+            Assert.Equal("1/2 1000/2 100000/2 1000000/2", string.Join(" ", new clsMonedaLocalNav().GetData(eProcessMessageType.SpName, "MonedaLocalSCH", null).Select(vM => vM.FactorDeConversion.ToString("0") + "/" + vM.NumeroDeDecimales).OrderBy(vT => vT.Length)));
             vInstalar("Venezuela", "Municipio.txt", new clsMunicipioImpExp(), eExportDelimiterType.OnlyCRLF, () => new clsMunicipioNav().GetData(eProcessMessageType.SpName, "MunicipioSCH", null).Count, 5);
             vInstalar("Peru", "ConveniosSunat.txt", new clsConveniosSunatImpExp(), eExportDelimiterType.SemiColon, () => new clsConveniosSunatNav().GetData(eProcessMessageType.SpName, "ConveniosSunatSCH", null).Count, 4);
             vInstalar("Peru", "PaisSunat.txt", new clsPaisSunatImpExp(), eExportDelimiterType.Tabulator, () => new clsPaisSunatNav().GetData(eProcessMessageType.SpName, "PaisSunatSCH", null).Count, 3);

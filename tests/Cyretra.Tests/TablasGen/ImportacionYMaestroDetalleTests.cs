@@ -53,7 +53,7 @@ namespace Cyretra.Tests.TablasGen {
             CalendarioPerpetuo vSinMunicipio = new CalendarioPerpetuo { Descripcion = "Otro", TipoDeFeriadoAsEnum = eTipoDeFeriado.Estadal };
             vSinMunicipio.DetailCalendarioPerpetuoDetalle.Add(new CalendarioPerpetuoDetalle { CodigoEstadoProvinciaMunicipioCanton = "01" });
             Assert.Contains("Línea 1", Assert.Throws<CyretraValidationException>(() => vDat.Insert(new List<CalendarioPerpetuo> { vSinMunicipio }, true)).Message);
-            CalendarioPerpetuo vNacional = new CalendarioPerpetuo { Descripcion = "Navidad", TipoDeFeriadoAsEnum = eTipoDeFeriado.Nacional };
+            CalendarioPerpetuo vNacional = new CalendarioPerpetuo { Descripcion = "Navidad", Fecha = new DateTime(2024, 12, 25), TipoDeFeriadoAsEnum = eTipoDeFeriado.Nacional };
             vNacional.DetailCalendarioPerpetuoDetalle.Add(new CalendarioPerpetuoDetalle { CodigoEstadoProvinciaMunicipioCanton = "01", CodigoMunicipioCanton = "02" });
             Assert.True(vDat.Insert(new List<CalendarioPerpetuo> { vNacional }, true).Success);
             Assert.Empty(vDat.GetData(eProcessMessageType.SpName, "CalendarioPerpetuoGET", Parametros(vNacional, "Codigo"), true).Single().DetailCalendarioPerpetuoDetalle);

@@ -18,7 +18,7 @@ using Xunit;
 namespace Cyretra.Tests.UilDashboard {
     /// <summary>
     /// El dashboard (007) contra el sustituto de la plataforma en el puerto de App.config, con la lista de
-    /// stubs/PlataformaDashboard/dashboards.json (SAW: Bancos, Monedas y Resumen anual; NOM: Ausencias).
+    /// stubs/PlataformaDashboard/dashboards.json (SAW: Bancos, Monedas y Resumen anual; NOM: Ausencias; CON: Bancos).
     /// </summary>
     public class DashboardTests : BaseDeDatosEnMemoria, IDisposable {
         private readonly StringWriter _Salida = new StringWriter();

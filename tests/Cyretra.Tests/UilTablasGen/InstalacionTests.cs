@@ -1,6 +1,7 @@
 using System;
 using Cyretra.Comun.Uil.TablasGen.ViewModel;
 using Cyretra.Comun.Uil.TablasGen;
+using LibCyretra.Aos.Base;
 using LibCyretra.Aos.Brl.Contracts;
 using LibCyretra.Aos.UI.Contracts;
 using Xunit;
@@ -35,7 +36,8 @@ namespace Cyretra.Tests.UilTablasGen {
     
         [Fact]
         public void CadaPantallaMefMuestraLaListaDeSuTabla() {
-            ((ILibMefInstallValues)new BancoMngViewModel()).InstallFromFile();
+            ((ILibMenu)new clsBancoMenu()).Ejecuta(eAccionSR.Instalar, 1);
+            ((ILibMenu)new clsBancoMenu()).Ejecuta(eAccionSR.Instalar, 1);
             ((ILibMefInstallValues)new MonedaLocalMngViewModel()).InstallFromFile();
             ILibMefUilComponent[] vPantallas = { new UIMefTablasGenAlicuotaIVA(), new UIMefTablasGenBanco(), new UIMefTablasGenCIIU(), new UIMefTablasGenCalendarioPerpetuo(),
                 new UIMefTablasGenCambio(), new UIMefTablasGenCiudad(), new UIMefTablasGenConveniosSunat(), new UIMefTablasGenDepartamento(), new UIMefTablasGenMonedaLocal() };

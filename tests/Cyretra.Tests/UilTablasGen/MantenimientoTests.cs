@@ -73,5 +73,33 @@ namespace Cyretra.Tests.UilTablasGen {
             Ejecutar(vAlicuota, "ActionCommand");
             Assert.Contains("El monto de la alícuota general debe ser mayor a 1 y menor a 100.", Salida.ToString());
         }
+
+        [Fact]
+        public void UnFeriadoEstadalGuardaSusLineasYRechazaUnMunicipioRepetido() {
+            ((ILibMenu)new Cyretra.Comun.Uil.TablasGen.clsEstadoProvinciaMenu()).Ejecuta(eAccionSR.Instalar, 1);
+            CalendarioPerpetuoMngViewModel vLista = new CalendarioPerpetuoMngViewModel();
+            Usuario.AlEditar = vEntrada => {
+                CalendarioPerpetuoViewModel vFeriado = (CalendarioPerpetuoViewModel)vEntrada;
+                vFeriado.Codigo = "09";
+                vFeriado.Descripcion = "Divina Pastora";
+                vFeriado.TipoDeFeriado = eTipoDeFeriado.Estadal;
+                foreach (string[] vRegiones in new[] { new[] { "Lar", "Pal" }, new[] { "Lar", "Pal", "Dis", "Lib" } }) {
+                    CalendarioPerpetuoDetalleViewModel vLinea = new CalendarioPerpetuoDetalleViewModel(vFeriado, new CalendarioPerpetuoDetalle(), eAccionSR.Insertar);
+                    vLinea.InitializeViewModel(eAccionSR.Insertar);
+                    vFeriado.DetailCalendarioPerpetuoDetalle.Add(vLinea);
+                    for (int vI = 0; vI < vRegiones.Length; vI += 2) {
+                        vLinea.ChooseNombreEstadoProvinciaMunicipioCantonCommand.Execute(vRegiones[vI]);
+                        vLinea.ChooseNombreMunicipioCantonCommand.Execute(vRegiones[vI + 1]);
+                    }
+                }
+                Ejecutar(vEntrada, "ActionCommand");
+            };
+            Ejecutar(vLista, "CreateCommand");
+            Assert.True(Salida.ToString().Contains("El Municipio Palavecino de Lara ya está en este día feriado."), Salida.ToString());
+            LibGpParams vCodigo = new LibGpParams();
+            vCodigo.AddInString("Codigo", (string)Leer(Leer(vLista, "CurrentItem"), "Codigo"), 10);
+            CalendarioPerpetuo vGuardado = new Cyretra.Comun.Brl.TablasGen.clsCalendarioPerpetuoNav().GetData(eProcessMessageType.SpName, "CalendarioPerpetuoGET", vCodigo.Get(), true).Single();
+            Assert.Equal(new[] { "13/06", "01/01" }, vGuardado.DetailCalendarioPerpetuoDetalle.Select(vD => vD.CodigoEstadoProvinciaMunicipioCanton + "/" + vD.CodigoMunicipioCanton));
+        }
     }
 }

@@ -335,8 +335,15 @@ namespace LibCyretra.Aos.UI.Mvvm {
 
         public ObservableCollection<TVM> Items { get; private set; }
 
+        /// <summary>La colección de detalle del modelo del maestro, que el maestro graba y revisa.</summary>
+        public ICollection<T> Detail { get; set; }
+
+        /// <summary>La línea va a la lista, y su modelo al detalle del maestro si no está ya en él.</summary>
         public void Add(TVM valViewModel) {
             Items.Add(valViewModel);
+            if (Detail != null && !Detail.Contains(valViewModel.Model)) {
+                Detail.Add(valViewModel.Model);
+            }
         }
 
         protected abstract TVM CreateNewElement(T valModel);

@@ -114,9 +114,15 @@ namespace LibCyretra.Aos.Base {
     }
 
     public class LibEAccionSR {
-        /// <summary>El valor de la acción que el programa anfitrión pasa por nombre ("Consultar"); 0 si no es una acción.</summary>
+        /// <summary>
+        /// El valor de la acción que el programa anfitrión pasa por nombre ("Consultar"); 0 si no es una acción.
+        /// "Configurar", la acción con que el anfitrión abre el editor sin un registro escogido, es Insertar.
+        /// </summary>
         public int ToInt(string valAction) {
             eAccionSR vResult;
+            if (LibString.S1IsEqualToS2((valAction ?? string.Empty).Trim(), "Configurar")) {
+                return (int)eAccionSR.Insertar;
+            }
             return Enum.TryParse((valAction ?? string.Empty).Trim(), true, out vResult) ? (int)vResult : 0;
         }
 

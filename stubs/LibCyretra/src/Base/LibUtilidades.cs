@@ -136,6 +136,14 @@ namespace LibCyretra.Aos.Base {
             return ToDate(valElement == null ? null : valElement.Value);
         }
 
+        public static int ToInt(this XElement valElement) {
+            return ToInt(valElement == null ? null : valElement.Value);
+        }
+
+        public static decimal ToDec(this XElement valElement) {
+            return ToDec(valElement == null ? null : valElement.Value);
+        }
+
         public static decimal ToDec(this string valValue) {
             return ToDec((object)valValue);
         }

@@ -183,10 +183,10 @@ namespace LibCyretra.Aos.Dal {
         }
     }
 
-    /// <summary>Una tabla en memoria: columnas y clave primaria tomadas de su CREATE TABLE, y sus filas.</summary>
+    /// <summary>Una tabla en memoria: columnas, clave primaria y claves únicas tomadas de su CREATE TABLE, y sus filas.</summary>
     internal class clsTablaEnMemoria {
         private static readonly Regex _Columna = new Regex(@"^\s*,?\s*(\w+)\s+(VARCHAR|NVARCHAR|CHAR|NUMERIC|DECIMAL|DATETIME|SMALLDATETIME|TIMESTAMP|BIGINT|INT|BIT|XML)\b(?:\((\d+))?", RegexOptions.IgnoreCase | RegexOptions.Multiline);
-        private static readonly Regex _Clave = new Regex(@"CONSTRAINT\s+(\w+)\s+PRIMARY\s+KEY(?:\s+(?:NON)?CLUSTERED)?\s*\(([^)]*)\)", RegexOptions.IgnoreCase);
+        private static readonly Regex _Clave = new Regex(@"CONSTRAINT\s+(\w+)\s+(PRIMARY\s+KEY|UNIQUE)(?:\s+(?:NON)?CLUSTERED)?\s*\(([^)]*)\)", RegexOptions.IgnoreCase);
 
         internal clsTablaEnMemoria(string valNombre, string valSql) {
             Nombre = valNombre;
@@ -195,11 +195,9 @@ namespace LibCyretra.Aos.Dal {
             foreach (Match vM in _Columna.Matches(valSql ?? "")) {
                 Columnas[vM.Groups[1].Value] = vM.Groups[3].Success ? int.Parse(vM.Groups[3].Value, CultureInfo.InvariantCulture) : 0;
             }
-            Match vClave = _Clave.Match(valSql ?? "");
-            NombreClave = vClave.Success ? vClave.Groups[1].Value : "";
-            Clave = vClave.Success
-                ? vClave.Groups[2].Value.Split(',').Select(vC => Regex.Replace(vC, @"\s+(ASC|DESC)\s*$", "", RegexOptions.IgnoreCase).Trim()).ToList()
-                : new List<string>();
+            Claves = _Clave.Matches(valSql ?? "").Cast<Match>().Select(vM => Tuple.Create(vM.Groups[1].Value, Regex.Replace(vM.Groups[2].Value, @"\s+", " ").ToUpperInvariant(),
+                vM.Groups[3].Value.Split(',').Select(vC => Regex.Replace(vC, @"\s+(ASC|DESC)\s*$", "", RegexOptions.IgnoreCase).Trim()).ToList())).ToList();
+            Clave = Claves.Where(vC => vC.Item2 == "PRIMARY KEY").Select(vC => vC.Item3).FirstOrDefault() ?? new List<string>();
             Filas = new List<Dictionary<string, object>>();
         }
 
@@ -207,7 +205,8 @@ namespace LibCyretra.Aos.Dal {
         internal string Sql { get; private set; }
         internal Dictionary<string, int> Columnas { get; private set; }
         internal List<string> Clave { get; private set; }
-        internal string NombreClave { get; private set; }
+        /// <summary>Cada restricción PRIMARY KEY o UNIQUE: su nombre, su tipo y sus columnas.</summary>
+        internal List<Tuple<string, string, List<string>>> Claves { get; private set; }
         internal List<Dictionary<string, object>> Filas { get; set; }
 
         /// <summary>Una fila coincide si cada parámetro que es columna de la tabla tiene su mismo valor.</summary>
@@ -304,12 +303,11 @@ namespace LibCyretra.Aos.Dal {
         }
 
         private void RevisarClave(Dictionary<string, object> valFila, Dictionary<string, object> valExcepto) {
-            if (Clave.Count == 0) {
-                return;
-            }
-            if (Filas.Any(vF => vF != valExcepto && Clave.All(vC => Igual(Valor(vF, vC), Valor(valFila, vC))))) {
-                throw LibCatalogo.CrearSqlException(2627, "Violation of PRIMARY KEY constraint '" + NombreClave + "'. Cannot insert duplicate key in object '" + Nombre + "'. The duplicate key value is ("
-                    + string.Join(", ", Clave.Select(vC => Texto(Valor(valFila, vC)))) + ").");
+            foreach (Tuple<string, string, List<string>> vClave in Claves) {
+                if (Filas.Any(vF => vF != valExcepto && vClave.Item3.All(vC => Igual(Valor(vF, vC), Valor(valFila, vC))))) {
+                    throw LibCatalogo.CrearSqlException(2627, "Violation of " + (vClave.Item2 == "UNIQUE" ? "UNIQUE KEY" : vClave.Item2) + " constraint '" + vClave.Item1 + "'. Cannot insert duplicate key in object '" + Nombre + "'. The duplicate key value is ("
+                        + string.Join(", ", vClave.Item3.Select(vC => Texto(Valor(valFila, vC)))) + ").");
+                }
             }
         }
     }
