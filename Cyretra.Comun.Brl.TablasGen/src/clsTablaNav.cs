@@ -164,7 +164,14 @@ namespace Cyretra.Comun.Brl.TablasGen {
                 throw new ProgrammerMissingCodeException();
             }
             using (LibDatabase vDb = new LibDatabase()) {
-                return vDb.LoadFromSp<T>(vDb.ToSpName(DbSchema, valProcessMessage), valParameters, CmdTimeOut);
+                IList<T> vResult = vDb.LoadFromSp<T>(vDb.ToSpName(DbSchema, valProcessMessage), valParameters, CmdTimeOut);
+                // Una columna de la clave con su propiedad ...Original guarda allí el valor leído, la clave con que se modifica.
+                foreach (string vClave in _ED.ColumnasDeLaClave().Where(vC => typeof(T).GetProperty(vC + "Original") != null)) {
+                    foreach (T vRecord in vResult) {
+                        typeof(T).GetProperty(vClave + "Original").SetValue(vRecord, typeof(T).GetProperty(vClave).GetValue(vRecord, null), null);
+                    }
+                }
+                return vResult;
             }
         }
 

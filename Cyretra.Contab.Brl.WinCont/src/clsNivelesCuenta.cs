@@ -51,6 +51,13 @@ namespace Cyretra.Contab.Brl.WinCont {
             return _Niveles.CodeLevel(valCodigo);
         }
 
+        /// <summary>El código cortado en el largo de su nivel (sin los ceros que lo completan a la derecha): el inicio de los códigos de sus subcuentas.</summary>
+        public string CodeOfItsLevel(string valCodigo) {
+            string vCodigo = (valCodigo ?? string.Empty).Trim();
+            int vLargo = _Niveles.ArrayOfLevels.Where(vL => vL > 0).Take(CodeLevel(vCodigo)).Sum();
+            return vCodigo.Substring(0, System.Math.Min(vLargo, vCodigo.Length));
+        }
+
         /// <summary>La posición (desde 0) del último nivel con largo; el primero siempre está (un período no lo acepta en cero).</summary>
         public int LastLevelIndexWithInformation() {
             int vResult = 0;

@@ -19,10 +19,12 @@ namespace Cyretra.Contab.Brl.WinCont {
         public clsPeriodoNav() : base(new clsPeriodoED()) {
         }
 
+        /// <summary>Un período nuevo toma el consecutivo siguiente y es regular: cierra un año después de su apertura, menos un día.</summary>
         protected override void AsignarClave(Periodo refRecord) {
             using (LibDatabase vDb = new LibDatabase()) {
                 refRecord.ConsecutivoPeriodo = vDb.NextLngConsecutive(DbSchema + "." + Tabla, "ConsecutivoPeriodo", new LibGpParams().Get());
             }
+            refRecord.FechaDeCierre = refRecord.FechaDeApertura.AddYears(1).AddDays(-1);
         }
 
         protected override ILibBusinessSearch NavDeConexion(string valModule) {

@@ -15,6 +15,7 @@ namespace Cyretra.Saw.Brl.Vehiculo {
             vParams.AddReturn();
             vParams.AddInString("Nombre", valRecord.Nombre, 20);
             if (valAction != eAccionSR.Insertar) {
+                vParams.AddInString("NombreOriginal", valRecord.NombreOriginal, 20);
                 vParams.AddInTimestamp("TimeStampAsInt", valRecord.fldTimeStamp);
             }
             return vParams.Get();
@@ -47,6 +48,7 @@ namespace Cyretra.Saw.Brl.Vehiculo {
             vParams.AddInString("Nombre", valRecord.Nombre, 20);
             vParams.AddInString("NombreMarca", valRecord.NombreMarca, 20);
             if (valAction != eAccionSR.Insertar) {
+                vParams.AddInString("NombreOriginal", valRecord.NombreOriginal, 20);
                 vParams.AddInTimestamp("TimeStampAsInt", valRecord.fldTimeStamp);
             }
             return vParams.Get();

@@ -5,6 +5,7 @@ namespace Cyretra.Saw.Ccl.Vehiculo {
     public class Marca {
         #region Variables
         private string _Nombre;
+        private string _NombreOriginal;
         private long _fldTimeStamp;
         #endregion //Variables
 
@@ -12,6 +13,12 @@ namespace Cyretra.Saw.Ccl.Vehiculo {
         public string Nombre {
             get { return _Nombre; }
             set { _Nombre = value; }
+        }
+
+        /// <summary>El nombre con que se leyó el registro: la clave con que se modifica si el nombre cambia.</summary>
+        public string NombreOriginal {
+            get { return _NombreOriginal; }
+            set { _NombreOriginal = value; }
         }
 
         public long fldTimeStamp {
@@ -29,6 +36,7 @@ namespace Cyretra.Saw.Ccl.Vehiculo {
         #region Metodos Generados
         public void Clear() {
             _Nombre = "";
+            _NombreOriginal = "";
             _fldTimeStamp = 0;
         }
         #endregion //Metodos Generados

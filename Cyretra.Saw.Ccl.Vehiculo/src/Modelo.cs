@@ -6,6 +6,7 @@ namespace Cyretra.Saw.Ccl.Vehiculo {
     public class Modelo {
         #region Variables
         private string _Nombre;
+        private string _NombreOriginal;
         private string _NombreMarca;
         private long _fldTimeStamp;
         #endregion //Variables
@@ -14,6 +15,12 @@ namespace Cyretra.Saw.Ccl.Vehiculo {
         public string Nombre {
             get { return _Nombre; }
             set { _Nombre = value; }
+        }
+
+        /// <summary>El nombre con que se leyó el registro: la clave con que se modifica si el nombre cambia.</summary>
+        public string NombreOriginal {
+            get { return _NombreOriginal; }
+            set { _NombreOriginal = value; }
         }
 
         public string NombreMarca {
@@ -36,6 +43,7 @@ namespace Cyretra.Saw.Ccl.Vehiculo {
         #region Metodos Generados
         public void Clear() {
             _Nombre = "";
+            _NombreOriginal = "";
             _NombreMarca = "";
             _fldTimeStamp = 0;
         }

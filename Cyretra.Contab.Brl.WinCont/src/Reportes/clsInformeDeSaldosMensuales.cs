@@ -10,7 +10,7 @@ using LibCyretra.Reportes;
 namespace Cyretra.Contab.RptOXml.Wincont {
     /// <summary>
     /// El saldo de las cuentas al final de cada mes entre las dos fechas: las del rango hasta el nivel de detalle pedido, cada
-    /// una con sus subcuentas (las que empiezan con su código). Una fila por cuenta y mes: el debe y el haber del mes y el
+    /// una con sus subcuentas (las que empiezan con su código cortado en el largo de su nivel). Una fila por cuenta y mes: el debe y el haber del mes y el
     /// saldo (saldo inicial más debe menos haber de los asientos del período) al último día del mes, o a la fecha final.
     /// </summary>
     public class clsInformeDeSaldosMensuales : clsInformeDeCuentas {
@@ -35,8 +35,9 @@ namespace Cyretra.Contab.RptOXml.Wincont {
             List<XElement> vCuentas = new clsFilasDeTabla(new clsCuentaED()).Leer(clsFiltro.Crear("ConsecutivoPeriodo", ConsecutivoPeriodo));
             foreach (XElement vCuenta in CuentasDelRango().Where(vC => clsNivelesCuenta.Instance.CodeLevel(vC.GetPropertyString("Codigo")) <= _NivelDeDetalle)) {
                 string vCodigo = vCuenta.GetPropertyString("Codigo");
-                decimal vSaldo = vCuentas.Where(vC => vC.GetPropertyString("Codigo").StartsWith(vCodigo, StringComparison.Ordinal)).Sum(vC => Monto(vC, "SaldoInicial"));
-                List<KeyValuePair<DateTime, XElement>> vDeLaCuenta = vAsientos.Where(vA => vA.Value.GetPropertyString("CuentaContable").StartsWith(vCodigo, StringComparison.Ordinal)).ToList();
+                string vInicio = clsNivelesCuenta.Instance.CodeOfItsLevel(vCodigo);
+                decimal vSaldo = vCuentas.Where(vC => vC.GetPropertyString("Codigo").StartsWith(vInicio, StringComparison.Ordinal)).Sum(vC => Monto(vC, "SaldoInicial"));
+                List<KeyValuePair<DateTime, XElement>> vDeLaCuenta = vAsientos.Where(vA => vA.Value.GetPropertyString("CuentaContable").StartsWith(vInicio, StringComparison.Ordinal)).ToList();
                 vSaldo += vDeLaCuenta.Where(vA => vA.Key < FechaInicial).Sum(vA => Monto(vA.Value, "MontoDebe") - Monto(vA.Value, "MontoHaber"));
                 for (DateTime vMes = new DateTime(FechaInicial.Year, FechaInicial.Month, 1); vMes <= FechaFinal; vMes = vMes.AddMonths(1)) {
                     DateTime vDesde = vMes < FechaInicial ? FechaInicial : vMes;

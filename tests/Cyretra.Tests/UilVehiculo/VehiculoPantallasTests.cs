@@ -52,19 +52,20 @@ namespace Cyretra.Tests.UilVehiculo {
             VehiculoMngViewModel vVehiculos = Abrir<VehiculoMngViewModel>(new UIMefVehiculoVehiculo());
             Editar<MarcaViewModel>(vMarcas.CreateCommand, vE => vE.Nombre = "Toyota");
             Editar<MarcaViewModel>(vMarcas.CreateCommand, vE => vE.Nombre = "Ford");
-            Editar<MarcaViewModel>(vMarcas.UpdateCommand, vE => { });
+            vMarcas.CurrentItem = vMarcas.Items.Single(vM => vM.Nombre == "Ford");
+            Editar<MarcaViewModel>(vMarcas.UpdateCommand, vE => vE.Nombre = "Ford Motor");
             Assert.DoesNotContain("Error", _Salida.ToString());
-            Assert.Equal(new[] { "Ford", "Toyota" }, vMarcas.Items.Select(vM => vM.Nombre));
+            Assert.Equal(new[] { "Ford Motor", "Toyota" }, vMarcas.Items.Select(vM => vM.Nombre));
             Editar<ModeloViewModel>(vModelos.CreateCommand, vE => { vE.Nombre = "Corolla"; vE.ChooseNombreMarcaCommand.Execute("Fo"); });
-            Editar<ModeloViewModel>(vModelos.UpdateCommand, vE => vE.ChooseNombreMarcaCommand.Execute("To"));
-            Assert.Equal("Toyota", vModelos.CurrentItem.NombreMarca);
+            Editar<ModeloViewModel>(vModelos.UpdateCommand, vE => { vE.Nombre = "Corolla Cross"; vE.ChooseNombreMarcaCommand.Execute("To"); });
+            Assert.Equal("Corolla Cross Toyota", vModelos.Items.Single().Nombre + " " + vModelos.Items.Single().NombreMarca);
             Editar<VehiculoViewModel>(vVehiculos.CreateCommand, vE => vE.Placa = "AB123CD");
             Assert.Empty(vVehiculos.Items);
             Assert.Contains("El campo Modelo es requerido.", _Salida.ToString());
             Editar<VehiculoViewModel>(vVehiculos.CreateCommand, vE => { vE.Placa = "AB123CD"; vE.ChooseNombreModeloCommand.Execute("Cor"); });
             Editar<VehiculoViewModel>(vVehiculos.UpdateCommand, vE => vE.Ano = 2016);
             Assert.Equal(1, vVehiculos.CurrentItem.Consecutivo);
-            Assert.Equal("Corolla", vVehiculos.CurrentItem.NombreModelo);
+            Assert.Equal("Corolla Cross", vVehiculos.CurrentItem.NombreModelo);
             Assert.Equal(2016, vVehiculos.CurrentItem.Ano);
             vMarcas.CurrentItem = vMarcas.Items.Single(vM => vM.Nombre == "Toyota");
             vMarcas.DeleteCommand.Execute(null);
@@ -76,7 +77,7 @@ namespace Cyretra.Tests.UilVehiculo {
             vMarcas.DeleteCommand.Execute(null);
             Assert.Empty(vVehiculos.Items);
             Assert.Empty(vModelos.Items);
-            Assert.Equal("Ford", vMarcas.Items.Single().Nombre);
+            Assert.Equal("Ford Motor", vMarcas.Items.Single().Nombre);
         }
 
         [Fact]

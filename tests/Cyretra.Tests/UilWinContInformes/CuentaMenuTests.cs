@@ -24,6 +24,7 @@ namespace Cyretra.Tests.UilWinContInformes {
     /// Los informes de cuentas de clsCuentaMenu, sus selectores de cuentas y el grupo de activos de la generación anterior,
     /// sobre la compañía 1 con el período 1 (2023), de niveles 1, 1 y 2 caracteres: las cuentas 1 y 11 de título, 1101 Caja
     /// (saldo inicial 100), 1102 Banco en dólares (50, moneda extranjera) y 2101 Proveedores, con tres comprobantes.
+    /// (La prueba de las cuentas de título agrega 3000, 3100 y 3101 con ceros a la derecha.)
     /// </summary>
     [Collection("BaseDeDatos")]
     public class CuentaMenuTests : PantallasWinContEnMemoria {
@@ -93,13 +94,20 @@ namespace Cyretra.Tests.UilWinContInformes {
 
         [Fact]
         public void LasCuentasDeTituloSumanSusSubcuentasHastaElNivelDeDetalleYDesdeLaFechaInicial() {
+            Grupo("Compania", "UsaCeroALaDerecha", "S");
+            Cuenta("3000", "Patrimonio", "S", 0m);
+            Cuenta("3100", "Capital", "S", 0m);
+            Cuenta("3101", "Capital social", "N", 0m);
+            Comprobante("0004", new DateTime(2023, 2, 20), "2101", 100m, 0m, "3101", 0m, 100m);
             string[] vFilas = Informe<clsInformeDeSaldosMensualesViewModel>("Informe De Saldos Mensuales", vVm => {
                 vVm.NivelDeDetalle = vVm.ArrayNivelDeDetalle[1];
                 vVm.FechaFinal = new DateTime(2023, 3, 31);
                 vVm.FechaInicial = new DateTime(2023, 2, 1);
             });
             Assert.Equal(new[] { "1\tActivo\tFebrero 2023\t30.00\t30.00\t190.00", "1\tActivo\tMarzo 2023\t0.00\t5.00\t185.00",
-                "11\tDisponible\tFebrero 2023\t30.00\t30.00\t190.00", "11\tDisponible\tMarzo 2023\t0.00\t5.00\t185.00" }, vFilas);
+                "11\tDisponible\tFebrero 2023\t30.00\t30.00\t190.00", "11\tDisponible\tMarzo 2023\t0.00\t5.00\t185.00",
+                "3000\tPatrimonio\tFebrero 2023\t0.00\t100.00\t-100.00", "3000\tPatrimonio\tMarzo 2023\t0.00\t0.00\t-100.00",
+                "3100\tCapital\tFebrero 2023\t0.00\t100.00\t-100.00", "3100\tCapital\tMarzo 2023\t0.00\t0.00\t-100.00" }, vFilas);
         }
 
         [Fact]

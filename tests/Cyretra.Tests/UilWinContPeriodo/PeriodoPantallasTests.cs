@@ -58,6 +58,7 @@ namespace Cyretra.Tests.UilWinContPeriodo {
             Assert.Equal(new DateTime(2023, 1, 1), vLista.Items.Single().FechaDeApertura);
             Assert.Equal("FechaDeApertura", vLista.VisibleColumns.Single(vC => vC.Header == "Fecha de Apertura").DisplayMemberPath);
             XElement vPeriodo = Fila();
+            Assert.Equal(new DateTime(2023, 12, 31), vPeriodo.Element("FechaDeCierre").ToDate());
             Assert.Equal(new[] { "1", "1", "1", "2", "0", "Cuenta", "3101", "2" }, new[] { "ConsecutivoPeriodo", "Nivel1", "Nivel2", "Nivel3", "Nivel4", "NombreNivel3", "CodigoCuentaCapitalSocial", "NumeroNivelParaAsientos" }.Select(vPeriodo.GetPropertyString));
 
             Grupo("Periodo", "ConsecutivoPeriodo", "1", "NivelParaAsientos", "3", "NombreNivel1", "Grupo", "NombreNivel2", "SubGrupo", "NombreNivel3", "Cuenta");
