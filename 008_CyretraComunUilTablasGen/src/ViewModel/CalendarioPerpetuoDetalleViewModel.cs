@@ -172,13 +172,15 @@ namespace Cyretra.Comun.Uil.TablasGen.ViewModel {
 		}
 
 		/// <summary>
-		/// Rebuilds both links by looking up the stored names. The state goes first, because
-		/// assigning a null state would clear the municipality link.
+		/// Rebuilds both links by looking up the stored codes, the municipality within its state. The
+		/// state goes first, because assigning a null state would clear the municipality link.
 		/// </summary>
 		protected override void ReloadRelatedConnections() {
 			base.ReloadRelatedConnections();
-			ConexionNombreEstadoProvinciaMunicipioCanton = Master.FirstConnectionRecordOrDefault<FkEstadoProvinciaViewModel>(clsLocalizacion.PromptEstadoProvincia, LibSearchCriteria.CreateCriteria("Nombre", NombreEstadoProvinciaMunicipioCanton));
-			ConexionNombreMunicipioCanton = Master.FirstConnectionRecordOrDefault<FkMunicipioCantonViewModel>(clsLocalizacion.PromptMunicipioCanton, LibSearchCriteria.CreateCriteria("Nombre", NombreMunicipioCanton));
+			ConexionNombreEstadoProvinciaMunicipioCanton = Master.FirstConnectionRecordOrDefault<FkEstadoProvinciaViewModel>(clsLocalizacion.PromptEstadoProvincia, LibSearchCriteria.CreateCriteria("Codigo", CodigoEstadoProvinciaMunicipioCanton));
+			LibSearchCriteria vCriteriaMunicipio = LibSearchCriteria.CreateCriteria("Codigo", CodigoMunicipioCanton);
+			vCriteriaMunicipio.Add(LibSearchCriteria.CreateCriteria("CodigoEstadoProvincia", CodigoEstadoProvinciaMunicipioCanton), eLogicOperatorType.And);
+			ConexionNombreMunicipioCanton = Master.FirstConnectionRecordOrDefault<FkMunicipioCantonViewModel>(clsLocalizacion.PromptMunicipioCanton, vCriteriaMunicipio);
 		}
 		#endregion //Metodos Generados
 

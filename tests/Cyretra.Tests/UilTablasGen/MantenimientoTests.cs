@@ -76,6 +76,7 @@ namespace Cyretra.Tests.UilTablasGen {
 
         [Fact]
         public void UnFeriadoEstadalGuardaSusLineasYRechazaUnMunicipioRepetido() {
+            ((ILibDataComponent<IList<MunicipioCanton>, IList<MunicipioCanton>>)new clsMunicipioCantonDat()).Insert(new List<MunicipioCanton> { new MunicipioCanton { CodigoEstadoProvincia = "13", Codigo = "01", Nombre = "Andrés Eloy Blanco" } });
             ((ILibMenu)new Cyretra.Comun.Uil.TablasGen.clsEstadoProvinciaMenu()).Ejecuta(eAccionSR.Instalar, 1);
             CalendarioPerpetuoMngViewModel vLista = new CalendarioPerpetuoMngViewModel();
             Usuario.AlEditar = vEntrada => {
@@ -99,6 +100,15 @@ namespace Cyretra.Tests.UilTablasGen {
             LibGpParams vCodigo = new LibGpParams();
             vCodigo.AddInString("Codigo", (string)Leer(Leer(vLista, "CurrentItem"), "Codigo"), 10);
             CalendarioPerpetuo vGuardado = new Cyretra.Comun.Brl.TablasGen.clsCalendarioPerpetuoNav().GetData(eProcessMessageType.SpName, "CalendarioPerpetuoGET", vCodigo.Get(), true).Single();
+            Assert.Equal(new[] { "13/06", "01/01" }, vGuardado.DetailCalendarioPerpetuoDetalle.Select(vD => vD.CodigoEstadoProvinciaMunicipioCanton + "/" + vD.CodigoMunicipioCanton));
+            string[] vLineas = null;
+            Usuario.AlEditar = vEntrada => vLineas = ((CalendarioPerpetuoViewModel)vEntrada).DetailCalendarioPerpetuoDetalle.Items.Select(vD => vD.NombreEstadoProvinciaMunicipioCanton + "/" + vD.NombreMunicipioCanton).ToArray();
+            Ejecutar(vLista, "ReadCommand");
+            Assert.Equal(new[] { "Lara/Palavecino", "Distrito Capital/Libertador" }, vLineas);
+            Usuario.AlEditar = vEntrada => { Escribir(vEntrada, "Descripcion", "La Divina Pastora"); Ejecutar(vEntrada, "ActionCommand"); };
+            Ejecutar(vLista, "UpdateCommand");
+            vGuardado = new Cyretra.Comun.Brl.TablasGen.clsCalendarioPerpetuoNav().GetData(eProcessMessageType.SpName, "CalendarioPerpetuoGET", vCodigo.Get(), true).Single();
+            Assert.True("La Divina Pastora" == vGuardado.Descripcion, Salida.ToString());
             Assert.Equal(new[] { "13/06", "01/01" }, vGuardado.DetailCalendarioPerpetuoDetalle.Select(vD => vD.CodigoEstadoProvinciaMunicipioCanton + "/" + vD.CodigoMunicipioCanton));
         }
     }
