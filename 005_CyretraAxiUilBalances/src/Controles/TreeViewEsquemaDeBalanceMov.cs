@@ -94,7 +94,7 @@ namespace Cyretra.Axi.Uil.Balances.Controles {
             var next = item;
             do {
                 next = GetNextItem(next);
-            } while (next != null && (next.TipoMovimiento == eTipoEsquemaDeBalanceMov.TotalSinDobleRaya || next.TipoMovimiento == eTipoEsquemaDeBalanceMov.TitulosNoSubtotalizables));
+            } while (next != null && (next.TipoMovimiento == eTipoEsquemaDeBalanceMov.TotalSinDobleRaya || next.TipoMovimiento == eTipoEsquemaDeBalanceMov.TotalConDobleRaya || next.TipoMovimiento == eTipoEsquemaDeBalanceMov.TitulosNoSubtotalizables));
             next = ObtenerLineadeSubtotal(next);
             return next;
         }
