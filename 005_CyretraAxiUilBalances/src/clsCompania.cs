@@ -137,8 +137,8 @@ namespace Cyretra.Axi.Uil.Balances {
 
 
         /// <summary>
-        /// UsaCeroALaDerecha is not written here, so after a save and reload it keeps its default
-        /// of false.
+        /// UsaCeroALaDerecha is written with the other flags, so it keeps its value after a save
+        /// and reload.
         /// </summary>
         internal XElement ParseToXml() {
             return new XElement("Compania",
@@ -148,6 +148,7 @@ namespace Cyretra.Axi.Uil.Balances {
                 new XElement("NumeroDeRIF", NumeroDeRIF),
                 new XElement("NombreMoneda", NombreMoneda),
                 new XElement("UsaCostoDeVentas", LibConvert.BoolToSN(UsaCostoDeVentas)),
+                new XElement("UsaCeroALaDerecha", LibConvert.BoolToSN(UsaCeroALaDerecha)),
                 new XElement("UsaCuentasDeOrden", LibConvert.BoolToSN(UsaCuentasDeOrden)),
                 new XElement("UsaDatosParaLaFirmaEnInformes", LibConvert.BoolToSN(UsaDatosParaLaFirmaEnInformes)),
                 new XElement("UsaValidacionFechasReconversion", LibConvert.BoolToSN(UsaValidacionFechasReconversion)),
