@@ -946,24 +946,24 @@ namespace Cyretra.Axi.Uil.Balances
                 if (ColumnInTable(refDataTable, "Consecutivo"))
                 {
                     // Sequence numbers are reassigned 1..n by row position, overwriting whatever
-                    // the grid held. The three flags are all reset to 'N', including Visible, even
-                    // though a cleared record defaults to visible.
+                    // the grid held. Empty flags take the cleared-record defaults: the two total
+                    // flags off and Visible on.
                     refDataTable.Rows[i]["Consecutivo"] = (i + 1);
                 }
 
-                if (ColumnInTable(refDataTable, "TotalUsaDobleRaya"))
+                if (ColumnInTable(refDataTable, "TotalUsaDobleRaya") && LibConvert.IsNull(refDataTable.Rows[i]["TotalUsaDobleRaya"]))
                 {
                     refDataTable.Rows[i]["TotalUsaDobleRaya"] = LibConvert.BoolToSN(false);
                 }
 
-                if (ColumnInTable(refDataTable, "MostrarLineaDeTotal"))
+                if (ColumnInTable(refDataTable, "MostrarLineaDeTotal") && LibConvert.IsNull(refDataTable.Rows[i]["MostrarLineaDeTotal"]))
                 {
                     refDataTable.Rows[i]["MostrarLineaDeTotal"] = LibConvert.BoolToSN(false);
                 }
 
-                if (ColumnInTable(refDataTable, "Visible"))
+                if (ColumnInTable(refDataTable, "Visible") && LibConvert.IsNull(refDataTable.Rows[i]["Visible"]))
                 {
-                    refDataTable.Rows[i]["Visible"] = LibConvert.BoolToSN(false);
+                    refDataTable.Rows[i]["Visible"] = LibConvert.BoolToSN(true);
                 }
             }
         }
