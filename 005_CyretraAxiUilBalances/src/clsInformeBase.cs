@@ -643,7 +643,9 @@ namespace Cyretra.Axi.Uil.Balances {
                             LlenarDataRow(dRows[0], dr, columnName);
                         } else {
                             DataRow newRow = LlenarDataRow(valDtResult.NewRow(), dr, columnName);
-                            LibDataTable.AddNewRowToDataTableAndFillItWithSourceValues(valDtResult, newRow);
+                            if (LibConvert.ToDec(dr["Monto1"]) != 0) {
+                                LibDataTable.AddNewRowToDataTableAndFillItWithSourceValues(valDtResult, newRow);
+                            }
                         }
                     }
                 }
