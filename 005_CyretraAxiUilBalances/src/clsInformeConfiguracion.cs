@@ -289,7 +289,7 @@ namespace Cyretra.Axi.Uil.Balances {
 
         /// <summary>
         /// Raises no change notification, so bound views are not told when it changes. ParseToXml
-        /// does not write it, though ParseToEntity reads it.
+        /// writes it and ParseToEntity reads it.
         /// </summary>
         public bool EsInformeComparativo {
             get {
@@ -321,14 +321,15 @@ namespace Cyretra.Axi.Uil.Balances {
                                     new XElement("Nivel", Nivel),
                                     new XElement("IncluirCodigoCuenta", IncluirCodigoCuenta.BoolToSN()),
                                     new XElement("IncluirCuentaSaldoCero", IncluirCuentaSaldoCero.BoolToSN()),
+                                    new XElement("EsInformeComparativo", EsInformeComparativo.BoolToSN()),
                                     new XElement("PrintingDevice", PrintingDevice),
                                     new XElement("ExportFileFormat", ExportFileFormat),
                                     CompaniaActual.ParseToXml()));
         }
 
         /// <summary>
-        /// Reads settings written by ParseToXml, but it looks up elements directly under the parsed
-        /// root. The missing-element checks leave defaults in place, so a partial or older XML
+        /// Reads settings written by ParseToXml, looking up elements under GpResult when present,
+        /// else under the parsed root. The missing-element checks leave defaults in place, so a partial or older XML
         /// still loads. CompaniaActual, PrintingDevice and ExportFileFormat are not restored here.
         /// </summary>
         public static clsInformeConfiguracion ParseToEntity(string valCurrentParameters) {
@@ -336,15 +337,18 @@ namespace Cyretra.Axi.Uil.Balances {
             // XElement.Parse throws on malformed or empty text and never returns null, so the null
             // check below never skips the body.
             XElement xCurrentConfigurationParameters = XElement.Parse(valCurrentParameters);
+            if (xCurrentConfigurationParameters.Element("GpResult") != null) {
+                xCurrentConfigurationParameters = xCurrentConfigurationParameters.Element("GpResult");
+            }
             if (xCurrentConfigurationParameters != null) {
                 if (xCurrentConfigurationParameters.Element("InformeBalance") != null) {
-                    wContador.InformeBalance = (clsInformeRpt.eInformeBalance)LibConvert.DbValueToEnum(xCurrentConfigurationParameters.Element("InformeBalance").Value);
+                    wContador.InformeBalance = (clsInformeRpt.eInformeBalance)Enum.Parse(typeof(clsInformeRpt.eInformeBalance), xCurrentConfigurationParameters.Element("InformeBalance").Value);
                 }
                 if (xCurrentConfigurationParameters.Element("TipoInforme") != null) {
-                    wContador.TipoInforme = (eTipoInforme)LibConvert.DbValueToEnum(xCurrentConfigurationParameters.Element("TipoInforme").Value);
+                    wContador.TipoInforme = (eTipoInforme)Enum.Parse(typeof(eTipoInforme), xCurrentConfigurationParameters.Element("TipoInforme").Value);
                 }
                 if (xCurrentConfigurationParameters.Element("MetodoDeReexpresion") != null) {
-                    wContador.MetodoDeReexpresion = (eMetodoDeReexpresionDPC10)LibConvert.DbValueToEnum(xCurrentConfigurationParameters.Element("MetodoDeReexpresion").Value);
+                    wContador.MetodoDeReexpresion = (eMetodoDeReexpresionDPC10)Enum.Parse(typeof(eMetodoDeReexpresionDPC10), xCurrentConfigurationParameters.Element("MetodoDeReexpresion").Value);
                 }
                 if (xCurrentConfigurationParameters.Element("ConsecutivoPeriodo") != null) {
                     wContador.ConsecutivoPeriodo = (int)LibConvert.ToInt(xCurrentConfigurationParameters.Element("ConsecutivoPeriodo").Value);
