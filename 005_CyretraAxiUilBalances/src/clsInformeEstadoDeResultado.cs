@@ -565,7 +565,7 @@ namespace Cyretra.Axi.Uil.Balances
             DataTable dtAux = infor.EjecutarInformeDetallado();
             string refFiltro = LibDb.Sql.SqlValueWithAnd(string.Empty, "CodigoCuenta", eTipoEsquemaDeBalanceMov.UtilidadNeta.ToString());
             decimal MontoResultadoDelEjercicio = 0;
-            if (dtAux.Columns.Contains("Monto"))
+            if (dtAux != null && dtAux.Columns.Contains("Monto"))
             {
                 MontoResultadoDelEjercicio = LibConvert.ToDec(dtAux.Compute("SUM(Monto)", refFiltro));
             }
@@ -582,11 +582,11 @@ namespace Cyretra.Axi.Uil.Balances
             string refFiltro = LibDb.Sql.SqlValueWithAnd(string.Empty, "CodigoCuenta", eTipoEsquemaDeBalanceMov.UtilidadNeta.ToString());
             refMontoHistorico = 0;
             refMontoReexpresado = 0;
-            if (dtAux.Columns.Contains("Monto1"))
+            if (dtAux != null && dtAux.Columns.Contains("Monto1"))
             {
                 refMontoHistorico = LibConvert.ToDec(dtAux.Compute("SUM(Monto1)", refFiltro));
             }
-            if (dtAux.Columns.Contains("Monto2"))
+            if (dtAux != null && dtAux.Columns.Contains("Monto2"))
             {
                 refMontoReexpresado = LibConvert.ToDec(dtAux.Compute("SUM(Monto2)", refFiltro));
             }
