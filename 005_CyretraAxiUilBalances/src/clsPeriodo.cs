@@ -182,9 +182,9 @@ namespace Cyretra.Axi.Uil.Balances {
                     result.PermitirOrigenAnualPromedio = LibConvert.SNToBool(valElement.Element("PermitirOrigenAnualPromedio").Value);
                 }
                 if (!object.Equals(valElement.Element("MetodoCalculoCostoDeVenta"), null)) {
-                    // The value must be readable by DbValueToEnum in the same form that ParseToXml
+                    // The value is read by its enum name, in the same form that ParseToXml
                     // wrote it.
-                    result.MetodoCalculoCostoDeVenta = (eMetodoCalculoCostoDeVenta)LibConvert.DbValueToEnum(valElement.Element("MetodoCalculoCostoDeVenta").Value);
+                    result.MetodoCalculoCostoDeVenta = (eMetodoCalculoCostoDeVenta)Enum.Parse(typeof(eMetodoCalculoCostoDeVenta), valElement.Element("MetodoCalculoCostoDeVenta").Value);
                 }
                 if (!object.Equals(valElement.Element("EsAnoBaseDpc10"), null)) {
                     result.EsAnoBaseDpc10 = LibConvert.SNToBool(valElement.Element("EsAnoBaseDpc10").Value);
