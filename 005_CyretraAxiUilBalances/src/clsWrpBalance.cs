@@ -72,6 +72,9 @@ namespace Cyretra.Axi.Uil.Balances {
         /// key from valCurrentMfc.
         /// </summary>
         private bool ExecuteSearch(string valAction, string valCurrentMfc, string valCurrentParameters) {
+            if (LibString.IsNullOrEmpty(valCurrentParameters)) {
+                return false;
+            }
             int consecutivoCompania = LibConvert.ToInt(valCurrentMfc);
             string recordUserName = string.Empty;
             XElement xElement = XElement.Parse(valCurrentParameters);
@@ -226,7 +229,7 @@ namespace Cyretra.Axi.Uil.Balances {
         #region Public methods
         /// <summary>
         /// An empty or unhandled action returns false. Most branches return the dialog result, and
-        /// ExecuteSearch always returns true.
+        /// ExecuteSearch returns true unless its parameters are empty.
         /// </summary>
         public bool Execute(string valAction, string valCurrentMfc, string valCurrentParameters) {
             if (LibString.IsNullOrEmpty(valAction)) {
