@@ -157,7 +157,7 @@ namespace Cyretra.Axi.Uil.Balances {
             if (e.Key == Key.Escape) {
                 DialogResult = false;
                 Close();
-            } else if(e.Key == Key.F6) {
+            } else if(e.Key == Key.F6 && btnCopiarEsquemas.IsEnabled) {
                 ExcecuteProcess();
             }
             // Marks every key as handled, not only Escape and F6.
