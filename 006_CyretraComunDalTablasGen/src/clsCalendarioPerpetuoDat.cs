@@ -174,10 +174,9 @@ namespace Cyretra.Comun.Dal.TablasGen {
                 if (ExecuteProcessBeforeInsert() && ValidateMasterDetail(eAccionSR.Insertar, CurrentRecord, valUseDetail)) {
                     if (insTrn.ExecSpNonQuery(insTrn.ToSpName(DbSchema, "CalendarioPerpetuoINS"), ParametrosActualizacion(CurrentRecord, eAccionSR.Insertar))) {
                         if (valUseDetail) {
-                            vResult.Success = true;
-                            // The return value of InsertDetail is not checked, so Success stays
-                            // true even if inserting the detail fails.
-                            InsertDetail(CurrentRecord);
+                            // Success follows the result of InsertDetail, so a failed detail
+                            // insert leaves Success false.
+                            vResult.Success = InsertDetail(CurrentRecord);
                         } else {
                             vResult.Success = true;
                         }
