@@ -16,8 +16,8 @@ namespace Cyretra.Comun.Dal.TablasGen {
             result = string.Empty;
 
             if (valXml != null && valXml.HasElements) {
-                // A matching node without the attribute throws NullReferenceException.
-                result = valXml.Descendants(valNombreNodo).Select(vRecord => vRecord.Attribute(valPropiedad).Value).FirstOrDefault();
+                // A matching node without the attribute gives null.
+                result = valXml.Descendants(valNombreNodo).Select(vRecord => (string)vRecord.Attribute(valPropiedad)).FirstOrDefault();
             }
             return result;
         }
