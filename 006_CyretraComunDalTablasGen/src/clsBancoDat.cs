@@ -353,6 +353,7 @@ namespace Cyretra.Comun.Dal.TablasGen {
             bool vResult = false;
             LibDatabase dbMain = new LibDatabase();
             refResulset = dbMain.LoadForConnect(valProcessMessage, valXmlParamsExpression, CmdTimeOut);
+            dbMain.Dispose();
             if (refResulset != null) {
                 // A document that loads but has no child rows counts as not found.
                 if (refResulset.DocumentElement != null && refResulset.DocumentElement.HasChildNodes) {

@@ -335,6 +335,7 @@ namespace Cyretra.Comun.Dal.TablasGen {
             bool result = false;
             LibDatabase db = new LibDatabase();
             refResulset = db.LoadForConnect(valProcessMessage, valXmlParamsExpression, CmdTimeOut);
+            db.Dispose();
             // True only when the result document has a root element that has at least one child
             // node. A null result or an empty root counts as no match.
             if (refResulset != null && refResulset.DocumentElement != null && refResulset.DocumentElement.HasChildNodes) {

@@ -457,6 +457,7 @@ namespace Cyretra.Comun.Dal.TablasGen {
             bool vResult = false;
             LibDatabase vDb = new LibDatabase();
             refResulset = vDb.LoadForConnect(valProcessMessage, valXmlParamsExpression, CmdTimeOut);
+            vDb.Dispose();
             // This returns true only when the result document has a root element that has at least
             // one child; an empty result set gives false.
             if (refResulset != null && refResulset.DocumentElement != null && refResulset.DocumentElement.HasChildNodes) {

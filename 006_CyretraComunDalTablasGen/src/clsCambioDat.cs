@@ -335,6 +335,7 @@ namespace Cyretra.Comun.Dal.TablasGen{
             bool result=false;
             LibDatabase insDatabase = new LibDatabase();
             refResulset = insDatabase.LoadForConnect(valProcessMessage, valXmlParamsExpression, CmdTimeOut);
+            insDatabase.Dispose();
             // Returns true only when the loaded document has a root element with at least one
             // child. Null or empty results give false, with refResulset left as loaded.
             if (refResulset != null && refResulset.DocumentElement != null && refResulset.DocumentElement.HasChildNodes) {

@@ -282,6 +282,7 @@ namespace Cyretra.Comun.Dal.TablasGen {
             bool vResult = false;
             LibDatabase vLibDataBase = new LibDatabase();
             refResulset = vLibDataBase.LoadForConnect(valProcessMessage, valXmlParamsExpression, CmdTimeOut);
+            vLibDataBase.Dispose();
             // The connection counts as successful only when the result has a root element with at
             // least one child, meaning at least one row matched.
             if (refResulset != null && refResulset.DocumentElement != null && refResulset.DocumentElement.HasChildNodes) {

@@ -292,6 +292,7 @@ namespace Cyretra.Comun.Dal.TablasGen {
             bool ConnectFkResult=false;
             QAdvDb _with48 = new LibDatabase();
             refResulset = _with48.LoadForConnect(valProcessMessage, valXmlParamsExpression, CmdTimeOut);
+            _with48.Dispose();
             // A result is reported as found only when the root element has children. A null
             // document or an empty root gives false.
             if (refResulset != null && refResulset.DocumentElement != null && refResulset.DocumentElement.HasChildNodes){

@@ -293,6 +293,7 @@ namespace Cyretra.Comun.Dal.TablasGen {
             bool bResult = false;
             LibDatabase refMaster = new LibDatabase();
             refResulset = refMaster.LoadForConnect(valProcessMessage, valXmlParamsExpression, CmdTimeOut);
+            refMaster.Dispose();
             // The connection counts as found only if the result has a root element with at least
             // one child. A null document or an empty root gives false.
             if (refResulset != null && refResulset.DocumentElement != null && refResulset.DocumentElement.HasChildNodes) {

@@ -281,6 +281,7 @@ namespace Cyretra.Comun.Dal.TablasGen {
 			bool result = false;
 			LibDatabase vDB = new LibDatabase();
 			refResulset = vDB.LoadForConnect(valProcessMessage, valXmlParamsExpression, CmdTimeOut);
+			vDB.Dispose();
 			if (refResulset != null) {
 				if (refResulset.DocumentElement != null) {
 					if (refResulset.DocumentElement.HasChildNodes) {

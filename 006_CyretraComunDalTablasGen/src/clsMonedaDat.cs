@@ -295,6 +295,7 @@ namespace Cyretra.Comun.Dal.TablasGen {
             bool vResult = false;
             LibDatabase vLibDatabase = new LibDatabase();
             refResulset = vLibDatabase.LoadForConnect(valProcessMessage, valXmlParamsExpression, CmdTimeOut);
+            vLibDatabase.Dispose();
             // Succeeds only when a document came back and its root element has at least one child;
             // a null result, an empty root, or a missing root all give false.
             if (refResulset != null && refResulset.DocumentElement != null && refResulset.DocumentElement.HasChildNodes) {

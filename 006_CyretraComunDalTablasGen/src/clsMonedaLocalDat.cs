@@ -328,6 +328,7 @@ namespace Cyretra.Comun.Dal.TablasGen {
             bool result = false;
             LibDatabase AdoBD = new LibDatabase();
             refResulset = AdoBD.LoadForConnect(valProcessMessage, valXmlParamsExpression, CmdTimeOut);
+            AdoBD.Dispose();
             // A result counts as found only when the document has a root element with children; a
             // null or empty document returns false.
             if (refResulset != null && refResulset.DocumentElement != null && refResulset.DocumentElement.HasChildNodes) {

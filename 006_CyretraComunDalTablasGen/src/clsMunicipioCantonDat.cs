@@ -319,6 +319,7 @@ namespace Cyretra.Comun.Dal.TablasGen {
             bool vResult = false;
             QAdvDb cnnLoadFk = new LibDatabase();
             refResulset = cnnLoadFk.LoadForConnect(valProcessMessage, valXmlParamsExpression, CmdTimeOut);
+            cnnLoadFk.Dispose();
             // Success requires a document whose root has at least one child; an empty result set
             // counts as not found.
             if (refResulset != null && refResulset.DocumentElement != null && refResulset.DocumentElement.HasChildNodes) {

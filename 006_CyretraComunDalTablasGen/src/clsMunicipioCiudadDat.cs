@@ -294,6 +294,7 @@ namespace Cyretra.Comun.Dal.TablasGen {
             bool Response = false;
             LibDatabase MyData = new LibDatabase();
             refResulset = MyData.LoadForConnect(valProcessMessage, valXmlParamsExpression, base.CmdTimeOut);
+            MyData.Dispose();
             // Success requires a loaded document whose root has at least one child; an empty
             // result counts as not connected.
             if (refResulset != null && refResulset.DocumentElement != null && refResulset.DocumentElement.HasChildNodes) {

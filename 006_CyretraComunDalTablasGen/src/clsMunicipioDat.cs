@@ -288,6 +288,7 @@ namespace Cyretra.Comun.Dal.TablasGen {
             bool vResult = false;
             LibDatabase vDb = new LibDatabase();
             refResulset = vDb.LoadForConnect(valProcessMessage, valXmlParamsExpression, CmdTimeOut);
+            vDb.Dispose();
             // Succeeds only when the result has a root with at least one child. An empty result
             // set counts as not found.
             if (refResulset != null && refResulset.DocumentElement != null && refResulset.DocumentElement.HasChildNodes) {

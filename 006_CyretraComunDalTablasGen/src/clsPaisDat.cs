@@ -299,6 +299,7 @@ namespace Cyretra.Comun.Dal.TablasGen {
             bool Result = false;
             LibDatabase bd = new LibDatabase();
             refResulset = bd.LoadForConnect(valProcessMessage, valXmlParamsExpression, CmdTimeOut);
+            bd.Dispose();
             // This returns true only when the root element has at least one child. A null document
             // or an empty root gives false.
             if ((refResulset != null) && (refResulset.DocumentElement != null) && refResulset.DocumentElement.HasChildNodes) {

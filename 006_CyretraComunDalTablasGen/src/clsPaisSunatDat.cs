@@ -283,8 +283,9 @@ namespace Cyretra.Comun.Dal.TablasGen {
         #region Implementacion de interface ILibDataFKSearch
         bool ILibDataFKSearch.ConnectFk(ref XmlDocument refResulset, eProcessMessageType valType, string valProcessMessage, StringBuilder valXmlParamsExpression) {
             bool result = false;
-            LibDatabase dat = new LibDatabase();
-            refResulset = dat.LoadForConnect(valProcessMessage, valXmlParamsExpression, CmdTimeOut);
+            using(LibDatabase dat = new LibDatabase()) {
+                refResulset = dat.LoadForConnect(valProcessMessage, valXmlParamsExpression, CmdTimeOut);
+            }
             // True only when the result root has at least one child, so an empty lookup reads as
             // "not found".
             if (refResulset != null && refResulset.DocumentElement != null && refResulset.DocumentElement.HasChildNodes) {

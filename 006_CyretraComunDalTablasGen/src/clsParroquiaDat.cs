@@ -315,6 +315,7 @@ namespace Cyretra.Comun.Dal.TablasGen {
             bool Result = false;
             LibDatabase vDB = new LibDatabase();
             refResulset = vDB.LoadForConnect(valProcessMessage, valXmlParamsExpression, CmdTimeOut);
+            vDB.Dispose();
             // True only when the result has a root element with at least one child, so an empty
             // result set counts as no match.
             if(refResulset != null && refResulset.DocumentElement != null && refResulset.DocumentElement.HasChildNodes) {

@@ -263,6 +263,7 @@ namespace Cyretra.Comun.Dal.TablasGen {
             bool result = false;
             LibDatabase myData = new LibDatabase();
             refResulset = myData.LoadForConnect(valProcessMessage, valXmlParamsExpression, CmdTimeOut);
+            myData.Dispose();
             // A result counts as found only when the document has a root element with at least one
             // child; a null document or empty root gives false.
             if (refResulset != null && refResulset.DocumentElement != null && refResulset.DocumentElement.HasChildNodes) {

@@ -312,6 +312,7 @@ public class clsUbigeoDat : LibData, ILibDataComponentWithSearch<IList<Ubigeo>, 
         bool isOk = false;
         LibDatabase enty = new LibDatabase();
         refResulset = enty.LoadForConnect(valProcessMessage, valXmlParamsExpression, CmdTimeOut);
+        enty.Dispose();
         // The result counts as found only when the document has a root element with at least one
         // child.
         if (refResulset != null && refResulset.DocumentElement != null && refResulset.DocumentElement.HasChildNodes) {
