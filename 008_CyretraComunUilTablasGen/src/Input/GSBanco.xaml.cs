@@ -60,7 +60,7 @@ namespace Cyretra.Comun.Uil.TablasGen.Input {
         private void SetLookAndFeelForCurrentRecord() {
             if (this.Action == eAccionSR.Modificar || this.Action == eAccionSR.Eliminar) {
                 this.txtCodigo.IsEnabled = false;
-                this.txtNombre.IsEnabled = false;
+                this.txtNombre.IsEnabled = this.Action != eAccionSR.Eliminar;
             }
             // Status is never edited here. Hidden, unlike Collapsed, keeps the combo's grid space,
             // and lneStatus still shows the status as text.
