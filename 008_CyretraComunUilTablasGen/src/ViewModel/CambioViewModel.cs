@@ -557,9 +557,9 @@ namespace Cyretra.Comun.Uil.TablasGen.ViewModel {
             }
             if (LibString.S1IsEqualToS2(LibDefGen.ProgramInfo.ProgramInitials,LibProduct.GetInitialsSaw())) {
                 // For this product the only insert check is that the currency is not the local
-                // one. The duplicate-day lookup below is skipped, and a null connection would
-                // throw here.
-                if (LibString.S1IsEqualToS2(this._MonedaLocal, ConexionCodigoMoneda.Codigo)) {
+                // one. The duplicate-day lookup below is skipped, and a null connection is left
+                // to the required-field check.
+                if (ConexionCodigoMoneda != null && LibString.S1IsEqualToS2(this._MonedaLocal, ConexionCodigoMoneda.Codigo)) {
                     vResult = new ValidationResult("La moneda seleccionada no puede ser la misma moneda local.");
                 }
                 return vResult;
