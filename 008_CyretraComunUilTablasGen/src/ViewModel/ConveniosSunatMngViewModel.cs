@@ -102,7 +102,7 @@ namespace Cyretra.Comun.Uil.TablasGen.ViewModel {
         }
 
         private bool CanExecuteReinstallCommand() {
-            return HasAccessToModule();
+            return LibSecurityManager.CurrentUserHasAccessTo("Tablas", "Insertar");
         }
 
         /// <summary>
@@ -148,8 +148,8 @@ namespace Cyretra.Comun.Uil.TablasGen.ViewModel {
         }
 
         /// <summary>
-        /// Reinstall and search share this check. Reinstall, which replaces data, only needs the
-        /// "Consultar" permission on "Tablas".
+        /// Search uses this check. Reinstall, which replaces data, needs the "Insertar" permission
+        /// on "Tablas" instead.
         /// </summary>
         protected override bool HasAccessToModule() {
             return LibSecurityManager.CurrentUserHasAccessTo("Tablas", "Consultar");

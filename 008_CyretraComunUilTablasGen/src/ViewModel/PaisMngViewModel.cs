@@ -132,7 +132,7 @@ namespace Cyretra.Comun.Uil.TablasGen.ViewModel {
         }
 
         private bool CanExecuteReinstallCommand() {
-            return true;
+            return LibSecurityManager.CurrentUserHasAccessTo("Tablas", "Insertar");
         }
 
         private void ExecuteReinstallCommand() {

@@ -91,8 +91,7 @@ namespace Cyretra.Comun.Uil.TablasGen.ViewModel {
         }
 
         private bool CanExecuteReinstallCommand() {
-            // Reinstall uses the same query permission as the module itself.
-            return HasAccessToModule();
+            return LibSecurityManager.CurrentUserHasAccessTo("Tablas", "Insertar");
         }
 
         private void ExecuteReinstallCommand() {
