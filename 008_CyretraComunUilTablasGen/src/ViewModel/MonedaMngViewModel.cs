@@ -110,10 +110,10 @@ namespace Cyretra.Comun.Uil.TablasGen.ViewModel {
         }
 
         /// <summary>
-        /// Reinstalling needs only the module's Consultar right. It does not need Modificar.
+        /// Reinstalling needs the Insertar right on Tablas.
         /// </summary>
         private bool CanExecuteReinstallCommand() {
-            return HasAccessToModule();
+            return LibSecurityManager.CurrentUserHasAccessTo("Tablas", "Insertar");
         }
 
         /// <summary>
