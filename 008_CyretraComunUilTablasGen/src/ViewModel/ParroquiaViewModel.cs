@@ -286,8 +286,8 @@ namespace Cyretra.Comun.Uil.TablasGen.ViewModel {
          }
       }
       /// <summary>
-      /// Same flow as the state chooser, for the municipality. The search is not narrowed to the
-      /// chosen state because mnuSearchCriteria stays null.
+      /// Same flow as the state chooser, for the municipality. The search is narrowed to the
+      /// chosen state through mnuSearchCriteria.
       /// </summary>
       private void ExecuteChooseCodigoMunicipioCantonCommand(string valCodigo) {
          try {
@@ -295,7 +295,7 @@ namespace Cyretra.Comun.Uil.TablasGen.ViewModel {
                valCodigo = string.Empty;
             }
             LibSearchCriteria mainSearchCriteria = LibSearchCriteria.CreateCriteriaFromText(CodigoPropertyName, valCodigo);
-            LibSearchCriteria mnuSearchCriteria = null;
+            LibSearchCriteria mnuSearchCriteria = LibSearchCriteria.CreateCriteria(CodigoEstadoProvinciaPropertyName, CodigoEstadoProvincia);
 				ConexionCodigoMunicipioCanton = ChooseRecord<FkMunicipioCantonViewModel>(PromptMunicipioCanton, mainSearchCriteria, mnuSearchCriteria, "");
 				if (ConexionCodigoMunicipioCanton != null) {
 					CodigoMunicipioCanton = ConexionCodigoMunicipioCanton.Codigo;
