@@ -37,11 +37,12 @@ namespace Cyretra.Comun.Uil.TablasGen.Views {
                 if (this.DataContext is ViewModel.CambioViewModel) {
 
                     var vwmDelCambio = this.DataContext as ViewModel.CambioViewModel;
+                    vwmDelCambio.CambioValueChanged -= txtCambioAMonedaLocal_ValueChanged;
                     vwmDelCambio.CambioValueChanged += txtCambioAMonedaLocal_ValueChanged;
 
                     // The handler is detached only in these cases, so focusing happens once; in
-                    // other cases it stays attached and CambioValueChanged is subscribed again on
-                    // each render.
+                    // other cases it stays attached and CambioValueChanged is removed before being
+                    // added again, so only one subscription remains.
                     if (vwmDelCambio.Action == eAccionSR.Insertar || vwmDelCambio.IsInvokedFromExternalModule) {
                         ((PresentationSource)sender).ContentRendered -= GSCambioView_ContentRendered;
                         FocusManager.SetFocusedElement(this, txtcambioAMonedaLocal);
