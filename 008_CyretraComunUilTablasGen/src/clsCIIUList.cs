@@ -42,20 +42,20 @@ namespace Cyretra.Comun.Uil.TablasGen {
         }
 
         /// <summary>
-        /// Entries whose Record origin is Config cannot be deleted or changed. In that case the
+        /// Entries whose origin is Config cannot be deleted or changed. In that case the
         /// notice is shown and the business rules are never asked. Other actions go straight to the
         /// rules.
         /// </summary>
         public bool CanBeChoosen(IList<CIIU> valRecord, eAccionSR valAction) {
             bool valResult = true;
             if (valAction == eAccionSR.Eliminar) {
-                if (Record.fldOrigenAsEnum == eInsertSource.Config) {
+                if (valRecord != null && valRecord.Count > 0 && valRecord[0].fldOrigenAsEnum == eInsertSource.Config) {
                     LibNotifier.Information(null, "No se puede eliminar pues fue generado durante la instalación.", "C.I.I.U");
                     valResult = false;
                 }
             } else {
                 if (valAction == eAccionSR.Modificar) {
-                    if (Record.fldOrigenAsEnum == eInsertSource.Config) {
+                    if (valRecord != null && valRecord.Count > 0 && valRecord[0].fldOrigenAsEnum == eInsertSource.Config) {
                         LibNotifier.Information(null, "No se puede modificar pues fue generado durante la instalación.", "C.I.I.U");
                         valResult = false;
                     }
