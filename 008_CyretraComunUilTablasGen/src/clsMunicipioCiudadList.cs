@@ -68,10 +68,6 @@ namespace Cyretra.Comun.Uil.TablasGen {
         }
 
        void ILibDbSearch.DoAction(object refCallingForm, eAccionSR valAction, string valExtendedAction, XmlDocument valXmlRow) {
-            // Consultar returns here without loading the record or opening a form.
-            if (valAction == eAccionSR.Consultar) {
-                return;
-            }
             RegistraCliente();
             StringBuilder myParams = GetPkParams(valXmlRow);
             IList<MunicipioCiudad> myIList = _Reglas.GetData(eProcessMessageType.SpName, "MunicipioCiudadGET", myParams);
