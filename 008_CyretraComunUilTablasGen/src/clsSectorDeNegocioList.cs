@@ -86,9 +86,9 @@ valXmlRow));
                // A null or empty result means the searched row no longer matches the database, so
                // the user is told to rerun the query.
                if (ListadoDeSectorDeNegocio != null && ListadoDeSectorDeNegocio.Count > 0) {
-                  // The form opens only when CanBeChoosen returns false. A true result raises the
+                  // The form opens only when CanBeChoosen returns true. A false result raises the
                   // alert.
-                  if (!_Reglas.CanBeChoosen(ListadoDeSectorDeNegocio, valAction)) {
+                  if (_Reglas.CanBeChoosen(ListadoDeSectorDeNegocio, valAction)) {
                      clsSectorDeNegocioIpl dataSectorDeNegocio = new clsSectorDeNegocioIpl();
                      dataSectorDeNegocio.ListSectorDeNegocio = ListadoDeSectorDeNegocio;
                      frmSectorDeNegocioInput frmSectorDeNegocio = new frmSectorDeNegocioInput("Sector de Negocio", valAction, valExtendedAction);
