@@ -96,7 +96,7 @@ namespace Cyretra.Comun.Uil.TablasLey.ViewModel{
             try {
                 // The list refresh is sent whenever no exception occurs, even if the install
                 // returns false.
-                InstallOrReInstallDataFromFile(eAccionSR.Reinstalar);
+                InstallOrReInstallDataFromFile(eAccionSR.ReInstalar);
                 LibMessages.RefreshList.Send(ModuleName);
             }catch(AccessViolationException) {
                 throw;
@@ -114,7 +114,7 @@ namespace Cyretra.Comun.Uil.TablasLey.ViewModel{
             return result;
         }
         /// <summary>
-        /// Only Insertar installs. Any other action, including Reinstalar, goes to ReInstallData.
+        /// Only Insertar installs. Any other action, including ReInstalar, goes to ReInstallData.
         /// The file is read from the common-tables folder of the program's country.
         /// </summary>
         internal bool InstallOrReInstallDataFromFile(eAccionSR valAction) {
