@@ -256,10 +256,7 @@ namespace Cyretra.Comun.Uil.TablasLey.ViewModel{
 
         private ValidationResult FechaDeInicioDeVigenciaValidating() {
             var result = ValidationResult.Success;
-            if (Action==eAccionSR.INSERTAR||Action==eAccionSR.DUPLICAR) {
-                return ValidationResult.Success;
-            }
-            if(LibDefGen.DateIsGreaterThanDateLimitForEnterData(FechaDeInicioDeVigencia, false, Action)){
+            if(Action!=eAccionSR.INSERTAR&&Action!=eAccionSR.DUPLICAR&&LibDefGen.DateIsGreaterThanDateLimitForEnterData(FechaDeInicioDeVigencia, false, Action)){
                 result = new ValidationResult(LibDefGen.TooltipMessageDateRestrictionDemoProgram("Fecha Inicio de Vigencia"));
             } else {
                // The two dates may be equal. Only a validity start strictly earlier than the
@@ -274,9 +271,6 @@ namespace Cyretra.Comun.Uil.TablasLey.ViewModel{
 
         private ValidationResult MontoUnidadTributariaValidating() {
             var result = ValidationResult.Success;
-            if (Action==eAccionSR.INSERTAR||Action==eAccionSR.DUPLICAR) {
-                return ValidationResult.Success;
-            }
             // Zero and negative amounts are both rejected.
             if (MontoUnidadTributaria <= 0) {
               result = new ValidationResult("El Monto debe ser mayor a cero (0)");
