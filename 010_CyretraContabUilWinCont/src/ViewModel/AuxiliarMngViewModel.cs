@@ -169,8 +169,8 @@ namespace Cyretra.Contab.Uil.WinCont.ViewModel {
                 IsVisible = !LibDefGen.DataBaseInfo.IsReadOnlyRMDB
             });
             // The two generation buttons are added only when the running program is not WinCont.
-            // Their commands always report executable, so hiding the buttons is what keeps them
-            // out of WinCont.
+            // Their commands check only module access and the insert right, so hiding the buttons
+            // is what keeps them out of WinCont.
             if(!LibString.S1IsEqualToS2(LibDefGen.ProgramInfo.ProgramInitials,LibProduct.GetInitialsWinCont())) {
                 result.ControlDataCollection.Add(new LibRibbonButtonData {
                     Label = "Generar Auxiliares de Clientes",
@@ -278,12 +278,12 @@ namespace Cyretra.Contab.Uil.WinCont.ViewModel {
 
         private bool CanExecuteGenerarAuxiliarClientesCommand()
         {
-            return true;
+            return HasAccessToModule() && LibSecurityManager.CurrentUserHasAccessTo(ModuleName, "Insertar");
         } // CanExecuteGenerarAuxiliarClientesCommand
 
         private bool CanExecuteGenerarAuxiliarProveedoresCommand()
          {
-            return true;
+            return HasAccessToModule() && LibSecurityManager.CurrentUserHasAccessTo(ModuleName, "Insertar");
         } // CanExecuteGenerarAuxiliarProveedoresCommand
 
         private void ExecuteGenerarAuxiliarClientesCommand()
