@@ -97,7 +97,7 @@ namespace Cyretra.Contab.Uil.WinCont.ViewModel {
         protected override bool CanExecuteUpdateCommand() {
             // A company must be selected (consecutive number above zero) besides module access;
             // with zero or less the command stays disabled.
-            return HasAccessToModule() && LibGlobalValues.Instance.GetAppMemInfo().GlobalValuesGetInt("Compania", "ConsecutivoCompania") > 0;
+            return HasAccessToModule() && LibSecurityManager.CurrentUserHasAccessTo("Parámetros Contabilidad", "Modificar") && LibGlobalValues.Instance.GetAppMemInfo().GlobalValuesGetInt("Compania", "ConsecutivoCompania") > 0;
         }
 
         protected override bool CanExecuteReadCommand() {
