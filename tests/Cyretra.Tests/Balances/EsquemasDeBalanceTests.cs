@@ -135,6 +135,8 @@ namespace Cyretra.Tests.Balances {
             Assert.True(_Balance.Execute("Consultar", "1", Parametros));
             Assert.Equal(new[] { "Uno", "Dos" }, _Usuario.Ofrecidas.Cast<DataRow>().Select(vF => vF["Descripcion"]));
             Assert.Contains("Dos\tBalanceGeneral", _Mensajes);
+            // Sin parámetros no hay búsqueda, como en las demás entradas.
+            Assert.False(_Balance.Execute("Consultar", "1", string.Empty));
 
             _Usuario.Escoger = 1;
             TypeLoadException vVentana = Assert.Throws<TypeLoadException>(() => _Balance.Execute("Consultar", "1", Parametros));
@@ -216,6 +218,10 @@ namespace Cyretra.Tests.Balances {
             Assert.Equal(new DateTime(2023, 1, 1), vConfiguracion.FechaDesde);
             Assert.Equal(new DateTime(2023, 12, 31), vConfiguracion.FechaHasta);
             Assert.Equal(new DateTime(2023, 12, 31), vConfiguracion.FechaCorte);
+            // Lo que la configuración escribe se vuelve a leer igual.
+            vConfiguracion.EsInformeComparativo = true;
+            clsInformeConfiguracion vLeida = clsInformeConfiguracion.ParseToEntity(vConfiguracion.ParseToXml().ToString());
+            Assert.Equal(new object[] { eTipoInforme.Contable, 3, true, true }, new object[] { vLeida.TipoInforme, vLeida.Nivel, vLeida.IncluirCodigoCuenta, vLeida.EsInformeComparativo });
             Assert.Null(_Balance.CreateInformeConfiguracion(string.Empty));
         }
     }

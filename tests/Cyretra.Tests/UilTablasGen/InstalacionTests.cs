@@ -1,4 +1,8 @@
 using System;
+using System.Linq;
+using System.Security.Principal;
+using System.Threading;
+using System.Windows.Input;
 using Cyretra.Comun.Uil.TablasGen.ViewModel;
 using Cyretra.Comun.Uil.TablasGen;
 using LibCyretra.Aos.Base;
@@ -32,6 +36,17 @@ namespace Cyretra.Tests.UilTablasGen {
                 Assert.Equal(valFilas, Filas(vLista));
             }
             Assert.DoesNotContain("Error", Salida.ToString());
+        }
+
+        [Fact]
+        public void SoloQuienPuedeInsertarReinstalaUnaTabla() {
+            Type[] vListas = { typeof(ConveniosSunatMngViewModel), typeof(MonedaMngViewModel), typeof(PaisMngViewModel), typeof(PaisSunatMngViewModel) };
+            foreach (string[] vRoles in new[] { new[] { "Tablas.Consultar", "Tablas.Modificar", "Tablas.Eliminar" }, new[] { "Tablas.Insertar" } }) {
+                Thread.CurrentPrincipal = new GenericPrincipal(new CustomIdentity("PRUEBA"), vRoles);
+                foreach (Type vLista in vListas) {
+                    Assert.True(vRoles.Contains("Tablas.Insertar") == ((ICommand)Leer(Activator.CreateInstance(vLista), "ReinstallCommand")).CanExecute(null), vLista.Name);
+                }
+            }
         }
     
         [Fact]

@@ -39,11 +39,13 @@ namespace Cyretra.Tests.UilTablasGen {
     
         [Fact]
         public void CadaPantallaDeEntradaEscogeSuConexionPorLoEscrito() {
-            ((ILibDataComponent<IList<MunicipioCanton>, IList<MunicipioCanton>>)new Cyretra.Comun.Dal.TablasGen.clsMunicipioCantonDat()).Insert(new List<MunicipioCanton> {
-                new MunicipioCanton { CodigoEstadoProvincia = "13", Codigo = "03", Nombre = "Iribarren" } });
+            foreach (MunicipioCanton vMunicipio in new[] { new MunicipioCanton { CodigoEstadoProvincia = "01", Codigo = "03", Nombre = "Caracas" }, new MunicipioCanton { CodigoEstadoProvincia = "13", Codigo = "03", Nombre = "Iribarren" } }) {
+                ((ILibDataComponent<IList<MunicipioCanton>, IList<MunicipioCanton>>)new Cyretra.Comun.Dal.TablasGen.clsMunicipioCantonDat()).Insert(new List<MunicipioCanton> { vMunicipio });
+            }
             ParroquiaViewModel vParroquia = new ParroquiaViewModel(new Parroquia(), eAccionSR.Insertar);
             vParroquia.InitializeViewModel(eAccionSR.Insertar);
             vParroquia.ChooseCodigoEstadoProvinciaCommand.Execute("13");
+            // El municipio se busca entre los del estado escogido.
             vParroquia.ChooseCodigoMunicipioCantonCommand.Execute("0");
             Assert.Equal("Lara Iribarren", vParroquia.NombreEstadoProvincia + " " + vParroquia.NombreMunicipioCanton);
             MunicipioCantonViewModel vCanton = new MunicipioCantonViewModel(new MunicipioCanton(), eAccionSR.Insertar);

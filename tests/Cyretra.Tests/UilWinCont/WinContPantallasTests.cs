@@ -168,6 +168,9 @@ namespace Cyretra.Tests.UilWinCont {
             AuxiliarMngViewModel vLista = new AuxiliarMngViewModel();
             vLista.GenerarAuxiliarClientesCommand.Execute(null);
             Assert.Equal(new[] { "A1", "B2", "CL1" }, vLista.Items.Select(vA => vA.Codigo));
+            // Quien no puede insertar auxiliares no los genera.
+            Thread.CurrentPrincipal = new GenericPrincipal(new CustomIdentity("PRUEBA"), new[] { "Auxiliar.Consultar", "Auxiliar.Modificar" });
+            Assert.False(vLista.GenerarAuxiliarClientesCommand.CanExecute(null) || vLista.GenerarAuxiliarProveedoresCommand.CanExecute(null));
         }
 
         [Fact]
@@ -200,6 +203,9 @@ namespace Cyretra.Tests.UilWinCont {
             });
             vLista.UpdateCommand.Execute(null);
             Assert.Equal(new[] { vInstalado, "Balance de Prueba" }, new[] { vLeido, Columna("ParametrosGen", "NombreBalanceGeneral").Single() });
+            // Con sólo el derecho de consultar se leen, pero no se modifican.
+            Thread.CurrentPrincipal = new GenericPrincipal(new CustomIdentity("PRUEBA"), new[] { "Parámetros Contabilidad.Consultar" });
+            Assert.Equal(new[] { true, false }, new[] { vLista.ReadCommand.CanExecute(null), vLista.UpdateCommand.CanExecute(null) });
         }
 
         [Fact]
