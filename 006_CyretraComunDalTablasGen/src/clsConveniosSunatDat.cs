@@ -46,37 +46,37 @@ namespace Cyretra.Comun.Dal.TablasGen {
         /// </summary>
         StringBuilder ParametrosActualizacion(ConveniosSunat valRecord, eAccionSR valAction){
             StringBuilder ParamList=new StringBuilder();
-            LibGpParams _with38 = new LibGpParams();
-             _with38.AddReturn();
+            LibGpParams vParams = new LibGpParams();
+             vParams.AddReturn();
  // Codigo is sent with a length of 2 and Pais with 120. Longer values depend on how LibGpParams
  // handles its length argument.
- _with38.AddInString("Codigo", valRecord.Codigo, 2);
- _with38.AddInString("Pais", valRecord.Pais, 120);
- _with38.AddInEnum("fldOrigen", valRecord.fldOrigenAsDB);
+ vParams.AddInString("Codigo", valRecord.Codigo, 2);
+ vParams.AddInString("Pais", valRecord.Pais, 120);
+ vParams.AddInEnum("fldOrigen", valRecord.fldOrigenAsDB);
                 // The cast requires the thread principal's identity to be a CustomIdentity. Any
                 // other identity type throws InvalidCastException before anything is written.
-                _with38.AddInString("NombreOperador", ((CustomIdentity)Thread.CurrentPrincipal.Identity).Login, 10);
-                _with38.AddInDateTime("FechaUltimaModificacion", LibDate.Today());
+                vParams.AddInString("NombreOperador", ((CustomIdentity)Thread.CurrentPrincipal.Identity).Login, 10);
+                vParams.AddInDateTime("FechaUltimaModificacion", LibDate.Today());
                 // Only updates carry the record's timestamp. Inserts never send one, so the INS
                 // and INST procedures receive no TimeStampAsInt.
                 if (valAction == eAccionSR.Modificar){
- _with38.AddInTimestamp("TimeStampAsInt", valRecord.fldTimeStamp);
+ vParams.AddInTimestamp("TimeStampAsInt", valRecord.fldTimeStamp);
  }
-                ParamList=_with38.Get();
+                ParamList=vParams.Get();
             return ParamList;
         }
         /* Fin de la Funcioias Parametros*/
         StringBuilder ParametrosClave(ConveniosSunat valRecord, bool valIncludeTimestamp, bool valAddReturnParameter=false){
             StringBuilder ParamList=new StringBuilder();
-            LibGpParams _with41 = new LibGpParams();
+            LibGpParams vParams = new LibGpParams();
             if (valAddReturnParameter){
- _with41.AddReturn();
+ vParams.AddReturn();
  }
- _with41.AddInString("Codigo", valRecord.Codigo, 2);
+ vParams.AddInString("Codigo", valRecord.Codigo, 2);
             if (valIncludeTimestamp){
- _with41.AddInTimestamp("TimeStampAsInt", valRecord.fldTimeStamp);
+ vParams.AddInTimestamp("TimeStampAsInt", valRecord.fldTimeStamp);
  }
-            ParamList=_with41.Get();
+            ParamList=vParams.Get();
             return ParamList;
         }
         /* Fin de la Funcioias Parametros Clave*/
@@ -88,7 +88,7 @@ namespace Cyretra.Comun.Dal.TablasGen {
             ConveniosSunat Record=refRecord[0];
             StringBuilder CodigoAEliminar=new StringBuilder();
             string strMessageForUser="";
-            QAdvDb _with46 = new LibDatabase();
+            LibDatabase vDb = new LibDatabase();
             if (valAction == eAccionSR.Eliminar){
                 if (CodigoAEliminar.Length == 0){
                     LibResponseInfo.Success = true;
@@ -96,7 +96,7 @@ namespace Cyretra.Comun.Dal.TablasGen {
             }else {
                 LibResponseInfo.Success = true;
             }
- _with46.Dispose();
+ vDb.Dispose();
             if (! LibResponseInfo.Success){
                 strMessageForUser=LibResMsg.InfoForeignKeyCanNotBeDeleted(CodigoAEliminar.ToString());
                 throw new CyretraAlertException(strMessageForUser);
@@ -112,10 +112,10 @@ namespace Cyretra.Comun.Dal.TablasGen {
             // every field check, so it always passes.
             CurrentRecord = refRecord[0];
             if (Validate(eAccionSR.Eliminar, out strValidationMessage)){
-                QAdvDb _with43 = new LibDatabase();
+                LibDatabase vDb = new LibDatabase();
                 // The DEL procedure receives the key plus the timestamp read with the record.
-                LibResponseInfo.Success = _with43.ExecSpNonQueryNonTransaction(((QAdvDb)_with43).ToSpName(DbSchema, "ConveniosSunatDEL"), ParametrosClave(CurrentRecord, true, true));
- _with43.Dispose();
+                LibResponseInfo.Success = vDb.ExecSpNonQueryNonTransaction(vDb.ToSpName(DbSchema, "ConveniosSunatDEL"), ParametrosClave(CurrentRecord, true, true));
+ vDb.Dispose();
             }else {
                 throw new CyretraValidationException(strValidationMessage);
             }
@@ -124,22 +124,22 @@ namespace Cyretra.Comun.Dal.TablasGen {
         /* Fin de la Funcion Delete */
         IList<ConveniosSunat> ILibDataComponent<IList<ConveniosSunat>, IList<ConveniosSunat>>.GetData(eProcessMessageType valType, string valProcessMessage, StringBuilder valParameters) {
             List<ConveniosSunat> CyretraResults=new List<ConveniosSunat>();
-            QAdvDb _with49 = new LibDatabase();
+            LibDatabase vDb = new LibDatabase();
             switch(valType) {
             case eProcessMessageType.SpName:
                 // For a procedure name, the schema is prefixed here. The QueryOrFunct text is
                 // passed through as given.
-                valProcessMessage = ((QAdvDb)_with49).ToSpName(DbSchema, valProcessMessage);
-                CyretraResults = ((QAdvDb)_with49).LoadFromSp<ConveniosSunat>(valProcessMessage, valParameters, CmdTimeOut);
+                valProcessMessage = vDb.ToSpName(DbSchema, valProcessMessage);
+                CyretraResults = vDb.LoadFromSp<ConveniosSunat>(valProcessMessage, valParameters, CmdTimeOut);
                 break;
             case eProcessMessageType.QueryOrFunct:
-                CyretraResults = _with49.LoadData<ConveniosSunat>(valProcessMessage, CmdTimeOut, valParameters);
+                CyretraResults = vDb.LoadData<ConveniosSunat>(valProcessMessage, CmdTimeOut, valParameters);
                 break;
             default:
                 // Any other message type is rejected rather than returning an empty list.
                 throw new ProgrammerMissingCodeException();
             }
- _with49.Dispose();
+ vDb.Dispose();
             return CyretraResults;
         }
         /* Fin de la Funcion GetData */
@@ -152,9 +152,9 @@ namespace Cyretra.Comun.Dal.TablasGen {
             // The caller gets a response whose Success was never set here.
             if (ExecuteProcessBeforeInsert()){
                 if (Validate(eAccionSR.Insertar, out strValidationMessage)){
-                    QAdvDb _with50 = new LibDatabase();
-                    LibResponseInfo.Success = _with50.ExecSpNonQueryNonTransaction(((QAdvDb)_with50).ToSpName(DbSchema, "ConveniosSunatINS"), ParametrosActualizacion(CurrentRecord, eAccionSR.Insertar));
- _with50.Dispose();
+                    LibDatabase vDb = new LibDatabase();
+                    LibResponseInfo.Success = vDb.ExecSpNonQueryNonTransaction(vDb.ToSpName(DbSchema, "ConveniosSunatINS"), ParametrosActualizacion(CurrentRecord, eAccionSR.Insertar));
+ vDb.Dispose();
                 }else {
                     throw new CyretraValidationException(strValidationMessage);
                 }
@@ -164,20 +164,20 @@ namespace Cyretra.Comun.Dal.TablasGen {
         /* Fin de la Funcion Insert. */
         XElement ILibDataComponent<IList<ConveniosSunat>, IList<ConveniosSunat>>.QueryInfo(eProcessMessageType valType, string valProcessMessage, StringBuilder valParameters) {
             XElement QueryInfoResult=null;
-            QAdvDb _with53 = new LibDatabase();
+            LibDatabase vDb = new LibDatabase();
             switch(valType) {
             case eProcessMessageType.SpName:
                 // Unlike GetData, the procedure name is used as given, with no schema prefix
                 // added.
-                QueryInfoResult = ((QAdvDb)_with53).LoadFromSp(valProcessMessage, valParameters, CmdTimeOut).ToXElement();
+                QueryInfoResult = vDb.LoadFromSp(valProcessMessage, valParameters, CmdTimeOut).ToXElement();
                 break;
             case eProcessMessageType.QueryOrFunct:
-                QueryInfoResult = ((XmlDocument)_with53.LoadData(valProcessMessage, CmdTimeOut, valParameters)).ToXElement();
+                QueryInfoResult = ((XmlDocument)vDb.LoadData(valProcessMessage, CmdTimeOut, valParameters)).ToXElement();
                 break;
             default:
                 throw new ProgrammerMissingCodeException();
             }
- _with53.Dispose();
+ vDb.Dispose();
             return QueryInfoResult;
         }
         /* Fin de la Funcion QueryInfo */
@@ -189,9 +189,9 @@ namespace Cyretra.Comun.Dal.TablasGen {
             // Same contract as Insert: a false pre-update hook silently skips the write.
             if (ExecuteProcessBeforeUpdate()){
                 if (Validate(eAccionSR.Modificar, out strValidationMessage)){
-                    QAdvDb _with44 = new LibDatabase();
-                    LibResponseInfo.Success = _with44.ExecSpNonQueryNonTransaction(((QAdvDb)_with44).ToSpName(DbSchema, "ConveniosSunatUPD"), ParametrosActualizacion(CurrentRecord, eAccionSR.Modificar));
- _with44.Dispose();
+                    LibDatabase vDb = new LibDatabase();
+                    LibResponseInfo.Success = vDb.ExecSpNonQueryNonTransaction(vDb.ToSpName(DbSchema, "ConveniosSunatUPD"), ParametrosActualizacion(CurrentRecord, eAccionSR.Modificar));
+ vDb.Dispose();
                 }else {
                     throw new CyretraValidationException(strValidationMessage);
                 }
@@ -271,28 +271,28 @@ namespace Cyretra.Comun.Dal.TablasGen {
             bool KeyExistsResult=false;
             ConveniosSunat RecordBusqueda=new ConveniosSunat();
             RecordBusqueda.Codigo=valCodigo;
-            LibDatabase _with52 = new LibDatabase();
+            LibDatabase vDb = new LibDatabase();
             // Looks up a row by the Codigo column in schema.ConveniosSunat, with no timestamp or
             // return parameter.
-            KeyExistsResult=_with52.ExistsRecord(DbSchema + ".ConveniosSunat", "Codigo", ParametrosClave(RecordBusqueda, false));
-            ((QAdvDb)_with52).Dispose();
+            KeyExistsResult=vDb.ExistsRecord(DbSchema + ".ConveniosSunat", "Codigo", ParametrosClave(RecordBusqueda, false));
+            vDb.Dispose();
             return KeyExistsResult;
         }
         /* Fin de la funcion KeyExists */
         bool KeyExists(ConveniosSunat valRecordBusqueda){
             bool KeyExistsResult=false;
-            LibDatabase _with47 = new LibDatabase();
-            KeyExistsResult = _with47.ExistsRecord(DbSchema + ".ConveniosSunat", "Codigo", ParametrosClave(valRecordBusqueda, false));
-            ((QAdvDb)_with47).Dispose();
+            LibDatabase vDb = new LibDatabase();
+            KeyExistsResult = vDb.ExistsRecord(DbSchema + ".ConveniosSunat", "Codigo", ParametrosClave(valRecordBusqueda, false));
+            vDb.Dispose();
             return KeyExistsResult;
         }
         #endregion //Funciones de Validacion
         #region Funciones ILibMzSearchFK
         bool ILibDataFKSearch.ConnectFk(ref XmlDocument refResulset, eProcessMessageType valType, string valProcessMessage, StringBuilder valXmlParamsExpression) {
             bool ConnectFkResult=false;
-            QAdvDb _with48 = new LibDatabase();
-            refResulset = _with48.LoadForConnect(valProcessMessage, valXmlParamsExpression, CmdTimeOut);
-            _with48.Dispose();
+            LibDatabase vDb = new LibDatabase();
+            refResulset = vDb.LoadForConnect(valProcessMessage, valXmlParamsExpression, CmdTimeOut);
+            vDb.Dispose();
             // A result is reported as found only when the root element has children. A null
             // document or an empty root gives false.
             if (refResulset != null && refResulset.DocumentElement != null && refResulset.DocumentElement.HasChildNodes){
@@ -315,7 +315,7 @@ namespace Cyretra.Comun.Dal.TablasGen {
                 // The whole XML is parsed into memory before any insert, so a malformed document
                 // fails before anything is written.
                 olstExternaEntityList = ParseToListEntity(refRecord);
-                QAdvDb oQAdvDb=new LibDatabase();
+                LibDatabase vDb=new LibDatabase();
                 int lngTopeProgressBar=0;
                 lngTopeProgressBar = olstExternaEntityList.Count();
                 foreach (ConveniosSunat lcfExterna in olstExternaEntityList) {
@@ -325,7 +325,7 @@ namespace Cyretra.Comun.Dal.TablasGen {
                         strMensaje = string.Format("Insertando {0:n0} de {1:n0}", intContador, lngTopeProgressBar);
                         // Import uses the INST procedure directly. It bypasses Validate and the
                         // pre-insert hook, so empty or duplicate codes reach the database.
-                        oQAdvDb.ExecSpNonQueryNonTransaction(((QAdvDb)oQAdvDb).ToSpName(DbSchema, "ConveniosSunatINST"), ParametrosActualizacion(lcfExterna, eAccionSR.Insertar));
+                        vDb.ExecSpNonQueryNonTransaction(vDb.ToSpName(DbSchema, "ConveniosSunatINST"), ParametrosActualizacion(lcfExterna, eAccionSR.Insertar));
                     }catch(System.Data.SqlClient.SqlException Ex) {
                         // A primary key violation becomes a per-code warning and the import
                         // continues. Any other SQL error is rethrown and stops the remaining rows.
@@ -345,7 +345,7 @@ namespace Cyretra.Comun.Dal.TablasGen {
                     // report where the counter reaches 3 carries valShowMessage.
                     valManager.ReportProgress(intContador, "Ejecutando por favor espere...", strMensaje, intContador >= lngTopeProgressBar ? valShowMessage : false);
                 }
-                oQAdvDb.Dispose();
+                vDb.Dispose();
                 return LibImportResult;
             }catch(System.Exception) {
                 throw ;

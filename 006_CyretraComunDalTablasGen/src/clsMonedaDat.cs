@@ -114,9 +114,9 @@ namespace Cyretra.Comun.Dal.TablasGen {
             // Only the first element of refRecord is deleted; any further elements are ignored.
             CurrentRecord = refRecord[0];
             if (Validate(eAccionSR.Eliminar, out vMessage)) {
-                LibDatabase vQAdvDb = new LibDatabase();
-                vResult.Success = vQAdvDb.ExecSpNonQueryNonTransaction(vQAdvDb.ToSpName(DbSchema, "MonedaDEL"), ParametrosClave(CurrentRecord, true, true));
-                vQAdvDb.Dispose();             
+                LibDatabase vDb = new LibDatabase();
+                vResult.Success = vDb.ExecSpNonQueryNonTransaction(vDb.ToSpName(DbSchema, "MonedaDEL"), ParametrosClave(CurrentRecord, true, true));
+                vDb.Dispose();             
             } else {
                 throw new CyretraValidationException(vMessage);
             }
@@ -127,18 +127,18 @@ namespace Cyretra.Comun.Dal.TablasGen {
         #region GetData
         IList<Moneda> ILibDataComponent<IList<Moneda>, IList<Moneda>>.GetData(eProcessMessageType valType, string valProcessMessage, StringBuilder valParameters) {
             List<Moneda> vResult = new List<Moneda>();
-            LibDatabase vQAdvDb = new LibDatabase();
+            LibDatabase vDb = new LibDatabase();
             switch (valType) {
                 case eProcessMessageType.SpName:
                     // The procedure name is qualified with DbSchema here, but QueryInfo passes
                     // valProcessMessage exactly as received.
-                    valProcessMessage = vQAdvDb.ToSpName(DbSchema, valProcessMessage);
-                    vResult = vQAdvDb.LoadFromSp<Moneda>(valProcessMessage, valParameters, CmdTimeOut);
+                    valProcessMessage = vDb.ToSpName(DbSchema, valProcessMessage);
+                    vResult = vDb.LoadFromSp<Moneda>(valProcessMessage, valParameters, CmdTimeOut);
                     break;
                 default:
                     throw new ProgrammerMissingCodeException();
             }
-            vQAdvDb.Dispose();
+            vDb.Dispose();
             return vResult;
         } //GetData
         #endregion //GetData
@@ -153,9 +153,9 @@ namespace Cyretra.Comun.Dal.TablasGen {
             // a response with Success left at its default value, without an exception.
             if (ExecuteProcessBeforeInsert()) {
                 if (Validate(eAccionSR.Insertar, out vMessage)) {
-                    LibDatabase vQAdvDb = new LibDatabase();
-                    vResult.Success = vQAdvDb.ExecSpNonQueryNonTransaction(vQAdvDb.ToSpName(DbSchema, "MonedaINS"), ParametrosActualizacion(CurrentRecord, eAccionSR.Insertar));
-                    vQAdvDb.Dispose();
+                    LibDatabase vDb = new LibDatabase();
+                    vResult.Success = vDb.ExecSpNonQueryNonTransaction(vDb.ToSpName(DbSchema, "MonedaINS"), ParametrosActualizacion(CurrentRecord, eAccionSR.Insertar));
+                    vDb.Dispose();
                     
                 } else {
                     throw new CyretraValidationException(vMessage);
@@ -168,18 +168,18 @@ namespace Cyretra.Comun.Dal.TablasGen {
         #region QueryInfo
         XElement ILibDataComponent<IList<Moneda>, IList<Moneda>>.QueryInfo(eProcessMessageType valType, string valProcessMessage, StringBuilder valParameters) {
             XElement vResult = null;
-            LibDatabase vQAdvDb = new LibDatabase();
+            LibDatabase vDb = new LibDatabase();
             switch (valType) {
                 case eProcessMessageType.SpName:
-                    vResult = LibXml.ToXElement(vQAdvDb.LoadFromSp(valProcessMessage, valParameters, CmdTimeOut));
+                    vResult = LibXml.ToXElement(vDb.LoadFromSp(valProcessMessage, valParameters, CmdTimeOut));
                     break;
                 case eProcessMessageType.Query:
-                    vResult = LibXml.ToXElement(vQAdvDb.LoadData(valProcessMessage, CmdTimeOut, valParameters));
+                    vResult = LibXml.ToXElement(vDb.LoadData(valProcessMessage, CmdTimeOut, valParameters));
                     break;
                 default:
                     throw new ProgrammerMissingCodeException();
             }
-            vQAdvDb.Dispose();
+            vDb.Dispose();
             return vResult;
         } //QueryInfo
         #endregion //QueryInfo
@@ -194,9 +194,9 @@ namespace Cyretra.Comun.Dal.TablasGen {
             // way.
             if (ExecuteProcessBeforeUpdate()) {
                 if (Validate(eAccionSR.Modificar, out vMessage)) {
-                    LibDatabase vQAdvDb = new LibDatabase();
-                    vResult.Success = vQAdvDb.ExecSpNonQueryNonTransaction(vQAdvDb.ToSpName(DbSchema, "MonedaUPD"), ParametrosActualizacion(CurrentRecord, eAccionSR.Modificar));
-                    vQAdvDb.Dispose();                    
+                    LibDatabase vDb = new LibDatabase();
+                    vResult.Success = vDb.ExecSpNonQueryNonTransaction(vDb.ToSpName(DbSchema, "MonedaUPD"), ParametrosActualizacion(CurrentRecord, eAccionSR.Modificar));
+                    vDb.Dispose();                    
                 } else {
                     throw new CyretraValidationException(vMessage);
                 }

@@ -126,7 +126,7 @@ namespace Cyretra.Comun.Dal.TablasGen {
             // Delete validation skips all field checks, so it returns true unless the base
             // validation state says otherwise.
             if (this.Validate(eAccionSR.Eliminar, out vMessage)) {
-                QAdvDb cnn = new LibDatabase();
+                LibDatabase cnn = new LibDatabase();
                 // Deletion sends the timestamp so a record modified since it was loaded is not
                 // removed.
                 vResult.Success = cnn.ExecSpNonQueryNonTransaction(cnn.ToSpName(this.DbSchema, "MunicipioCantonDEL"), ParametrosClave(CurrentRecord, true, true));
@@ -163,7 +163,7 @@ namespace Cyretra.Comun.Dal.TablasGen {
             // default.
             if (this.ExecuteProcessBeforeInsert()) {
                 if (this.Validate(eAccionSR.Insertar, out vMessage)) {
-                    QAdvDb cnn = new LibDatabase();
+                    LibDatabase cnn = new LibDatabase();
                     vResult.Success = cnn.ExecSpNonQueryNonTransaction(cnn.ToSpName(this.DbSchema, "MunicipioCantonINS"), ParametrosActualizacion(CurrentRecord, eAccionSR.Insertar));
                     cnn.Dispose();
                 } else {
@@ -201,7 +201,7 @@ namespace Cyretra.Comun.Dal.TablasGen {
             // default.
             if (this.ExecuteProcessBeforeUpdate()) {
                 if (this.Validate(eAccionSR.Actualizar, out vMessage)) {
-                    QAdvDb cnn = new LibDatabase();
+                    LibDatabase cnn = new LibDatabase();
                     vResult.Success = cnn.ExecSpNonQueryNonTransaction(cnn.ToSpName(this.DbSchema, "MunicipioCantonUPD"), ParametrosActualizacion(CurrentRecord, eAccionSR.Actualizar));
                     cnn.Dispose();
                 } else {
@@ -317,7 +317,7 @@ namespace Cyretra.Comun.Dal.TablasGen {
 
         bool ILibDataFKSearch.ConnectFk(ref XmlDocument refResulset, eProcessMessageType valType, string valProcessMessage, StringBuilder valXmlParamsExpression) {
             bool vResult = false;
-            QAdvDb cnnLoadFk = new LibDatabase();
+            LibDatabase cnnLoadFk = new LibDatabase();
             refResulset = cnnLoadFk.LoadForConnect(valProcessMessage, valXmlParamsExpression, CmdTimeOut);
             cnnLoadFk.Dispose();
             // Success requires a document whose root has at least one child; an empty result set
@@ -339,7 +339,7 @@ namespace Cyretra.Comun.Dal.TablasGen {
                 LibXmlResult vResult = new LibXmlResult();
                 vResult.AddTitle("Importación MunicipioCantón");
                 List<MunicipioCanton> vBinding = ParseToListEntity(refRecord);
-                QAdvDb cnnInsert = new LibDatabase();
+                LibDatabase cnnInsert = new LibDatabase();
                 // With an empty input document the loop never runs and the result holds only its
                 // title.
                 int vTotal = vBinding.Count();

@@ -15,8 +15,8 @@ using System.Xml.Linq;
 using LibCyretra.Aos.Base;
 
 namespace LibCyretra.Aos.Dal {
-    /// <summary>Nombre que dan los archivos más viejos a la clase de acceso a la base de datos.</summary>
-    public class QAdvDb : IDisposable {
+    /// <summary>El acceso a la base de datos.</summary>
+    public class LibDatabase : IDisposable {
         public LibInsSql InsSql { get; } = new LibInsSql();
 
         public string ToSpName(string valSchema, string valName) {
@@ -221,9 +221,6 @@ namespace LibCyretra.Aos.Dal {
 
         public void Dispose() {
         }
-    }
-
-    public class LibDatabase : QAdvDb {
     }
 
     /// <summary>Transacción: al iniciarla se copia el catálogo y al deshacerla se vuelve a esa copia.</summary>
