@@ -333,7 +333,7 @@ namespace Cyretra.Axi.Uil.Balances {
         /// still loads. CompaniaActual, PrintingDevice and ExportFileFormat are not restored here.
         /// </summary>
         public static clsInformeConfiguracion ParseToEntity(string valCurrentParameters) {
-            clsInformeConfiguracion wContador = new clsInformeConfiguracion();
+            clsInformeConfiguracion result = new clsInformeConfiguracion();
             // XElement.Parse throws on malformed or empty text and never returns null, so the null
             // check below never skips the body.
             XElement xCurrentConfigurationParameters = XElement.Parse(valCurrentParameters);
@@ -342,40 +342,40 @@ namespace Cyretra.Axi.Uil.Balances {
             }
             if (xCurrentConfigurationParameters != null) {
                 if (xCurrentConfigurationParameters.Element("InformeBalance") != null) {
-                    wContador.InformeBalance = (clsInformeRpt.eInformeBalance)Enum.Parse(typeof(clsInformeRpt.eInformeBalance), xCurrentConfigurationParameters.Element("InformeBalance").Value);
+                    result.InformeBalance = (clsInformeRpt.eInformeBalance)Enum.Parse(typeof(clsInformeRpt.eInformeBalance), xCurrentConfigurationParameters.Element("InformeBalance").Value);
                 }
                 if (xCurrentConfigurationParameters.Element("TipoInforme") != null) {
-                    wContador.TipoInforme = (eTipoInforme)Enum.Parse(typeof(eTipoInforme), xCurrentConfigurationParameters.Element("TipoInforme").Value);
+                    result.TipoInforme = (eTipoInforme)Enum.Parse(typeof(eTipoInforme), xCurrentConfigurationParameters.Element("TipoInforme").Value);
                 }
                 if (xCurrentConfigurationParameters.Element("MetodoDeReexpresion") != null) {
-                    wContador.MetodoDeReexpresion = (eMetodoDeReexpresionDPC10)Enum.Parse(typeof(eMetodoDeReexpresionDPC10), xCurrentConfigurationParameters.Element("MetodoDeReexpresion").Value);
+                    result.MetodoDeReexpresion = (eMetodoDeReexpresionDPC10)Enum.Parse(typeof(eMetodoDeReexpresionDPC10), xCurrentConfigurationParameters.Element("MetodoDeReexpresion").Value);
                 }
                 if (xCurrentConfigurationParameters.Element("ConsecutivoPeriodo") != null) {
-                    wContador.ConsecutivoPeriodo = (int)LibConvert.ToInt(xCurrentConfigurationParameters.Element("ConsecutivoPeriodo").Value);
+                    result.ConsecutivoPeriodo = LibConvert.ToInt(xCurrentConfigurationParameters.Element("ConsecutivoPeriodo").Value);
                 }
                 if (xCurrentConfigurationParameters.Element("FechaDesde") != null) {
-                    wContador.FechaDesde = (DateTime)LibConvert.ToDate(xCurrentConfigurationParameters.Element("FechaDesde").Value);
+                    result.FechaDesde = LibConvert.ToDate(xCurrentConfigurationParameters.Element("FechaDesde").Value);
                 }
                 if (xCurrentConfigurationParameters.Element("FechaHasta") != null) {
-                    wContador.FechaHasta = (DateTime)LibConvert.ToDate(xCurrentConfigurationParameters.Element("FechaHasta").Value);
+                    result.FechaHasta = LibConvert.ToDate(xCurrentConfigurationParameters.Element("FechaHasta").Value);
                 }
                 if (xCurrentConfigurationParameters.Element("FechaCorte") != null) {
-                    wContador.FechaCorte = (DateTime)LibConvert.ToDate(xCurrentConfigurationParameters.Element("FechaCorte").Value);
+                    result.FechaCorte = LibConvert.ToDate(xCurrentConfigurationParameters.Element("FechaCorte").Value);
                 }
                 if (xCurrentConfigurationParameters.Element("Nivel") != null) {
-                    wContador.Nivel = (int)LibConvert.ToInt(xCurrentConfigurationParameters.Element("Nivel").Value);
+                    result.Nivel = LibConvert.ToInt(xCurrentConfigurationParameters.Element("Nivel").Value);
                 }
                 if (xCurrentConfigurationParameters.Element("IncluirCodigoCuenta") != null) {
-                    wContador.IncluirCodigoCuenta = LibConvert.SNToBool(xCurrentConfigurationParameters.Element("IncluirCodigoCuenta").Value);
+                    result.IncluirCodigoCuenta = LibConvert.SNToBool(xCurrentConfigurationParameters.Element("IncluirCodigoCuenta").Value);
                 }
                 if (xCurrentConfigurationParameters.Element("IncluirCuentaSaldoCero") != null) {
-                    wContador.IncluirCuentaSaldoCero = LibConvert.SNToBool(xCurrentConfigurationParameters.Element("IncluirCuentaSaldoCero").Value);
+                    result.IncluirCuentaSaldoCero = LibConvert.SNToBool(xCurrentConfigurationParameters.Element("IncluirCuentaSaldoCero").Value);
                 }
                 if (xCurrentConfigurationParameters.Element("EsInformeComparativo") != null) {
-                    wContador.EsInformeComparativo = LibConvert.SNToBool(xCurrentConfigurationParameters.Element("EsInformeComparativo").Value);
+                    result.EsInformeComparativo = LibConvert.SNToBool(xCurrentConfigurationParameters.Element("EsInformeComparativo").Value);
                 }
             }
-            return wContador;
+            return result;
         }
 
         #endregion Metodos Generados  
