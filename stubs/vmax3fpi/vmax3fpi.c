@@ -1,6 +1,6 @@
 /*
  * SUSTITUTO de vmax3fpi.dll, la biblioteca nativa de la impresora fiscal que usa
- * 012_VmaxComVe/VmaxComClass (DllImport "vmax3fpi.dll"). La impresora es un dispositivo que
+ * VmaxComVe/VmaxComClass (DllImport "vmax3fpi.dll"). La impresora es un dispositivo que
  * estas maquinas no tienen: este archivo la modela en memoria, y cada respuesta se calcula con
  * lo que se le envio.
  *

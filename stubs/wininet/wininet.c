@@ -1,6 +1,6 @@
 /*
  * SUSTITUTO de wininet.dll, la biblioteca de Internet de Windows que estas maquinas no tienen. Solo
- * lleva la funcion que llama 007_CyretraComunUilDashboard/clsDashboardMenu (DllImport "wininet.dll"):
+ * lleva la funcion que llama Cyretra.Comun.Uil.Dashboard/clsDashboardMenu (DllImport "wininet.dll"):
  *
  *   BOOL InternetGetConnectedState(LPDWORD lpdwFlags, DWORD dwReserved)
  *
