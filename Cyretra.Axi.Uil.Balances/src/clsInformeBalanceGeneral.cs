@@ -415,10 +415,12 @@ namespace Cyretra.Axi.Uil.Balances {
 
         /// <summary>
         /// A row for the current period's profit or loss is appended by copying the last row of the
-        /// query result. This requires the query to return at least one row, because indexing the
-        /// last row of an empty table throws.
+        /// query result. A result with no rows, or no table, is left as it is.
         /// </summary>
         private void AgregarResultadoDelEjercicioPeriodoActual(ref DataTable vDtResult) {
+            if (!LibCyretra.DbAdo.LibDataTable.DataTableHasRows(vDtResult)) {
+                return;
+            }
             clsInformeConfiguracion infConfig = Configuracion.Clone();
             // The profit or loss figure comes from a separate detailed financial income statement.
             // That statement uses the standard income scheme for the same period and runs on a

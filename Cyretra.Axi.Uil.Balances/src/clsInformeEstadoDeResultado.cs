@@ -410,6 +410,7 @@ namespace Cyretra.Axi.Uil.Balances
             refParam.Add("FechaHasta", Configuracion.FechaHasta);
             refParam.Add("FechaCorte", Configuracion.FechaCorte);
             refParam.Add("MostrarInforme", Configuracion.ParametroMostrarInforme());
+            refParam.Add("SqlWhere", refFiltro);
             return clsBalancesDbAccess.ExecuteDataTable(clsBalancesDbAccess.GetFullSpName(clsBalanceSpNames.GyPIngresos), refParam);
         }
 

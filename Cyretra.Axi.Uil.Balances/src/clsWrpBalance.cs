@@ -68,24 +68,24 @@ namespace Cyretra.Axi.Uil.Balances {
         }
 
         /// <summary>
-        /// The search is always restricted to rows whose ConsecutivoMultiArchivo equals the company
-        /// key from valCurrentMfc.
+        /// The search is restricted to rows whose ConsecutivoMultiArchivo is the multi-file key: the
+        /// company key from valCurrentMfc, or outside Axi the ConsecutivoPeriodo of the parameters.
         /// </summary>
         private bool ExecuteSearch(string valAction, string valCurrentMfc, string valCurrentParameters) {
             if (LibString.IsNullOrEmpty(valCurrentParameters)) {
                 return false;
             }
-            int consecutivoCompania = LibConvert.ToInt(valCurrentMfc);
+            int consecutivoMultiArchivo = LibConvert.ToInt(valCurrentMfc);
             string recordUserName = string.Empty;
             XElement xElement = XElement.Parse(valCurrentParameters);
-            if (!object.Equals(xElement.Element("ConsecutivoPeriodo"), null)) {
-                // The converted value is discarded, so only parsing happens here.
-                LibConvert.ToInt(xElement.Element("ConsecutivoPeriodo").Value);
+            if (!object.Equals(xElement.Element("ConsecutivoPeriodo"), null) && !LibDefGen.IsProduct(LibProduct.GetInitialsWinAxi())) {
+                // Outside Axi the multi-file key is the period, as InicializarInformeConfiguracion sets it.
+                consecutivoMultiArchivo = LibConvert.ToInt(xElement.Element("ConsecutivoPeriodo").Value);
             }
             if (!object.Equals(xElement.Element("RecordUserName"), null)) {
                 recordUserName = xElement.Element("RecordUserName").Value;
             }
-            string restriction = LibDb.Sql.SqlIntValueWithOperators(string.Empty, "ConsecutivoMultiArchivo", consecutivoCompania, true, "AND", "=");
+            string restriction = LibDb.Sql.SqlIntValueWithOperators(string.Empty, "ConsecutivoMultiArchivo", consecutivoMultiArchivo, true, "AND", "=");
             var tmpNav = new clsEsquemaDeBalanceNav();
             LibFrmSearch frm = new LibFrmSearch();
             frm.MdiParent = LibCyretra.DefGen.LibDefGen.MainForm;

@@ -137,6 +137,9 @@ namespace Cyretra.Tests.Balances {
             Assert.Contains("Dos\tBalanceGeneral", _Mensajes);
             // Sin parámetros no hay búsqueda, como en las demás entradas.
             Assert.False(_Balance.Execute("Consultar", "1", string.Empty));
+            // Fuera de Axi la clave multiarchivo es el período que traen los parámetros.
+            Assert.True(_Balance.Execute("Consultar", "1", "<Parametros><ConsecutivoPeriodo>2</ConsecutivoPeriodo></Parametros>"));
+            Assert.Equal(new[] { "De otra compañía" }, _Usuario.Ofrecidas.Cast<DataRow>().Select(vF => vF["Descripcion"]));
 
             _Usuario.Escoger = 1;
             TypeLoadException vVentana = Assert.Throws<TypeLoadException>(() => _Balance.Execute("Consultar", "1", Parametros));

@@ -307,6 +307,11 @@ namespace Cyretra.Tests.BalancesInformes {
             Assert.Equal("Balance Andino - Detallado Financiero - Valores Nominales", vLineas[0]);
             Assert.StartsWith("DescripcionArreglada\t", vLineas[vLineas.Length - 2]);
             Assert.Equal("No hay datos para este informe.", vLineas[vLineas.Length - 1]);
+            // Sin movimientos de patrimonio no hay fila que copiar para la ganancia del período: la tabla queda como vino.
+            DataTable vSinMovimientos = Seccion();
+            Llamar(vInforme, "AgregarResultadoDelEjercicioPeriodoActual", vSinMovimientos);
+            Llamar(vInforme, "AgregarResultadoDelEjercicioPeriodoActual", (object)null);
+            Assert.Equal(0, vSinMovimientos.Rows.Count);
         }
 
         [Fact]
