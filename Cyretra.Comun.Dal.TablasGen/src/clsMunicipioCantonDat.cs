@@ -83,19 +83,18 @@ namespace Cyretra.Comun.Dal.TablasGen {
                     vResult.Success = false;
                     vDescripcion = "Este registro no puede ser modificado ni eliminado, debido a que su origen proviene de instalación.";
                 }
-                // Each reference check tests a single column on its own, so any Parroquia in the
-                // same state, or any Parroquia with the same municipality code in another state,
-                // blocks the deletion.
-                if (vDb.ExistsValue("Comun.Parroquia", "CodigoEstadoProvincia", vDb.InsSql.ToSqlValue(vCurrentRecord.CodigoEstadoProvincia), true)) {
+                // A row refers to this municipality only when it holds both its state and its
+                // code, so each reference check tests the two columns together.
+                LibGpParams vParroquia = new LibGpParams();
+                vParroquia.AddInString("CodigoEstadoProvincia", vCurrentRecord.CodigoEstadoProvincia, 2);
+                vParroquia.AddInString("CodigoMunicipioCanton", vCurrentRecord.Codigo, 2);
+                if (vDb.ExistsRecord("Comun.Parroquia", "CodigoMunicipioCanton", vParroquia.Get())) {
                     vTablas.AppendLine("Parroquia");
                 }
-                if (vDb.ExistsValue("Comun.Parroquia", "CodigoMunicipioCanton", vDb.InsSql.ToSqlValue(vCurrentRecord.Codigo), true)) {
-                    vTablas.AppendLine("Parroquia");
-                }
-                if (vDb.ExistsValue("Comun.CalendarioPerpetuoDetalle", "CodigoEstadoProvinciaMunicipioCanton", vDb.InsSql.ToSqlValue(vCurrentRecord.CodigoEstadoProvincia), true)) {
-                    vTablas.AppendLine("Calendario Perpetuo Detalle");
-                }
-                if (vDb.ExistsValue("Comun.CalendarioPerpetuoDetalle", "CodigoMunicipioCanton", vDb.InsSql.ToSqlValue(vCurrentRecord.Codigo), true)) {
+                LibGpParams vDetalle = new LibGpParams();
+                vDetalle.AddInString("CodigoEstadoProvinciaMunicipioCanton", vCurrentRecord.CodigoEstadoProvincia, 2);
+                vDetalle.AddInString("CodigoMunicipioCanton", vCurrentRecord.Codigo, 2);
+                if (vDb.ExistsRecord("Comun.CalendarioPerpetuoDetalle", "CodigoMunicipioCanton", vDetalle.Get())) {
                     vTablas.AppendLine("Calendario Perpetuo Detalle");
                 }
                 // Success is only set when no referencing table was found and the origin is not

@@ -70,7 +70,7 @@ namespace Cyretra.Comun.Uil.TablasGen.ViewModel
             }
         }
 
-        [LibGridColum("Nombre Estado", eGridColumType.Connection, Width = 200, WidthForPrinting = 19, ConnectionDisplayMemberPath = "Comun.Gv_MunicipioCanton_B1.CodigoEstadoProvincia", ConnectionModelPropertyName = nameof(ConexionCodigoEstadoProvincia), ConnectionSearchCommandName = nameof(ChooseCodigoEstadoProvinciaCommand), IsLocalizable = true, HeaderEc = "Nombre Provincia")]
+        [LibGridColum("Nombre Estado", eGridColumType.Connection, Width = 200, WidthForPrinting = 19, ConnectionDisplayMemberPath = "Comun.Gv_MunicipioCanton_B1.NombreEstadoProvincia", ConnectionModelPropertyName = nameof(ConexionCodigoEstadoProvincia), ConnectionSearchCommandName = nameof(ChooseCodigoEstadoProvinciaCommand), IsLocalizable = true, HeaderEc = "Nombre Provincia")]
         public string NombreEstadoProvincia
         {
             get

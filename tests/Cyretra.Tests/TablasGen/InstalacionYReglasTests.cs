@@ -53,6 +53,11 @@ namespace Cyretra.Tests.TablasGen {
             Assert.Throws<CyretraAlertException>(() => vEstado.CanBeChoosen(new List<EstadoProvincia> { vLara }, eAccionSR.Eliminar));
             MunicipioCanton vInstalado = new MunicipioCanton { CodigoEstadoProvincia = "02", Codigo = "01", Nombre = "Maracaibo", fldOrigenAsEnum = eInsertSource.Installation };
             Assert.Contains("instalación", Assert.Throws<CyretraAlertException>(() => vMunicipio.CanBeChoosen(new List<MunicipioCanton> { vInstalado }, eAccionSR.Eliminar)).Message);
+            // Una parroquia de Iribarren (01/01) no impide eliminar otro municipio del estado ni el 01 de otro estado.
+            ((ILibDataComponent<IList<Parroquia>, IList<Parroquia>>)new clsParroquiaDat()).Insert(new List<Parroquia> { new Parroquia { CodigoEstadoProvincia = "01", CodigoMunicipioCanton = "01", Codigo = "01", Nombre = "Catedral" } });
+            Assert.True(vMunicipio.CanBeChoosen(new List<MunicipioCanton> { new MunicipioCanton { CodigoEstadoProvincia = "01", Codigo = "02" } }, eAccionSR.Eliminar).Success);
+            Assert.True(vMunicipio.CanBeChoosen(new List<MunicipioCanton> { new MunicipioCanton { CodigoEstadoProvincia = "02", Codigo = "01" } }, eAccionSR.Eliminar).Success);
+            Assert.Contains("Parroquia", Assert.Throws<CyretraAlertException>(() => vMunicipio.CanBeChoosen(new List<MunicipioCanton> { new MunicipioCanton { CodigoEstadoProvincia = "01", Codigo = "01" } }, eAccionSR.Eliminar)).Message);
         }
 
         [Fact]
