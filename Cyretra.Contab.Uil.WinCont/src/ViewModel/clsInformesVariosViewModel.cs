@@ -130,7 +130,7 @@ namespace Cyretra.Contab.Uil.WinCont.ViewModel {
         }
         /// <summary>
         /// A null view model yields a null report. The local currency is loaded for the period's
-        /// closing date before the report is built.
+        /// closing date before the report is built. The text ledger command asks for a text file.
         /// </summary>
         private LibCyretra.Aos.Base.ILibRpt ConfigReportInformesSaldosMensuales(clsInformeDeSaldosMensualesViewModel valViewModel) {
             LibCyretra.Aos.Base.ILibRpt result = null;
@@ -141,7 +141,7 @@ namespace Cyretra.Contab.Uil.WinCont.ViewModel {
             localMonedaBRL.CargarTodasEnMemoriaYAsignarValoresDeLaActual(LibCyretra.Aos.DefGen.LibDefGen.ProgramInfo.Country, FechaCierre);
             localMonedaBRL.CodigoMoneda(FechaCierre);
             if (valViewModel != null) {
-                Cyretra.Contab.RptOXml.Wincont.clsInformeDeSaldosMensuales infoSaldosMensuales = new Cyretra.Contab.RptOXml.Wincont.clsInformeDeSaldosMensuales(PrintingDevice, ExportFileFormat, AppMemoryInfo, Mfc, valViewModel.FechaInicial, valViewModel.FechaFinal,
+                Cyretra.Contab.RptOXml.Wincont.clsInformeDeSaldosMensuales infoSaldosMensuales = new Cyretra.Contab.RptOXml.Wincont.clsInformeDeSaldosMensuales(PrintingDevice, GenerarLibroElectronico ? LibCyretra.Reportes.eExportFileFormat.TXT : ExportFileFormat, AppMemoryInfo, Mfc, valViewModel.FechaInicial, valViewModel.FechaFinal,
                                                                                                     valViewModel.NivelSeleccionado, valViewModel.CuentaDesde, valViewModel.CuentaHasta);
                 // The report runs on this screen's Manager as its worker.
                 infoSaldosMensuales.Worker = Manager;

@@ -110,6 +110,25 @@ namespace Cyretra.Tests.UilWinContInformes {
                 "3100\tCapital\tFebrero 2023\t0.00\t100.00\t-100.00", "3100\tCapital\tMarzo 2023\t0.00\t0.00\t-100.00" }, vFilas);
         }
 
+        /// <summary>El servicio que recibe los informes pedidos: anota con qué formato se piden.</summary>
+        private class Formatos : LibConsoleMessagesService, ILibMessagesService {
+            internal readonly List<eExportFileFormat> Pedidos = new List<eExportFileFormat>();
+
+            void ILibMessagesService.ShowReport(ILibRpt valReport) {
+                Pedidos.Add(((Cyretra.Contab.Brl.WinCont.Reportes.clsInformeDeCuentas)valReport).ExportFileFormat);
+            }
+        }
+
+        [Fact]
+        public void ElLibroElectronicoTxtPideElInformeComoArchivoDeTexto() {
+            Formatos vServicio = new Formatos();
+            LibMessages.Service = vServicio;
+            clsInformesVariosViewModel vPantalla = new clsInformesVariosViewModel();
+            vPantalla.GenerarATxtCommand.Execute(null);
+            vPantalla.GenerarAExcelCommand.Execute(null);
+            Assert.Equal("TXT XLS", string.Join(" ", vServicio.Pedidos));
+        }
+
         [Fact]
         public void UnaFechaFueraDelPeriodoNoDaInforme() {
             Assert.Null(Informe<clsInformeDeSaldosMensualesViewModel>("Informe De Saldos Mensuales", vVm => vVm.FechaFinal = new DateTime(2024, 1, 31)));
