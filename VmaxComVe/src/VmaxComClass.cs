@@ -935,8 +935,9 @@ namespace VmaxComVe
             else
                 lineCount = checked(lineCount / iCw + 1);
 
-            // The incoming result is returned unchanged if lineCount is below 1. The loop stops at
-            // the first line that fails and returns that error.
+            // The incoming result is returned unchanged if it is an error or if lineCount is below
+            // 1. The loop stops at the first line that fails and returns that error.
+            if (result != SUCCESS) return result;
             for (int line = 1; line <= lineCount; line++)
             {
                 string text;
@@ -948,7 +949,7 @@ namespace VmaxComVe
                 else
                 {
                     text = Strings.Left(sRazonSocial, iCw);
-                    if (sRazonSocial.Length > iCw) sRazonSocial = sRazonSocial.Remove(0, iCw);
+                    if (sRazonSocial.Length >= iCw) sRazonSocial = sRazonSocial.Remove(0, iCw);
                 }
                 // Each line is sent with its own length. Slices shorter than the width are not
                 // padded.
@@ -1090,7 +1091,7 @@ namespace VmaxComVe
                 for (int line = 1; line <= lineCount; line++)
                 {
                     string text = Strings.Left(sDescripcion, iCW);
-                    if (sDescripcion.Length > iCW) sDescripcion = sDescripcion.Remove(0, iCW);
+                    if (sDescripcion.Length >= iCW) sDescripcion = sDescripcion.Remove(0, iCW);
                     if (!SendTextLine(text, (uint)text.Length, 3000, out result) || result != SUCCESS) break;
                 }
 

@@ -176,6 +176,11 @@ namespace Cyretra.Tests.VmaxComVe
             ConImpresora("COM2", insImpresora => {
                 Assert.Equal(OK, insImpresora.ObtenerCaracteristicasFirmware());
                 Assert.Equal("VMAX-220F", insImpresora.RetornoObtenerCaracteristicasFirmware.sModelo);
+                // si la apertura falla, las lineas del cliente no se imprimen ni tapan el error
+                Assert.Equal(OK, insImpresora.AbrirDNF());
+                Assert.Equal(ERR_ESTADO_INVALIDO, insImpresora.AbrirCF("Cliente", "V-1", "1", "", "", "", ""));
+                Assert.Equal(ERR_ESTADO_INVALIDO, insImpresora.AbrirCF2("Cliente", "V-1", "1", "", "", "", ""));
+                Assert.Equal(OK, insImpresora.CerrarDNF());
                 // el nombre largo ocupa dos lineas de 40 caracteres
                 Assert.Equal(OK, insImpresora.AbrirCF("Distribuidora de Viveres del Centro y Occidente C.A.", "J-30999888-1", "1", "", "", "", ""));
                 Assert.Equal(OK, insImpresora.Item("Cafe molido", "1000", "2500", "R", "0"));
