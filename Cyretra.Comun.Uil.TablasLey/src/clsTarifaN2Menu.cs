@@ -25,7 +25,7 @@ namespace Cyretra.Comun.Uil.TablasLey{
         void ILibMenu.Ejecuta(eAccionSR valAction, int valUseInterop){
             // Insertar and Reinstalar only load data from the file and show no window. Every other
             // action opens the search view.
-            if(valAction==eAccionSR.Insertar || valAction == eAccionSR.Reinstalar){
+            if(valAction==eAccionSR.Insertar || valAction == eAccionSR.ReInstalar){
                 TarifaN2MngViewModel ViewModel = new TarifaN2MngViewModel();
                 ViewModel.InstallOrReInstallDataFromFile(valAction);
             }else{

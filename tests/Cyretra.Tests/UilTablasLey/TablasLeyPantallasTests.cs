@@ -60,7 +60,7 @@ namespace Cyretra.Tests.UilTablasLey {
             new clsTablaRetencionNav().DoAction(new List<TablaRetencion> { vRetenciones.Items[0].Model }, eAccionSR.Eliminar);
             Assert.Equal(new[] { 3, 2, 7 }, new[] { Filas(vValores), Filas(vTarifa), Filas(vRetenciones) });
             ((ILibMenu)new clsValorUTMenu()).Ejecuta(eAccionSR.ReInstalar, 1);
-            ((ILibMenu)new clsTarifaN2Menu()).Ejecuta(eAccionSR.Reinstalar, 1);
+            ((ILibMenu)new clsTarifaN2Menu()).Ejecuta(eAccionSR.ReInstalar, 1);
             vRetenciones.ReinstallCommand.Execute(null);
             Assert.Equal(new[] { 4, 3, 8 }, new[] { Filas(vValores), Filas(vTarifa), Filas(vRetenciones) });
         }

@@ -10,7 +10,7 @@ namespace LibCyretra.Aos.Base {
         Buscar = 20, BuscarTipoCaracter, ConsultarForEdit, FijarValoresPorDefecto, ImportBussinesClass,
         ImportarXML, Imprimir, InsertarAlImportar, ValidarTodo,
         Instalar = 40, Install = 40, InstallDefaultData = 40,
-        ReInstalar = 41, ReInstall = 41, ReEstablecer = 41, Reinstalar = 41,
+        ReInstalar = 41, ReInstall = 41, ReEstablecer = 41,
         RestartRecordConsecutive = 42,
         Importar = 43,
         DUPLICAR = 44, NAVEGAR = 45,
